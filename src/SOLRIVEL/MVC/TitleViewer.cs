@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace SOLRIVEL.MVC{
+	/// <summary>
+	/// Adds nothing to Viewer; a separate type for title screens.
+	/// </summary>
+	public class TitleViewer : Viewer {
+
+	}
+}
