@@ -1,0 +1,65 @@
+// Part of the engine stand-in (stubs/UnityEngine): a plain replacement for Unity's Physics queries, written from the project's calls.
+using System;
+
+namespace UnityEngine
+{
+	public struct RaycastHit
+	{
+		public Collider collider;
+		public Vector3 point;
+		public Vector3 normal;
+		public float distance;
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+	}
+
+	[Flags]
+	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+	public static class Physics
+	{
+		public const int DefaultRaycastLayers = ~(1 << 2);
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
+		// Nearest hit of the ray on the enabled colliders of active objects in layerMask; a ray that starts
+		// inside a collider does not hit it.
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) {
+			return Cast(ray, out hitInfo, maxDistance, layerMask, null);
+		}
+
+		// As Raycast, skipping the colliders of 'ignore' and its children (a body's own shape).
+		internal static bool Cast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask, Transform ignore) {
+			hit = new RaycastHit();
+			bool found = false;
+			ray = new Ray(ray.origin, ray.direction.normalized);
+			foreach (Collider c in Object.FindObjectsOfType<Collider>()) {
+				if (!c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0 || Under(c.transform, ignore)) {
+					continue;
+				}
+				RaycastHit h;
+				if (c.RayTest(ray, found ? hit.distance : maxDistance, out h)) {
+					h.collider = c;
+					hit = h;
+					found = true;
+				}
+			}
+			return found;
+		}
+
+		static bool Under(Transform t, Transform root) {
+			for (; root != null && t != null; t = t.parent) {
+				if (t == root) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		// Distance along a unit direction to where the ray enters a sphere; false from inside or on a miss.
+		internal static bool RaySphere(Vector3 o, Vector3 d, Vector3 c, float r, out float t) {
+			Vector3 m = o - c;
+			float b = Vector3.Dot(m, d), q = Vector3.Dot(m, m) - r * r, disc = b * b - q;
+			t = -b - Mathf.Sqrt(Mathf.Max(disc, 0f));
+			return q > 0f && b < 0f && disc >= 0f;
+		}
+	}
+}
