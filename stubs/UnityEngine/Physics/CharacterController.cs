@@ -30,31 +30,13 @@ namespace UnityEngine
 			return CapsuleTest(ray, maxDistance, c - up, c + up, r, out hit);
 		}
 
+		// Rays from the bottom, middle and top of the axis; the capsule's reach from a point h above its
+		// centre towards n is r + (half - r) |n.y| - h n.y.
 		public CollisionFlags Move(Vector3 motion) {
-			CollisionFlags flags = CollisionFlags.None;
-			for (int i = 0; i < 3 && motion.sqrMagnitude > 1e-12f; i++) {
-				float len = motion.magnitude, go = len, r, half;
-				Vector3 dir = motion / len, normal = Vector3.zero, c = Shape(out r, out half);
-				bool blocked = false;
-				// Rays from the bottom, middle and top of the axis; ext is the distance from the ray's
-				// start to the capsule's surface along dir.
-				for (int k = -1; k <= 1; k++) {
-					float s = k * (half - r), ext = r + (half - r - (dir.y < 0f ? -s : s)) * Mathf.Abs(dir.y);
-					RaycastHit hit;
-					if (Physics.Cast(new Ray(c + Vector3.up * s, dir), out hit, go + ext, -1, transform) && hit.distance - ext < go) {
-						go = Mathf.Max(0f, hit.distance - ext);
-						normal = hit.normal;
-						blocked = true;
-					}
-				}
-				transform.position += dir * go;
-				if (!blocked) {
-					break;
-				}
-				flags |= normal.y > 0.7f ? CollisionFlags.Below : normal.y < -0.7f ? CollisionFlags.Above : CollisionFlags.Sides;
-				motion = dir * (len - go);
-				motion -= normal * Vector3.Dot(motion, normal);
-			}
+			float r, half;
+			Vector3 c = Shape(out r, out half) - transform.position, up = Vector3.up * (half - r), v = Vector3.zero;
+			CollisionFlags flags = Physics.Sweep(transform, motion, new Vector3[] { c - up, c, c + up },
+				(s, n) => r + (half - r) * Mathf.Abs(n.y) - (s.y - c.y) * n.y, ref v);
 			isGrounded = (flags & CollisionFlags.Below) != 0;
 			return flags;
 		}

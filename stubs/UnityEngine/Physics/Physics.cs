@@ -45,6 +45,41 @@ namespace UnityEngine
 			return found;
 		}
 
+		// Moves 'self' by motion, first along the vertical and then across: rays from the points 'starts'
+		// (offsets from the position) find surfaces, each taken as a plane that the shape meets when the
+		// ray has gone past it by the shape's reach towards it (reach(start, direction)) over the cosine
+		// between motion and normal. The shape stops there, the rest of the motion slides along the
+		// surface, and velocity loses its part into it.
+		internal static CollisionFlags Sweep(Transform self, Vector3 motion, Vector3[] starts, Func<Vector3, Vector3, float> reach, ref Vector3 velocity) {
+			CollisionFlags flags = CollisionFlags.None;
+			foreach (Vector3 part in new Vector3[] { new Vector3(0f, motion.y, 0f), new Vector3(motion.x, 0f, motion.z) }) {
+				Vector3 move = part;
+				for (int i = 0; i < 3 && move.sqrMagnitude > 1e-12f; i++) {
+					float len = move.magnitude, go = len;
+					Vector3 dir = move / len, normal = Vector3.zero;
+					foreach (Vector3 s in starts) {
+						RaycastHit hit;
+						if (Cast(new Ray(self.position + s, dir), out hit, float.PositiveInfinity, -1, self)) {
+							float cos = -Vector3.Dot(dir, hit.normal), at = hit.distance - reach(s, -hit.normal) / cos;
+							if (cos > 0.05f && at < go) {
+								go = Mathf.Max(0f, at);
+								normal = hit.normal;
+							}
+						}
+					}
+					self.position += dir * go;
+					if (normal.sqrMagnitude == 0f) {
+						break;
+					}
+					flags |= normal.y > 0.7f ? CollisionFlags.Below : normal.y < -0.7f ? CollisionFlags.Above : CollisionFlags.Sides;
+					velocity -= normal * Mathf.Min(0f, Vector3.Dot(velocity, normal));
+					move = dir * (len - go);
+					move -= normal * Vector3.Dot(move, normal);
+				}
+			}
+			return flags;
+		}
+
 		static bool Under(Transform t, Transform root) {
 			for (; root != null && t != null; t = t.parent) {
 				if (t == root) {

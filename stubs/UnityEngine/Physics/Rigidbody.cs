@@ -5,8 +5,8 @@ namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 
-	// A point body: forces change its velocity, gravity pulls it, and each frame it moves until its own
-	// collider's nearest side meets another collider, where the velocity into that surface is dropped.
+	// Forces change its velocity and gravity pulls it; each frame it moves as a ball as wide as the
+	// smallest side of its collider's bounds, stopping at and sliding along other colliders.
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
@@ -39,26 +39,15 @@ namespace UnityEngine
 				a += Physics.gravity;
 			}
 			velocity += a * dt;
-			Vector3 step = velocity * dt;
-			float len = step.magnitude;
-			if (len <= 0f) {
-				return;
-			}
 			Collider own = GetComponent<Collider>();
-			Vector3 from = transform.position, ext = Vector3.zero;
+			Vector3 from = Vector3.zero, ext = Vector3.zero;
 			if (own != null) {
 				Bounds b = own.bounds;
-				from = b.center;
+				from = b.center - transform.position;
 				ext = b.extents;
 			}
 			float r = Mathf.Min(ext.x, Mathf.Min(ext.y, ext.z));
-			RaycastHit hit;
-			if (Physics.Cast(new Ray(from, step), out hit, len + r, -1, transform)) {
-				transform.position += step / len * Mathf.Max(0f, hit.distance - r);
-				velocity -= hit.normal * Mathf.Min(0f, Vector3.Dot(velocity, hit.normal));
-			} else {
-				transform.position += step;
-			}
+			Physics.Sweep(transform, velocity * dt, new Vector3[] { from }, (s, n) => r, ref velocity);
 		}
 	}
 }
