@@ -27,8 +27,6 @@ namespace UnityEngine
 			Encapsulate(b.min);
 			Encapsulate(b.max);
 		}
-		public void Expand(float amount) { m_Extents += Vector3.one * (amount * 0.5f); }
-		public void Expand(Vector3 amount) { m_Extents += amount * 0.5f; }
 
 		public bool Contains(Vector3 p)
 		{
@@ -40,7 +38,6 @@ namespace UnityEngine
 			Vector3 a = min, b = max, c = o.min, d = o.max;
 			return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
 		}
-		public Vector3 ClosestPoint(Vector3 p) { return Vector3.Min(Vector3.Max(p, min), max); }
 
 		public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
 		// Slab test. distance is where the ray enters the box: negative when the ray starts inside.
