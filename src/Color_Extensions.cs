@@ -15,7 +15,7 @@ public static class Color_Extensions
 	}
 
 
-	public static void FromHex( this Color color_obj, string hex )
+	public static Color FromHex( this Color color_obj, string hex )
 	{
 		// Every '#' is removed, not just a leading one, before the length check.
 		hex = hex.Replace( "#", string.Empty );
@@ -24,7 +24,7 @@ public static class Color_Extensions
 		if ( hex.Length != 6 && hex.Length != 8 )
 		{
 			Debug.LogWarning( "Color.FromHex('" + hex + "'): Invalid string." );
-			return;
+			return color_obj;
 		}
 
 		// byte.Parse throws a FormatException for characters that are not hex digits; the length
@@ -39,7 +39,7 @@ public static class Color_Extensions
 			a = byte.Parse( hex.Substring( 6, 2 ), System.Globalization.NumberStyles.HexNumber );
 		}
 
-		color_obj = new Color32( r, g, b, a );
+		return new Color32( r, g, b, a );
 	}
 
 

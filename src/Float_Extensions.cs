@@ -77,13 +77,13 @@ public static class Float_Extensions
 		float result = source;
 		string debug_string = string.Format( "{0} < {1} < {2} = ", target-threshold, source, target+threshold );
 		
-		if ( source > target - threshold )
+		if ( source > target - threshold && source <= target )
 		{
 			debug_string += ">";
 			result = target;
 		}
 		
-		else if ( source < target + threshold )
+		else if ( source < target + threshold && source >= target )
 		{
 			debug_string += "<";
 			result = target;

@@ -62,18 +62,19 @@ public class Length
 		if(new_value.Contains("m") && !new_value.Contains("'") && !new_value.Contains("\""))
 		{
 			log += "metric = ";
-			// M.FromString always returns a total in metres, whatever suffix was typed.
-			this.value = Length.M.FromString(new_value);
+			// M.FromString always returns a total in metres, whatever suffix was typed, so it is
+			// converted into the typed unit.
+			float metres = Length.M.FromString(new_value);
 			// "mm" must be checked first, because "mm" would not match "cm" or "km" but any suffix
 			// contains "m".
 			if (new_value.Contains ("mm"))
-				this.unit = Unit_Type.Millimeter;
+				{ this.unit = Unit_Type.Millimeter; this.value = Length.M.ToMm(metres); }
 			else if (new_value.Contains ("cm"))
-				this.unit = Unit_Type.Centimeter;
+				{ this.unit = Unit_Type.Centimeter; this.value = Length.M.ToCm(metres); }
 			else if (new_value.Contains ("km"))
-				this.unit = Unit_Type.Kilometer;
+				{ this.unit = Unit_Type.Kilometer; this.value = Length.M.ToKm(metres); }
 			else
-				this.unit = Unit_Type.Meter;
+				{ this.unit = Unit_Type.Meter; this.value = metres; }
 		}
 		else if(new_value.Contains("'") || new_value.Contains("\""))
 		{
@@ -515,18 +516,19 @@ public class Length
 			// "meters" is not cut down to "m" + "s".
 			string distance = length.Replace("metre","meter");
 			distance = distance.Replace("millimeters","millimeter").Replace("centimeters","centimeter").Replace("decimeters","decimeter").Replace("meters","meter").Replace("kilometers","kilometer");
-			// "meter" is replaced after the longer names, and "kilometer" would already contain
-			// "meter". Changing this order changes which abbreviation each word becomes.
-			distance = distance.Replace("millimeter","mm").Replace("centimeter","cm").Replace("decimeter","dm").Replace("meter","m").Replace("kilometer","km");
-			string[] distances = distance.Split('m');
+			// "meter" is replaced after the longer names, since "kilometer" contains "meter".
+			// Changing this order changes which abbreviation each word becomes.
+			distance = distance.Replace("millimeter","mm").Replace("centimeter","cm").Replace("decimeter","dm").Replace("kilometer","km").Replace("meter","m");
+			// "mm" becomes "#m" so that the split on 'm' leaves "5#" for millimetres.
+			string[] distances = distance.Replace("mm","#m").Split('m');
 			float M = 0;
 			if (distances.Length > 0) {
 				for (int d = 0; d < distances.Length; d++) {
 					if (distances [d] == null || distances [d] == string.Empty)
 						continue;
 					string mm_cm_or_km = distances [d];
-					if (mm_cm_or_km.Contains ("m")) {
-						mm_cm_or_km = mm_cm_or_km.Replace ("m", string.Empty);
+					if (mm_cm_or_km.Contains ("#")) {
+						mm_cm_or_km = mm_cm_or_km.Replace ("#", string.Empty);
 						M += Mm.ToM (float.Parse (mm_cm_or_km));
 					} else if (mm_cm_or_km.Contains ("c")) {
 						mm_cm_or_km = mm_cm_or_km.Replace ("c", string.Empty);
@@ -776,7 +778,7 @@ public class Length
 
 		public static float ToMile(float length) { return length; }
 
-		public static float ToMm(float length) { return length * 1609000f; }
+		public static float ToMm(float length) { return length * 1609344f; }
 
 		public static float ToCm(float length) { return length * 160934f; }
 
