@@ -1,11 +1,13 @@
 // Part of the engine stand-in (stubs/UnityEngine): a plain replacement for Unity's Camera, written from the project's calls.
 using System;
 
-namespace UnityEngine {
+namespace UnityEngine
+{
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	// Looks down its +Z; screen origin bottom-left; a result's z is the distance along forward.
-	public class Camera : Behaviour {
+	public class Camera : Behaviour
+	{
 		public float fieldOfView = 60f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
@@ -22,16 +24,20 @@ namespace UnityEngine {
 		bool m_customProjection;
 		Matrix4x4 m_projection;
 
-		public static Camera main {
-			get {
+		public static Camera main
+		{
+			get
+			{
 				foreach (Camera c in FindObjectsOfType<Camera>())
 					if (c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
 				return null;
 			}
 		}
 
-		public Rect pixelRect {
-			get {
+		public Rect pixelRect
+		{
+			get
+			{
 				float x0 = Mathf.Clamp01(rect.xMin), x1 = Mathf.Clamp01(rect.xMax), y0 = Mathf.Clamp01(rect.yMin), y1 = Mathf.Clamp01(rect.yMax);
 				return new Rect(x0 * Screen.width, y0 * Screen.height, Math.Max(0f, x1 - x0) * Screen.width, Math.Max(0f, y1 - y0) * Screen.height);
 			}
@@ -39,14 +45,17 @@ namespace UnityEngine {
 		public int pixelWidth { get { return (int)Math.Round(pixelRect.width); } }
 		public int pixelHeight { get { return (int)Math.Round(pixelRect.height); } }
 
-		public float aspect {
+		public float aspect
+		{
 			get { return m_aspect > 0f ? m_aspect : (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
 			set { m_aspect = value; }
 		}
 		public void ResetAspect() { m_aspect = -1f; }
 
-		public Matrix4x4 projectionMatrix {
-			get {
+		public Matrix4x4 projectionMatrix
+		{
+			get
+			{
 				if (m_customProjection) return m_projection;
 				if (!orthographic) return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
 				float w = orthographicSize * aspect;
@@ -55,7 +64,8 @@ namespace UnityEngine {
 			set { m_projection = value; m_customProjection = true; }
 		}
 
-		public Vector3 WorldToViewportPoint(Vector3 position) {
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
 			Vector3 c = transform.InverseTransformDirection(position - transform.position);
 			Matrix4x4 p = projectionMatrix;
 			float vz = -c.z;
@@ -65,13 +75,15 @@ namespace UnityEngine {
 			return new Vector3((x / w + 1f) * 0.5f, (y / w + 1f) * 0.5f, c.z);
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 position) {
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
 			Vector3 v = WorldToViewportPoint(position);
 			Rect r = pixelRect;
 			return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
 		}
 
-		Vector3 ViewportToWorld(float vx, float vy, float d) {
+		Vector3 ViewportToWorld(float vx, float vy, float d)
+		{
 			// Solves the projection for the camera-space x, y at view depth d.
 			Matrix4x4 p = projectionMatrix;
 			float nx = vx * 2f - 1f, ny = vy * 2f - 1f, z = -d;
@@ -85,17 +97,20 @@ namespace UnityEngine {
 			return transform.position + transform.TransformDirection(c);
 		}
 
-		Vector2 ScreenToViewport(Vector3 s) {
+		Vector2 ScreenToViewport(Vector3 s)
+		{
 			Rect r = pixelRect;
 			return new Vector2((s.x - r.x) / r.width, (s.y - r.y) / r.height);
 		}
 
-		public Vector3 ScreenToWorldPoint(Vector3 position) {
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
 			Vector2 v = ScreenToViewport(position);
 			return ViewportToWorld(v.x, v.y, position.z);
 		}
 
-		public Ray ScreenPointToRay(Vector3 position) {
+		public Ray ScreenPointToRay(Vector3 position)
+		{
 			Vector2 v = ScreenToViewport(position);
 			Vector3 a = ViewportToWorld(v.x, v.y, nearClipPlane);
 			Vector3 b = ViewportToWorld(v.x, v.y, nearClipPlane + 1f);
@@ -104,6 +119,7 @@ namespace UnityEngine {
 	}
 
 	// The IMGUI layer component of a camera: only switched on and off.
-	public class GUILayer : Behaviour {
+	public class GUILayer : Behaviour
+	{
 	}
 }

@@ -2,12 +2,15 @@
 using System;
 using System.Collections.Generic;
 
-namespace UnityEngine {
-	public sealed class Shader : Object {
+namespace UnityEngine
+{
+	public sealed class Shader : Object
+	{
 		static Dictionary<string, Shader> s_found = new Dictionary<string, Shader>();
 
 		// Any name gives a shader of that name (the same one each time).
-		public static Shader Find(string name) {
+		public static Shader Find(string name)
+		{
 			if (string.IsNullOrEmpty(name)) return null;
 			Shader s;
 			if (!s_found.TryGetValue(name, out s) || s == null) s_found[name] = s = new Shader { name = name };
@@ -16,7 +19,8 @@ namespace UnityEngine {
 	}
 
 	// Named properties kept in dictionaries; color is "_Color" (white until set, as in the usual shaders).
-	public class Material : Object {
+	public class Material : Object
+	{
 		public Shader shader;
 		Dictionary<string, Color> m_colors = new Dictionary<string, Color> { { "_Color", Color.white } };
 		Dictionary<string, float> m_floats = new Dictionary<string, float>();
@@ -24,7 +28,8 @@ namespace UnityEngine {
 		internal Renderer m_owner;
 
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) {
+		public Material(Material source)
+		{
 			name = source.name;
 			shader = source.shader;
 			m_colors = new Dictionary<string, Color>(source.m_colors);

@@ -2,15 +2,18 @@
 using System;
 using System.Collections.Generic;
 
-namespace UnityEngine {
-	public struct CombineInstance {
+namespace UnityEngine
+{
+	public struct CombineInstance
+	{
 		public Mesh mesh;
 		public int subMeshIndex;
 		public Matrix4x4 transform;
 	}
 
 	// Arrays are copied in and out, as in Unity.
-	public sealed class Mesh : Object {
+	public sealed class Mesh : Object
+	{
 		Vector3[] m_vertices = new Vector3[0];
 		Vector3[] m_normals = new Vector3[0];
 		Vector2[] m_uv = new Vector2[0];
@@ -19,9 +22,11 @@ namespace UnityEngine {
 		public Bounds bounds;
 		internal MeshFilter m_owner;
 
-		public Vector3[] vertices {
+		public Vector3[] vertices
+		{
 			get { return (Vector3[])m_vertices.Clone(); }
-			set {
+			set
+			{
 				m_vertices = (Vector3[])value.Clone();
 				// Other channels follow the vertex count.
 				if (m_normals.Length > 0) Array.Resize(ref m_normals, value.Length);
@@ -33,7 +38,8 @@ namespace UnityEngine {
 		public Vector2[] uv { get { return (Vector2[])m_uv.Clone(); } set { m_uv = Channel(value, m_uv, "uv"); } }
 		public Vector4[] tangents { get { return (Vector4[])m_tangents.Clone(); } set { m_tangents = Channel(value, m_tangents, "tangents"); } }
 
-		T[] Channel<T>(T[] value, T[] old, string what) {
+		T[] Channel<T>(T[] value, T[] old, string what)
+		{
 			if (value == null || value.Length == 0) return new T[0];
 			if (value.Length == m_vertices.Length) return (T[])value.Clone();
 			Debug.LogError("Mesh." + what + " is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
@@ -42,13 +48,16 @@ namespace UnityEngine {
 
 		public int subMeshCount { get { return m_subMeshes.Count; } }
 
-		public int[] triangles {
-			get {
+		public int[] triangles
+		{
+			get
+			{
 				List<int> all = new List<int>();
 				foreach (int[] s in m_subMeshes) all.AddRange(s);
 				return all.ToArray();
 			}
-			set {
+			set
+			{
 				if (!Valid(value)) return;
 				m_subMeshes = new List<int[]> { (int[])value.Clone() };
 				RecalculateBounds();
@@ -57,23 +66,27 @@ namespace UnityEngine {
 
 		public int[] GetTriangles(int submesh) { return (int[])m_subMeshes[submesh].Clone(); }
 
-		public void SetTriangles(int[] triangles, int submesh) {
+		public void SetTriangles(int[] triangles, int submesh)
+		{
 			if (submesh < 0 || submesh >= m_subMeshes.Count) { Debug.LogError("Failed setting triangles. Submesh index is out of bounds."); return; }
 			if (!Valid(triangles)) return;
 			m_subMeshes[submesh] = (int[])triangles.Clone();
 			RecalculateBounds();
 		}
 
-		bool Valid(int[] tris) {
+		bool Valid(int[] tris)
+		{
 			if (tris.Length % 3 != 0) { Debug.LogError("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3."); return false; }
 			foreach (int i in tris) if (i < 0 || i >= m_vertices.Length) { Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices."); return false; }
 			return true;
 		}
 
-		public void RecalculateBounds() {
+		public void RecalculateBounds()
+		{
 			if (m_vertices.Length == 0) { bounds = new Bounds(Vector3.zero, Vector3.zero); return; }
 			Vector3 min = m_vertices[0], max = m_vertices[0];
-			foreach (Vector3 v in m_vertices) {
+			foreach (Vector3 v in m_vertices)
+			{
 				min = new Vector3(Math.Min(min.x, v.x), Math.Min(min.y, v.y), Math.Min(min.z, v.z));
 				max = new Vector3(Math.Max(max.x, v.x), Math.Max(max.y, v.y), Math.Max(max.z, v.z));
 			}
@@ -81,10 +94,12 @@ namespace UnityEngine {
 		}
 
 		// Area-weighted face normals summed per vertex; front faces wind clockwise.
-		public void RecalculateNormals() {
+		public void RecalculateNormals()
+		{
 			Vector3[] n = new Vector3[m_vertices.Length];
 			foreach (int[] s in m_subMeshes)
-				for (int i = 0; i + 2 < s.Length; i += 3) {
+				for (int i = 0; i + 2 < s.Length; i += 3)
+				{
 					Vector3 a = m_vertices[s[i]];
 					Vector3 f = Vector3.Cross(m_vertices[s[i + 1]] - a, m_vertices[s[i + 2]] - a);
 					n[s[i]] += f; n[s[i + 1]] += f; n[s[i + 2]] += f;
@@ -93,31 +108,36 @@ namespace UnityEngine {
 			m_normals = n;
 		}
 
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true) {
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
+		{
 			List<Vector3> v = new List<Vector3>(), n = new List<Vector3>();
 			List<Vector2> uv = new List<Vector2>();
 			List<Vector4> t = new List<Vector4>();
 			List<int[]> subs = new List<int[]>();
 			List<int> merged = new List<int>();
 			bool hasN = false, hasUV = false, hasT = false;
-			foreach (CombineInstance ci in combine) {
+			foreach (CombineInstance ci in combine)
+			{
 				if (ci.mesh == null) { Debug.LogError("Combine mesh instance is null."); continue; }
 				Mesh m = ci.mesh;
 				hasN |= m.m_normals.Length > 0; hasUV |= m.m_uv.Length > 0; hasT |= m.m_tangents.Length > 0;
 			}
-			foreach (CombineInstance ci in combine) {
+			foreach (CombineInstance ci in combine)
+			{
 				Mesh m = ci.mesh;
 				if (m == null) continue;
 				int b = v.Count;
 				Matrix4x4 x = ci.transform;
-				for (int i = 0; i < m.m_vertices.Length; i++) {
-					v.Add(useMatrices ? Mul(x, m.m_vertices[i], 1f) : m.m_vertices[i]);
-					if (hasN) n.Add(i < m.m_normals.Length ? (useMatrices ? Mul(x, m.m_normals[i], 0f).normalized : m.m_normals[i]) : Vector3.zero);
+				for (int i = 0; i < m.m_vertices.Length; i++)
+				{
+					v.Add(useMatrices ? x.MultiplyPoint3x4(m.m_vertices[i]) : m.m_vertices[i]);
+					if (hasN) n.Add(i < m.m_normals.Length ? (useMatrices ? x.MultiplyVector(m.m_normals[i]).normalized : m.m_normals[i]) : Vector3.zero);
 					if (hasUV) uv.Add(i < m.m_uv.Length ? m.m_uv[i] : Vector2.zero);
-					if (hasT) {
+					if (hasT)
+					{
 						Vector4 q = i < m.m_tangents.Length ? m.m_tangents[i] : new Vector4(0, 0, 0, 0);
 						Vector3 d = new Vector3(q.x, q.y, q.z);
-						if (useMatrices) d = Mul(x, d, 0f).normalized;
+						if (useMatrices) d = x.MultiplyVector(d).normalized;
 						t.Add(new Vector4(d.x, d.y, d.z, q.w));
 					}
 				}
@@ -132,14 +152,9 @@ namespace UnityEngine {
 			RecalculateBounds();
 		}
 
-		static Vector3 Mul(Matrix4x4 m, Vector3 p, float w) {
-			return new Vector3(m[0, 0] * p.x + m[0, 1] * p.y + m[0, 2] * p.z + m[0, 3] * w,
-				m[1, 0] * p.x + m[1, 1] * p.y + m[1, 2] * p.z + m[1, 3] * w,
-				m[2, 0] * p.x + m[2, 1] * p.y + m[2, 2] * p.z + m[2, 3] * w);
-		}
-
 		// The copy MeshFilter.mesh hands out (the arrays are never changed in place, so they can be shared).
-		internal Mesh Copy() {
+		internal Mesh Copy()
+		{
 			Mesh c = new Mesh();
 			c.m_vertices = m_vertices; c.m_normals = m_normals; c.m_uv = m_uv; c.m_tangents = m_tangents;
 			c.m_subMeshes = new List<int[]>(m_subMeshes);

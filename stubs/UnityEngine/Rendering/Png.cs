@@ -4,17 +4,22 @@ using System.IO;
 using System.IO.Compression;
 using System.Text;
 
-namespace UnityEngine {
-	internal static class Png {
+namespace UnityEngine
+{
+	internal static class Png
+	{
 		static readonly byte[] s_signature = { 137, 80, 78, 71, 13, 10, 26, 10 };
 		static uint[] s_crc;
 
-		public static byte[] Encode(byte[] rgba, int w, int h, bool alpha) {
+		public static byte[] Encode(byte[] rgba, int w, int h, bool alpha)
+		{
 			int bpp = alpha ? 4 : 3;
 			MemoryStream raw = new MemoryStream();
-			using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true)) {
+			using (ZLibStream z = new ZLibStream(raw, CompressionLevel.Optimal, true))
+			{
 				byte[] row = new byte[1 + w * bpp];
-				for (int y = h - 1; y >= 0; y--) {
+				for (int y = h - 1; y >= 0; y--)
+				{
 					for (int x = 0; x < w; x++)
 						Array.Copy(rgba, (y * w + x) * 4, row, 1 + x * bpp, bpp);
 					z.Write(row, 0, row.Length);
@@ -34,7 +39,8 @@ namespace UnityEngine {
 		}
 
 		// 8-bit grey, grey+alpha, RGB, RGBA and palette images, not interlaced; null otherwise.
-		public static byte[] Decode(byte[] d, out int w, out int h, out bool alpha) {
+		public static byte[] Decode(byte[] d, out int w, out int h, out bool alpha)
+		{
 			w = h = 0;
 			alpha = false;
 			if (d == null || d.Length < 8) return null;
@@ -42,8 +48,10 @@ namespace UnityEngine {
 			int depth = 0, type = 0, interlace = 0;
 			byte[] palette = new byte[0], trns = null;
 			MemoryStream idat = new MemoryStream();
-			try {
-				for (int p = 8; p + 8 <= d.Length; ) {
+			try
+			{
+				for (int p = 8; p + 8 <= d.Length; )
+				{
 					int len = (int)Get(d, p);
 					string name = Encoding.ASCII.GetString(d, p + 4, 4);
 					int at = p + 8;
@@ -64,22 +72,28 @@ namespace UnityEngine {
 				if (f.Length < h * (stride + 1)) return null;
 				byte[] prev = new byte[stride], cur = new byte[stride];
 				byte[] o = new byte[w * h * 4];
-				for (int y = 0; y < h; y++) {
+				for (int y = 0; y < h; y++)
+				{
 					int filter = f[y * (stride + 1)];
 					Array.Copy(f, y * (stride + 1) + 1, cur, 0, stride);
-					for (int i = 0; i < stride; i++) {
+					for (int i = 0; i < stride; i++)
+					{
 						int a = i >= ch ? cur[i - ch] : 0, b = prev[i], c = i >= ch ? prev[i - ch] : 0;
 						int add = filter == 1 ? a : filter == 2 ? b : filter == 3 ? (a + b) / 2 : filter == 4 ? Paeth(a, b, c) : 0;
 						cur[i] = (byte)(cur[i] + add);
 					}
 					int row = (h - 1 - y) * w * 4;
-					for (int x = 0; x < w; x++) {
+					for (int x = 0; x < w; x++)
+					{
 						int q = row + x * 4, s = x * ch;
-						if (type == 3) {
+						if (type == 3)
+						{
 							int k = cur[s];
 							o[q] = palette[k * 3]; o[q + 1] = palette[k * 3 + 1]; o[q + 2] = palette[k * 3 + 2];
 							o[q + 3] = trns != null && k < trns.Length ? trns[k] : (byte)255;
-						} else {
+						}
+						else
+						{
 							bool grey = ch < 3;
 							o[q] = cur[s]; o[q + 1] = cur[grey ? s : s + 1]; o[q + 2] = cur[grey ? s : s + 2];
 							o[q + 3] = ch == 2 ? cur[s + 1] : ch == 4 ? cur[s + 3] : (byte)255;
@@ -89,17 +103,21 @@ namespace UnityEngine {
 				}
 				alpha = type == 4 || type == 6 || trns != null;
 				return o;
-			} catch (Exception) {
+			}
+			catch (Exception)
+			{
 				return null;
 			}
 		}
 
-		static int Paeth(int a, int b, int c) {
+		static int Paeth(int a, int b, int c)
+		{
 			int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
 			return pa <= pb && pa <= pc ? a : pb <= pc ? b : c;
 		}
 
-		static void Chunk(Stream o, string name, byte[] data) {
+		static void Chunk(Stream o, string name, byte[] data)
+		{
 			byte[] b = new byte[12 + data.Length];
 			Put(b, 0, (uint)data.Length);
 			Encoding.ASCII.GetBytes(name, 0, 4, b, 4);
@@ -108,10 +126,13 @@ namespace UnityEngine {
 			o.Write(b, 0, b.Length);
 		}
 
-		static uint Crc(byte[] b, int start, int count) {
-			if (s_crc == null) {
+		static uint Crc(byte[] b, int start, int count)
+		{
+			if (s_crc == null)
+			{
 				uint[] t = new uint[256];
-				for (uint n = 0; n < 256; n++) {
+				for (uint n = 0; n < 256; n++)
+				{
 					uint c = n;
 					for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
 					t[n] = c;

@@ -1,35 +1,42 @@
 // Part of the engine stand-in (stubs/UnityEngine): a plain replacement for Unity's Texture, Texture2D and Sprite, written from the project's calls.
 using System;
 
-namespace UnityEngine {
+namespace UnityEngine
+{
 	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
-	public class Texture : Object {
+	public class Texture : Object
+	{
 		internal int m_width, m_height;
 		public int width { get { return m_width; } }
 		public int height { get { return m_height; } }
 	}
 
 	// Pixels are kept as RGBA bytes, row 0 at the bottom as in Unity.
-	public class Texture2D : Texture {
+	public class Texture2D : Texture
+	{
 		byte[] m_pixels;
 		TextureFormat m_format;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) {
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
+		{
 		}
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) {
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+		{
 			m_width = width;
 			m_height = height;
 			m_format = format;
 			m_pixels = new byte[width * height * 4];
 		}
 
-		public Color GetPixel(int x, int y) {
+		public Color GetPixel(int x, int y)
+		{
 			int i = Index(Mathf.Clamp(x, 0, m_width - 1), Mathf.Clamp(y, 0, m_height - 1));
 			return new Color(m_pixels[i] / 255f, m_pixels[i + 1] / 255f, m_pixels[i + 2] / 255f, m_format == TextureFormat.RGB24 ? 1f : m_pixels[i + 3] / 255f);
 		}
 
-		public void SetPixel(int x, int y, Color color) {
+		public void SetPixel(int x, int y, Color color)
+		{
 			if (x < 0 || y < 0 || x >= m_width || y >= m_height) return;
 			int i = Index(x, y);
 			m_pixels[i] = Byte(color.r); m_pixels[i + 1] = Byte(color.g); m_pixels[i + 2] = Byte(color.b);
@@ -37,22 +44,26 @@ namespace UnityEngine {
 		}
 
 		// Nothing is uploaded anywhere: the pixels are already in place.
-		public void Apply() {
+		public void Apply()
+		{
 		}
 
 		// Nothing is drawn, so the screen read is blank (black).
-		public void ReadPixels(Rect source, int destX, int destY) {
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
 			int w = (int)Math.Min(source.width, Screen.width - source.x), h = (int)Math.Min(source.height, Screen.height - source.y);
 			for (int y = 0; y < h; y++)
 				for (int x = 0; x < w; x++) SetPixel(destX + x, destY + y, Color.black);
 		}
 
-		public byte[] EncodeToPNG() {
+		public byte[] EncodeToPNG()
+		{
 			return Png.Encode(m_pixels, m_width, m_height, m_format != TextureFormat.RGB24);
 		}
 
 		// Takes the size and pixels of the PNG; false (and unchanged) if the data is not a PNG it can read.
-		public bool LoadImage(byte[] data) {
+		public bool LoadImage(byte[] data)
+		{
 			int w, h;
 			bool alpha;
 			byte[] px = Png.Decode(data, out w, out h, out alpha);
@@ -68,6 +79,7 @@ namespace UnityEngine {
 		static byte Byte(float v) { return (byte)Math.Round(Mathf.Clamp01(v) * 255f); }
 	}
 
-	public class Sprite : Object {
+	public class Sprite : Object
+	{
 	}
 }
