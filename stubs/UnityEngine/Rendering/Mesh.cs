@@ -108,7 +108,7 @@ namespace UnityEngine
 			m_normals = n;
 		}
 
-		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true, bool useMatrices = true)
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes = true)
 		{
 			List<Vector3> v = new List<Vector3>(), n = new List<Vector3>();
 			List<Vector2> uv = new List<Vector2>();
@@ -130,14 +130,13 @@ namespace UnityEngine
 				Matrix4x4 x = ci.transform;
 				for (int i = 0; i < m.m_vertices.Length; i++)
 				{
-					v.Add(useMatrices ? x.MultiplyPoint3x4(m.m_vertices[i]) : m.m_vertices[i]);
-					if (hasN) n.Add(i < m.m_normals.Length ? (useMatrices ? x.MultiplyVector(m.m_normals[i]).normalized : m.m_normals[i]) : Vector3.zero);
+					v.Add(x.MultiplyPoint3x4(m.m_vertices[i]));
+					if (hasN) n.Add(i < m.m_normals.Length ? x.MultiplyVector(m.m_normals[i]).normalized : Vector3.zero);
 					if (hasUV) uv.Add(i < m.m_uv.Length ? m.m_uv[i] : Vector2.zero);
 					if (hasT)
 					{
 						Vector4 q = i < m.m_tangents.Length ? m.m_tangents[i] : new Vector4(0, 0, 0, 0);
-						Vector3 d = new Vector3(q.x, q.y, q.z);
-						if (useMatrices) d = x.MultiplyVector(d).normalized;
+						Vector3 d = x.MultiplyVector(new Vector3(q.x, q.y, q.z)).normalized;
 						t.Add(new Vector4(d.x, d.y, d.z, q.w));
 					}
 				}
