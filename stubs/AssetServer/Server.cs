@@ -33,6 +33,7 @@ namespace AssetServer
 		string root, user, password, reports;
 		int reportCount;
 
+		public bool quiet;
 		public int Port { get; private set; }
 		public string Url { get { return "http://127.0.0.1:" + Port; } }
 
@@ -113,7 +114,7 @@ namespace AssetServer
 				c.Response.Close();
 			}
 			catch (Exception) { }
-			Console.WriteLine(req.HttpMethod + " " + req.Url.AbsolutePath + " " + status);
+			if (!quiet) Console.WriteLine(req.HttpMethod + " " + req.Url.AbsolutePath + " " + status);
 		}
 
 		bool Authorized(string header)
