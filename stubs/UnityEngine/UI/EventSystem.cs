@@ -41,7 +41,7 @@ namespace UnityEngine.EventSystems
 	{
 		Selectable m_pressed;
 
-		internal override void OnEngineUpdate()
+		void Update()
 		{
 			Vector2 p = Input.mousePosition;
 			if (Input.GetMouseButtonDown(0)) m_pressed = Under(p);

@@ -34,7 +34,7 @@ namespace UnityEngine.UI
 		}
 
 		// The scrollbar and the content follow each other, as the scrollbar's listener does in Unity.
-		internal override void OnEngineUpdate()
+		void LateUpdate()
 		{
 			if (verticalScrollbar == null) return;
 			if (verticalScrollbar.value != m_bar) verticalNormalizedPosition = verticalScrollbar.value;
