@@ -657,7 +657,7 @@ namespace SOLRIVEL
                 if (m_keyindex >= uistate.keys.Count)
                 {
                     // if  Trigger play once
-                    if (uistate.repeat == UIObjectState.RepeatType.Once)
+                    if (uistate.repeat == UIObjectState.RepeatType.None)
                     {
                         // Making current equal to target is what stops Update. After this, only
                         // another SetState call moves the object.

@@ -231,6 +231,7 @@ namespace UnityEngine
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + "\n" + exception.StackTrace, null); }
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+		public static void LogFormat(Object context, string format, params object[] args) { Log(string.Format(format, args), context); }
 		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void Break() { Write(LogType.Log, "Debug.Break()", null); }
