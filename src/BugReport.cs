@@ -76,6 +76,8 @@ public class BugReport : MonoBehaviour {
         // Clears the previous capture so an earlier screenshot is not attached to this report.
         m_image = null;
 
+        GetDeviceInformation();
+
         if (m_takeScreenshot) {
             StartCoroutine(CaptureScreen());
         }

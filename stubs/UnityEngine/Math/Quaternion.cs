@@ -44,7 +44,8 @@ namespace UnityEngine
 		{
 			float d = (float)(rad * (180.0 / Math.PI) % 360.0);
 			if (d < 0f) d += 360f;
-			return d >= 360f ? 0f : d;
+			// -0 (from Asin(-0)) is returned as 0, as Unity prints it.
+			return d >= 360f || d == 0f ? 0f : d;
 		}
 
 		public static Quaternion Euler(float x, float y, float z)
