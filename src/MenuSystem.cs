@@ -159,6 +159,7 @@ public class MenuSystem : MonoBehaviour {
 			SetState (start_state);
 		} else {
 			start_state = menu_states_array [0]; 			//  Pick the first one if no start state is chosen
+			SetState (start_state);
 		}
 
 		if (DEBUG) {

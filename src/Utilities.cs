@@ -166,7 +166,7 @@ public class Utilities : MonoBehaviour
 
   public void StartIdle()
   {
-    MenuSystem.SetState("Menu_Idle");
+    MenuSystem.SetState("Empty_MenuState");
   }
 
   /// <summary>
