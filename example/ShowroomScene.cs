@@ -103,7 +103,8 @@ public static class ShowroomScene
 		probes.AddComponent<ReflectionProbeManager>();
 		probes.AddComponent<ReflectionProbe>();
 
-		// The menu states on the MenuSystem object, each with its panel of swatches.
+		// The menu states on the MenuSystem object, each with its panel of swatches; the idle state hides the
+		// backdrop that stands behind any open menu.
 		Empty_MenuState empty = State<Empty_MenuState>(menu, Panel("MenuBackground", 0.6f));
 
 		GameObject paintPanel = Panel("PaintPanel", 0.5f);
