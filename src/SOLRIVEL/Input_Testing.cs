@@ -21,7 +21,7 @@ namespace SOLRIVEL
 		void Start()
 		{
 			// listen to events
-			Input_Handler.OnDoubleTap += SelectTargetObject;
+			Input_Touch.OnDoubleTapDown += SelectTargetObject;
 			Input_Touch.OnTwist += RotateObject;
 			
 			// set initial target object to look at

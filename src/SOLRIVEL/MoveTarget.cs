@@ -87,9 +87,6 @@ public class MoveTarget : MonoBehaviour {
 		// Get the key directions on the target's local coordinate system.
 		Update_GetMovementDirection();
 
-		// Normalize
-		m_moveDirection = m_moveDirection.normalized;
-
 		if(m_moveDirection != Vector3.zero) {
 			m_targetMoveDirection = m_cameraObject.transform.TransformDirection(m_moveDirection);
 			// Dropping y and renormalising keeps the speed independent of camera pitch. For
@@ -144,6 +141,8 @@ public class MoveTarget : MonoBehaviour {
 		// If any key is pressed, get the direction.
 		if(Input.anyKey) {
 			m_AnyKeyDown = true;
+			// Keys give the direction afresh each frame, unless a GUI button holds its own.
+			if(!m_buttonDown) { m_moveDirection = Vector3.zero; }
 
 			// Forward and backward held together cancel to z 0. The same holds for left and right
 			// on x.
