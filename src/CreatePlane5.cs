@@ -600,15 +600,15 @@ public class CreatePlane5 : MonoBehaviour
 			}
 			// Use existing UVs, but override the X coords
 			else if (use_u && !use_v){
-				uvs[tris[i]] = new Vector2(p.x * texture_scale.z, mesh.uv[tris[i]].y) + texture_offset;
-				uvs[tris[i+1]] = new Vector2(p2.x * texture_scale.z, mesh.uv[tris[i+1]].y) + texture_offset;
-				uvs[tris[i+2]] = new Vector2(p3.x * texture_scale.z, mesh.uv[tris[i+2]].y) + texture_offset;
+				uvs[tris[i]] = new Vector2(p.x * texture_scale.z + texture_offset.x, mesh.uv[tris[i]].y);
+				uvs[tris[i+1]] = new Vector2(p2.x * texture_scale.z + texture_offset.x, mesh.uv[tris[i+1]].y);
+				uvs[tris[i+2]] = new Vector2(p3.x * texture_scale.z + texture_offset.x, mesh.uv[tris[i+2]].y);
 			}
 			// Use existing UVs, but override the Y coords
 			else if (!use_u && use_v){
-				uvs[tris[i]] = new Vector2(mesh.uv[tris[i]].x, p.y * texture_scale.z) + texture_offset;
-				uvs[tris[i+1]] = new Vector2(mesh.uv[tris[i+1]].x, p2.y * texture_scale.z) + texture_offset;
-				uvs[tris[i+2]] = new Vector2(mesh.uv[tris[i+2]].x, p3.y * texture_scale.z) + texture_offset;
+				uvs[tris[i]] = new Vector2(mesh.uv[tris[i]].x, p.y * texture_scale.z + texture_offset.y);
+				uvs[tris[i+1]] = new Vector2(mesh.uv[tris[i+1]].x, p2.y * texture_scale.z + texture_offset.y);
+				uvs[tris[i+2]] = new Vector2(mesh.uv[tris[i+2]].x, p3.y * texture_scale.z + texture_offset.y);
 			}
 			// Override both X & Y coords
 			else {
@@ -653,7 +653,7 @@ public class CreatePlane5 : MonoBehaviour
 		size.y = ur.y - ll.y;
 
 		// 4. Generate the plane mesh
-		CreateMesh();
+		Create();
 
 		// Debug the Normals
 		if (DEBUG) {

@@ -91,6 +91,29 @@ public class ResourceHandler5 : UnitySingleton<ResourceHandler5>
 		if(m_automaticCacheClearing) InvokeRepeating( "CheckCache", m_checkCacheDuration, m_checkCacheDuration );
 	}
 	
+	/// <summary>
+	/// Clears the files cached under persistentDataPath/assets that no asset requested in this session uses.
+	/// </summary>
+	void CheckCache()
+	{
+		string folder = Application.persistentDataPath + "/assets";
+		if(!Directory.Exists(folder)) return;
+		List<string> used = new List<string>();
+		foreach(ResourceItem item in m_assetBundles)
+		{
+			used.Add(Path.GetFullPath(item.GetManifestPath()));
+			used.Add(Path.GetFullPath(item.GetXmlPath()));
+			used.Add(Path.GetFullPath(item.GetAssetBundlePath()));
+			used.Add(Path.GetFullPath(item.GetImagePath()));
+		}
+		foreach(string file in Directory.GetFiles(folder))
+		{
+			if(used.Contains(Path.GetFullPath(file))) continue;
+			if(ResourceHandler5.DEBUG) Debug.Log("[ResH] CheckCache(): removing unused " + file, gameObject);
+			File.Delete(file);
+		}
+	}
+	
 	public void OnLoadedEvent( )
 	{
 		// Only an empty inspector value is filled from the "server" property; a host set in the

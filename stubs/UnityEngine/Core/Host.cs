@@ -28,7 +28,10 @@ namespace UnityEngine
 		// Clears the scene, time, input and pending work, as a fresh player start.
 		public static void Reset()
 		{
-			foreach (GameObject go in s_objects.ToArray()) go.m_destroyed = true;
+			foreach (GameObject go in s_objects.ToArray()) {
+				go.m_destroyed = true;
+				foreach (Component c in go.m_components) c.m_destroyed = true;
+			}
 			s_objects.Clear();
 			s_coroutines.Clear();
 			s_invokes.Clear();
