@@ -285,13 +285,16 @@ public class ItemPlacement : MonoBehaviour {
 		if (target_button_obj == null)
 		return;
 
+		Text txt = target_button_obj.GetComponentInChildren<Text>();
+		if (txt != null)
+		txt.text = new_text;
+
 		Image img = target_button_obj.GetComponent<Image>();
 
 		if (img == null)
 		return;
 
-		// Sprites change only when both images are set; the new_text argument is never shown on
-		// the button.
+		// Sprites change only when both images are set.
 		if(pickup_image == null || drop_image == null)
 		return;
 

@@ -279,7 +279,7 @@ public class TransformController : MonoBehaviour
     {
         if (m_targetObject == null) { return; }
 
-        m_targetObject.transform.localEulerAngles = new Vector3(x, m_targetObject.transform.rotation.eulerAngles.y, m_targetObject.transform.rotation.eulerAngles.z);
+        m_targetObject.transform.rotation = Quaternion.Euler(x, m_targetObject.transform.rotation.eulerAngles.y, m_targetObject.transform.rotation.eulerAngles.z);
     }
 
     public void RotationY(float y)
