@@ -86,11 +86,9 @@ public class Utilities : MonoBehaviour
 
     if (number >= 1000000)
     {
-      // Splits the decimal digits by position, so 1234567 gives "1,234,567"; the branch assumes
-      // exactly seven digits, and negative numbers skip every branch and come back ungrouped.
-      formattedString = number.ToString().Substring(0, 1) + "," + 
-        number.ToString().Substring(1, 3) + "," + 
-        number.ToString().Substring(4);
+      // The thousands above the last three digits are grouped the same way, so 12345678 gives
+      // "12,345,678"; negative numbers skip every branch and come back ungrouped.
+      formattedString = AddComasToNumber(number / 1000) + "," + (number % 1000).ToString("000");
     }
     else if (number >= 100000)
     {

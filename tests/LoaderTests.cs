@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -182,8 +183,26 @@ public class LoaderTests
 			Make<RectTransform>(n, sorter.transform).localPosition = new Vector3(960f, 540f, n == "Near" ? -200f : n == "Far" ? 500f : 100f);
 
 		Slider slider = Make<Slider>("Slider");
-		slider.value = 0.3f;
+		slider.value = 0.5f;
 		SliderResetButton reset = Make<SliderResetButton>("Reset", slider.transform);
+		SliderTextMatch match = Make<Text>("Value", slider.transform).gameObject.AddComponent<SliderTextMatch>();
+		match.m_enableSteps = true;
+		match.m_valueSteps = 0.25f;
+		match.m_suffix = " m";
+		slider.onValueChanged.AddListener(match.UpdateValue);
+
+		Camera ortho = Make<Camera>("Ortho");
+		ortho.orthographic = true;
+		ortho.transform.position = new Vector3(0f, 0f, -10f);
+		GameObject target = new GameObject("Target");
+		target.transform.position = new Vector3(8.8889f / 2f, 2.5f, 0f);
+		UIFollowObject follow = Make<UIFollowObject>("Tag", Make<Canvas>("Hud").transform);
+		follow.gameObject.AddComponent<RectTransform>();
+		follow.m_camera = ortho;
+		follow.m_targetObject = target;
+
+		SortHierarchy sort = Make<SortHierarchy>("Parts");
+		foreach (string n in new[] { "Wheel", "Body", "Axle" }) Make<Transform>(n, sort.transform);
 
 		GameObject lamp = new GameObject("Lamp");
 		lamp.AddComponent<Light>();
@@ -205,9 +224,21 @@ public class LoaderTests
 		// Nearest last, drawn on top.
 		Assert.Equal(new[] { "Far", "Mid", "Near" }, new[] { sorter.transform.GetChild(0).name, sorter.transform.GetChild(1).name, sorter.transform.GetChild(2).name });
 
+		Assert.Equal("0.5 m", match.m_labelText.text);
 		slider.value = 0.9f;
+		Assert.Equal(1f, slider.value);
+		Assert.Equal("1 m", match.m_labelText.text);
 		reset.OnResetButtonClick();
-		Assert.Equal(0.3f, slider.value);
+		Assert.Equal(0.5f, slider.value);
+		Assert.Equal("0.5 m", match.m_labelText.text);
+
+		Assert.True(Vector2.Distance(new Vector2(480f, 270f), ((RectTransform)follow.transform).anchoredPosition) < 0.1f);
+		target.transform.position = Vector3.zero;
+		Host.Step();
+		Assert.True(((RectTransform)follow.transform).anchoredPosition.magnitude < 0.1f);
+
+		sort.SortChildren();
+		Assert.Equal(new[] { "Axle", "Body", "Wheel" }, new[] { sort.transform.GetChild(0).name, sort.transform.GetChild(1).name, sort.transform.GetChild(2).name });
 
 		Assert.Equal("Lamp", tc.m_targetObjectName.text);
 		Assert.Equal(40f, tc.m_rotationY.value, 3);
@@ -246,6 +277,38 @@ public class LoaderTests
 		Assert.Equal(-1f, world.yMin, 3);
 		Assert.Equal(4f, world.width, 3);
 		Assert.Equal(2f, world.height, 3);
+
+		Assert.Equal("999", Utilities.AddComasToNumber(999));
+		Assert.Equal("1,234", Utilities.AddComasToNumber(1234));
+		Assert.Equal("123,456", Utilities.AddComasToNumber(123456));
+		Assert.Equal("1,000,000", Utilities.AddComasToNumber(1000000));
+		Assert.Equal("12,345,678", Utilities.AddComasToNumber(12345678));
+		Assert.Equal("2,147,483,647", Utilities.AddComasToNumber(int.MaxValue));
+		Assert.True(Utilities.CompareLists(new List<int> { 1, 2, 3 }, new List<int> { 3, 1, 2 }));
+		Assert.False(Utilities.CompareLists(new List<int> { 1, 2 }, new List<int> { 1, 3 }));
+
+		GameObject panel = GameObject.CreatePrimitive(PrimitiveType.Quad);
+		panel.layer = 8;
+		Assert.True(Utilities.IsInLayerMask(panel, 1 << 8));
+		Assert.False(Utilities.IsInLayerMask(panel, 1 << 9));
+		Utilities.SetTransparency(panel, 0.25f);
+		Assert.Equal(0.25f, panel.GetComponent<Renderer>().material.color.a);
+		panel.GetComponent<Renderer>().material.shader = Shader.Find("Custom/DiffuseMix");
+		Utilities.SetShaderMix(panel, 1f, 2f);
+		Host.Run(0.25f);
+		Assert.InRange(panel.GetComponent<Renderer>().material.GetFloat("_Mix"), 0.4f, 0.6f);
+		Host.Run(0.35f);
+		Assert.Equal(1f, panel.GetComponent<Renderer>().material.GetFloat("_Mix"));
+		Assert.Null(panel.GetComponent<Utilities>());
+
+		Make<Utilities>("Utilities").FadeDeactivate(panel, 0.5f);
+		Host.Run(0.3f);
+		Assert.True(panel.activeSelf);
+		Assert.InRange(panel.GetComponent<Renderer>().material.color.a, 0.001f, 0.2f);
+		Host.Run(0.3f);
+		Assert.False(panel.activeSelf);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<Utilities>());
+		Assert.Empty(Host.exceptions);
 	}
 
 	[Fact]
