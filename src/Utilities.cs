@@ -164,7 +164,7 @@ public class Utilities : MonoBehaviour
 
   public void StartIdle()
   {
-    MenuSystem.SetState("Menu_Idle");
+    MenuSystem.SetState("Empty_MenuState");
   }
 
   /// <summary>
