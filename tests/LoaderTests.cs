@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using SOLRIVEL;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -167,6 +168,58 @@ public class LoaderTests
 		Assert.True(Vector3.Distance(new Vector3(4f, 0f, 0f), car.transform.position) < 1e-4f);
 		Assert.Equal(90f, car.transform.eulerAngles.y, 3);
 		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt")));
+		Assert.Empty(Host.exceptions);
+	}
+
+	static void Mouse(float x, float y, bool down)
+	{
+		Input.mousePosition = new Vector3(x, y, 0f);
+		Input.SetMouseButton(0, down);
+		Host.Step();
+	}
+
+	[Fact]
+	public void Tap_through_CameraHit_toggles_an_item_and_balls_are_tossed_in_turn()
+	{
+		Input_Touch.OnTap = null;
+		new GameObject("Input").AddComponent<Input_Touch>().m_emulateMouse = true;
+		GameObject door = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		door.layer = 8;
+		InteractiveItem item = door.AddComponent<InteractiveItem>();
+		item.m_OffPosition = new Vector3(0f, 1f, 0f);
+		item.m_OnPosition = new Vector3(2f, 1f, 0f);
+		item.m_OnRotation = Quaternion.Euler(0f, 90f, 0f);
+		GameObject ball = GameObject.CreatePrimitive(PrimitiveType.Sphere);
+		ball.AddComponent<Rigidbody>().useGravity = false;
+		Resources.Register("Ball", ball);
+		CameraHit hitter = Make<Camera>("Camera").gameObject.AddComponent<CameraHit>();
+		hitter.transform.position = new Vector3(0f, 1f, -5f);
+		hitter.m_layerMaskView = hitter.m_layerMaskTap = 1 << 8;
+		hitter.m_ballPrefab = ball;
+		hitter.m_maxBalls = 2;
+		Host.Step();
+		Assert.Equal(new Vector3(0f, 1f, 0f), door.transform.position);
+		Assert.False(hitter.m_hitNormal2.activeSelf);
+		Assert.True(Vector3.Distance(new Vector3(0f, 1f, -0.625f), hitter.m_hitNormal.transform.position) < 1e-3f);
+
+		Mouse(960f, 540f, true);
+		Mouse(960f, 540f, false);
+		Assert.True(hitter.m_hitNormal2.activeSelf);
+		Host.Run(0.5f);
+		Assert.InRange(door.transform.position.x, 0.5f, 1.5f);
+		Host.Run(0.6f);
+		Assert.Equal(new Vector3(2f, 1f, 0f), door.transform.position);
+		Assert.Equal(90f, door.transform.eulerAngles.y, 3);
+		Assert.True(item.m_currentState);
+
+		hitter.TossBall();
+		hitter.TossBall();
+		hitter.TossBall();
+		Assert.Equal(new[] { "Ball 0", "Ball 1" }, hitter.m_balls.ConvertAll(b => b.name));
+		Assert.Equal(1, hitter.m_ballIndex);
+		Host.Run(0.5f);
+		Assert.Equal(-4.5f, hitter.m_balls[1].transform.position.z, 1);
+		Assert.Equal(-4f, hitter.m_balls[0].transform.position.z, 1);
 		Assert.Empty(Host.exceptions);
 	}
 
