@@ -44,7 +44,7 @@ public static class Color_Extensions
 
 
 	// SOURCE: Mathfx
-	public static Color Hermite( Color from, Color to, float t )
+	public static Color Hermite( this Color from, Color to, float t )
 	{
 		// Each channel, alpha included, is eased separately with the same t.
 		Color new_color = from;
@@ -55,7 +55,7 @@ public static class Color_Extensions
 		return new_color;
 	}
 	// SOURCE: Mathfx
-	public static Color Sinerp( Color from, Color to, float t )
+	public static Color Sinerp( this Color from, Color to, float t )
 	{
 		Color new_color = from;
 		new_color.r = Mathfx.Sinerp( from.r, to.r, t );
@@ -65,7 +65,7 @@ public static class Color_Extensions
 		return new_color;
 	}
 	// SOURCE: Mathfx
-	public static Color Coserp( Color from, Color to, float t )
+	public static Color Coserp( this Color from, Color to, float t )
 	{
 		Color new_color = from;
 		new_color.r = Mathfx.Coserp( from.r, to.r, t );
@@ -75,7 +75,7 @@ public static class Color_Extensions
 		return new_color;
 	}
 	// SOURCE: Mathfx
-	public static Color Berp( Color from, Color to, float t )
+	public static Color Berp( this Color from, Color to, float t )
 	{
 		Color new_color = from;
 		new_color.r = Mathfx.Berp( from.r, to.r, t );
@@ -85,7 +85,7 @@ public static class Color_Extensions
 		return new_color;
 	}
 	// SOURCE: Mathfx
-	public static Color Bounce( Color from, Color to, float t )
+	public static Color Bounce( this Color from, Color to, float t )
 	{
 		Color new_color = from;
 		// Here t is eased once, and that eased value drives a plain Lerp for every channel.

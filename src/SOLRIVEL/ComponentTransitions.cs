@@ -47,9 +47,7 @@ public class ComponentTransitions : MonoBehaviour {
 
 	// Return the state reference associated with this index.
 	public ComponentTransitionState GetState(int state_index) {
-		// Only indices 1 to Count-1 are accepted. Index 0 and negative values return null, so the
-		// first state can't be reached by index.
-		if(state_index > 0 && state_index < m_states.Count) {
+		if(state_index >= 0 && state_index < m_states.Count) {
 			return m_states[state_index];
 		}
 

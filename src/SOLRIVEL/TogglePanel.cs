@@ -184,6 +184,8 @@ namespace SOLRIVEL
 			// sprite.
 			UpdateButtonImage( m_buttonObj , m_buttonCloseImage );
 
+			UpdateTabColor( m_tabOpenColor );
+
 			if( m_autoClose )
 			{
 				StartCoroutine( AutoClose( m_autoCloseDuration ) );

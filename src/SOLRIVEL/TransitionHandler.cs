@@ -78,9 +78,8 @@ public class TransitionHandler : MonoBehaviour {
 
 	// Return the state reference associated with this index.
 	public TransitionState GetState(int state_index) {
-		// Only 1 to Count-1 are accepted, and the value is used as a 0-based index, unlike
-		// m_startState. Index 0 returns null.
-		if(state_index > 0 && state_index < m_states.Count) {
+		// The value is used as a 0-based index, unlike m_startState.
+		if(state_index >= 0 && state_index < m_states.Count) {
 			return m_states[state_index];
 		}
 

@@ -657,7 +657,7 @@ namespace SOLRIVEL
                 if (m_keyindex >= uistate.keys.Count)
                 {
                     // if  Trigger play once
-                    if (uistate.repeat == UIObjectState.RepeatType.Once)
+                    if (uistate.repeat == UIObjectState.RepeatType.None)
                     {
                         // Making current equal to target is what stops Update. After this, only
                         // another SetState call moves the object.
@@ -943,7 +943,7 @@ namespace SOLRIVEL
         }
 
 
-        private void Update_Bounce(RectTransform rect, UIObjectKeyFrame to, UIObjectKeyFrame from, float t, bool use_parent_rotation = false)
+        private void Update_Bounce(RectTransform rect, UIObjectKeyFrame from, UIObjectKeyFrame to, float t, bool use_parent_rotation = false)
         {
             if (to.enable_position)
             {
@@ -963,7 +963,7 @@ namespace SOLRIVEL
             if (to.enable_color) SetUIColor(from.color.Bounce(to.color, t));
         }
 
-        private void Update_Bounce(Transform trans, UIObjectKeyFrame to, UIObjectKeyFrame from, float t)
+        private void Update_Bounce(Transform trans, UIObjectKeyFrame from, UIObjectKeyFrame to, float t)
         {
             if (to.enable_position) trans.localPosition = from.position.Bounce(to.position, t);
             if (to.enable_rotation) trans.localRotation = Quaternion.Euler(from.eulerrotation.BounceAngle(to.eulerrotation, t));

@@ -122,4 +122,9 @@ namespace UnityEngine
 	public class GUILayer : Behaviour
 	{
 	}
+
+	// The listener that sits on a camera: only switched on and off.
+	public class AudioListener : Behaviour
+	{
+	}
 }
