@@ -3,11 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using SOLRIVEL;
 using SOLRIVEL.MVC;
+using SOLRIVEL.Architecture;
+using ArchScreen = SOLRIVEL.Architecture.Screen;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J11 UIObject states, J15 MVC start, J19 settings and start events; the ease, repeat and index rules.
+// J11 UIObject states, J12 transitions, J13 toggle panels, J14 screens, J15 MVC start, J19 settings and start
+// events; then the ease, repeat and index rules.
 public class FrameworkTests
 {
 	public FrameworkTests() { Host.Reset(); Debug.quiet = true; }
@@ -193,7 +196,7 @@ public class FrameworkTests
 			Host.Step();
 			Assert.False(info.activeSelf);
 
-			Screen.width = 1280;
+			UnityEngine.Screen.width = 1280;
 			Host.Step();
 			Host.Step();
 			Assert.Equal(new[] { "start", "loaded", "resized" }, raised);
@@ -202,10 +205,201 @@ public class FrameworkTests
 		finally
 		{
 			Application.dataPath = data_path;
-			Screen.width = 1920;
+			UnityEngine.Screen.width = 1920;
 			GameController.onStart -= started;
 			GameController.onLoaded -= loaded;
 			GameController.onResolutionChange -= resized;
 		}
+	}
+
+	[Fact]
+	public void TransitionHandler_runs_a_delayed_sequence_of_camera_and_component_states_and_saves_it()
+	{
+		GameObject go = new GameObject("camera", typeof(Camera));
+		Camera camera = go.GetComponent<Camera>();
+		go.AddComponent<Input_Camera>().m_targetCamera = camera;
+		Receiver receiver = go.AddComponent<Receiver>();
+		CameraTransitions cameras = go.AddComponent<CameraTransitions>();
+		cameras.m_camera = camera;
+		go.SendMessage("Reset");
+		ComponentTransitions comps = go.AddComponent<ComponentTransitions>();
+		GameObject lamp = new GameObject("lamp");
+		Receiver light = lamp.AddComponent<Receiver>();
+		ComponentTransitionState hide = new ComponentTransitionState { name = "hide", duration = 0.5f };
+		hide.pre.Add(new ComponentTransitionItem { gameobject = lamp, gameobject_toggle = true, component = light, toggle = false });
+		hide.post.Add(new ComponentTransitionItem { gameobject = lamp, gameobject_toggle = false });
+		comps.m_states.Add(hide);
+		GameObject panel = new GameObject("panel");
+		UIObject ui = Tweened(panel, UIObjectState.RepeatType.None, Key(0f, 0f), Key(5f, 0.3f));
+		TransitionHandler handler = go.AddComponent<TransitionHandler>();
+		handler.m_UIObject = ui;
+		handler.m_states.Add(new TransitionState { name = "go", delay = 0.5f, duration = 1.5f, uiobject_index = 1, camera_index = 2, comp_index = 1,
+			pre_callback_obj = go, pre_callback_method = "Done", pre_callback_args = "pre", post_callback_obj = go, post_callback_method = "Done", post_callback_args = "post" });
+		Host.Step(0.1f);
+
+		handler.SetState(0);
+		Host.Run(0.3f, 0.1f);
+		Assert.Empty(receiver.got);
+		Host.Run(0.3f, 0.1f);
+		Assert.Equal(new[] { "pre" }, receiver.got);
+		Assert.Equal(0, ui.m_targetState);
+		Assert.False(light.enabled);
+		Assert.True(lamp.activeSelf);
+		Host.Run(0.6f, 0.1f);
+		Assert.False(lamp.activeSelf);
+		Assert.Equal(5f, panel.transform.localPosition.x, 3);
+		Assert.Equal(new[] { "pre" }, receiver.got);
+		Host.Run(1f, 0.1f);
+		Assert.Equal(new[] { "pre", "post" }, receiver.got);
+		Assert.False(camera.orthographic);
+		Host.Run(1.5f, 0.1f);
+		Assert.True(camera.orthographic);
+		Assert.Equal(1, cameras.m_currentState);
+		Assert.Equal(0.2f, camera.projectionMatrix.m11, 4);
+
+		string file = TempFile("transitions.xml");
+		handler.Save(file);
+		handler.m_states = new List<TransitionState>();
+		handler.Load(file);
+		Assert.Equal(0.5f, handler.GetState("GO").delay);
+		Assert.Equal(2, handler.m_states[0].camera_index);
+		Assert.Null(handler.m_states[0].pre_callback_obj);
+		cameras.Save(file);
+		cameras.m_states = new List<CameraTransitionState>();
+		cameras.Load(file);
+		Assert.Equal(0.2f, cameras.GetState("Default Orthographic").projectionMatrix.m11, 4);
+		comps.Save(file);
+		comps.Load(file);
+		Assert.True(comps.GetState(0).pre[0].gameobject_toggle);
+		GameController.onResolutionChange -= cameras.OnResolutionChange;
+		Assert.Empty(Host.exceptions);
+	}
+
+	static T Staged<T>(string name, Transform parent, params string[] states) where T : Component
+	{
+		GameObject go = new GameObject(name, typeof(RectTransform));
+		go.transform.SetParent(parent);
+		UIObject ui = go.AddComponent<UIObject>();
+		foreach (string state in states) ui.m_states.Add(new UIObjectState { name = state });
+		return go.AddComponent<T>();
+	}
+
+	static TogglePanel Panel(string name, Transform parent, TogglePanelGroup group)
+	{
+		TogglePanel panel = Staged<TogglePanel>(name, parent, "open", "close");
+		panel.m_tabImage = new GameObject("tab", typeof(Image)).GetComponent<Image>();
+		panel.m_tabOpenColor = Color.green;
+		panel.m_tabCloseColor = Color.grey;
+		panel.m_panelBody = new GameObject("body");
+		panel.m_togglePanelGroup = group;
+		panel.m_edgeType = group == null ? RectTransform.Edge.Left : RectTransform.Edge.Right;
+		return panel;
+	}
+
+	[Fact]
+	public void TogglePanel_opens_closes_auto_closes_and_its_group_keeps_one_on_top()
+	{
+		GameObject root = new GameObject("canvas", typeof(RectTransform));
+		GameObject group_go = new GameObject("group", typeof(RectTransform));
+		group_go.transform.SetParent(root.transform);
+		TogglePanelGroup group = group_go.AddComponent<TogglePanelGroup>();
+		TogglePanel panel = Panel("lone", root.transform, null), a = Panel("a", group_go.transform, group), b = Panel("b", group_go.transform, group);
+		panel.m_autoClose = true;
+		panel.m_autoCloseDuration = 1f;
+		Host.Step(0.1f);
+
+		panel.SetToggle();
+		Assert.True(panel.m_panelState);
+		Assert.Equal("open", panel.m_UIObject.m_states[panel.m_UIObject.m_targetState].name);
+		Assert.Equal(Color.green, panel.m_tabImage.color);
+		Host.Run(1.1f, 0.1f);
+		Assert.False(panel.m_panelState);
+		Assert.Equal(Color.grey, panel.m_tabImage.color);
+		panel.SetToggle();
+		Assert.Equal(Color.green, panel.m_tabImage.color);
+		panel.SetToggle();
+		Assert.False(panel.m_panelState);
+
+		Input_Touch.OnSwipe(new TouchItem { points2 = new List<Vector2> { new Vector2(200f, 500f) }, abs_delta = new Vector2(300f, 20f) });
+		Assert.False(panel.m_panelState);
+		Input_Touch.OnSwipe(new TouchItem { points2 = new List<Vector2> { new Vector2(2f, 500f) }, abs_delta = new Vector2(300f, 20f) });
+		Assert.True(panel.m_panelState);
+		Assert.False(a.m_panelState);
+
+		a.SetToggle();
+		Assert.True(a.m_panelState && b.m_panelState);
+		Assert.Equal(a.transform, group_go.transform.GetChild(1));
+		Assert.True(a.m_panelBody.activeSelf);
+		Assert.False(b.m_panelBody.activeSelf);
+		b.SetToggle();
+		Assert.Equal(b.transform, group_go.transform.GetChild(1));
+		Assert.False(a.m_panelBody.activeSelf);
+		b.SetToggle();
+		Assert.False(a.m_panelState || b.m_panelState);
+		Assert.Null(group.m_currentPanel);
+		root.SetActive(false);
+		Assert.Empty(Host.exceptions);
+	}
+
+	static T Node<T>(string name, Transform parent = null) where T : ArchScreen
+	{
+		T screen = Staged<T>(name, parent, "in", "out");
+		screen.activeUIObjects = new List<UIObject>();
+		screen.inactiveUIObjects = new List<UIObject>();
+		screen.activeScreens = new List<ArchScreen>();
+		screen.inactiveScreens = new List<ArchScreen>();
+		return screen;
+	}
+
+	static string Shown(ArchScreen screen) { UIObject ui = screen.uiObject; return ui.m_targetState < 0 ? null : ui.m_states[ui.m_targetState].name; }
+
+	[Fact]
+	public void A_screen_tree_switches_in_and_out_and_an_overlay_reports_its_close()
+	{
+		ArchScreen root = Node<ArchScreen>("root");
+		StateScreen child = Node<StateScreen>("child", root.transform);
+		OverlayScreen overlay = Node<OverlayScreen>("overlay", root.transform);
+		ScreenPopout popout = Node<ScreenPopout>("popout", root.transform);
+		root.activeScreens.Add(child);
+		root.inactiveScreens.Add(overlay);
+		int closed = 0;
+		overlay.OnOverlayClose += () => closed++;
+		Host.Step();
+
+		root.SetElements(true);
+		Assert.Equal("in", Shown(root));
+		Assert.Equal("in", Shown(child));
+		Assert.Null(Shown(overlay));
+		root.SetElements(false);
+		Assert.Equal("out", Shown(child));
+		Assert.Equal("out", Shown(overlay));
+		Assert.Equal(1, closed);
+		Assert.Same(overlay, root.GetScreen<OverlayScreen>());
+		Assert.Null(root.GetScreen<ScreenPopout>());
+
+		popout.transform.SetAsFirstSibling();
+		popout.SetSelected();
+		Assert.Equal("in", Shown(popout));
+		Assert.Equal(popout.transform, root.transform.GetChild(2));
+
+		GameObject prefab = new GameObject("item", typeof(RectTransform));
+		ScreenButton template = prefab.AddComponent<ScreenButton>();
+		Assert.Equal(3, ArchScreen.AdjustList(template, child.transform, 3).Count);
+		List<ScreenButton> buttons = ArchScreen.AdjustList(template, child.transform, 1);
+		Assert.Single(buttons);
+		Assert.Equal(1, child.transform.childCount);
+		ScreenButton button = buttons[0];
+		button.uiObjects = new List<UIObject>();
+		button.selectionButton = button.gameObject.AddComponent<Button>();
+		button.SetShow();
+		button.SelectToggle();
+		Assert.Equal(ButtonState.Selected, button.buttonState);
+		button.VisibilityToggle();
+		Assert.Equal(ButtonState.Hide, button.buttonState);
+		Assert.False(button.selectionButton.interactable);
+		button.SetDisabled();
+		button.VisibilityToggle();
+		Assert.Equal(ButtonState.Disabled, button.buttonState);
+		Assert.Empty(Host.exceptions);
 	}
 }
