@@ -1,6 +1,7 @@
 // The showroom scene as the Unity scene holds it, built in code with the project's classes: two cameras,
-// the top bar, the menu states and their panels, the car with its parts and hotspots. Boxes with
-// materials named after their colour stand in for the art.
+// the top bar, the menu states and their panels, the car with its parts and hotspots, the interior/exterior
+// camera. Boxes with materials named after their colour stand in for the art. The levels the scene swatches
+// load hold only their environment; the showroom outlives them (DontDestroyOnLoad).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,13 +9,20 @@ public static class ShowroomScene
 {
 	public const int MenuLayer = 5, HotspotLayer = 8;
 	static Dictionary<string, Material> s_materials;
+	static Transform s_ui;
+	static readonly string[] s_levels = { "Studio", "Outdoor" }, s_floors = { "White Floor", "Green Grass" };
 	static readonly Dictionary<string, Color> s_colours = new Dictionary<string, Color> {
 		{ "White", Color.white }, { "Black", Color.black }, { "Red", Color.red }, { "Blue", Color.blue }, { "Green", Color.green }, { "Yellow", Color.yellow } };
 
 	public static void Build()
 	{
 		s_materials = new Dictionary<string, Material>();
+		s_ui = new GameObject("UI").transform;
 		LayerMask.SetLayerName(HotspotLayer, "Hotspots");
+		for (int i = 0; i < s_levels.Length; i++) {
+			string level = s_levels[i], floor = s_floors[i];
+			Host.RegisterLevel(level, () => Environment(level, floor));
+		}
 
 		// Cameras: the menu is seen by an orthographic camera, the car by the main camera.
 		Camera menuCam = new GameObject("MenuCamera").AddComponent<Camera>();
@@ -24,8 +32,6 @@ public static class ShowroomScene
 		menuCam.depth = 1f;
 		Camera carCam = new GameObject("CarCamera").AddComponent<Camera>();
 		carCam.tag = "MainCamera";
-		carCam.transform.position = new Vector3(100f, 2f, -8f);
-		carCam.transform.LookAt(new Vector3(100f, 0.6f, 0f));
 		InputHandler4 input = new GameObject("InputHandler").AddComponent<InputHandler4>();
 		input.cameras = new InputCameraItem[] {
 			new InputCameraItem(menuCam, 1 << MenuLayer), new InputCameraItem(carCam, 1 << HotspotLayer) };
@@ -49,6 +55,9 @@ public static class ShowroomScene
 		carT.position = new Vector3(100f, 0f, 0f);
 		car.bodyRenderers.Add(Box("Body", carT, new Vector3(0f, 0.6f, 0f), new Vector3(4f, 0.8f, 1.8f), "Yellow", -1).GetComponent<Renderer>());
 		car.seatRenderers.Add(Box("Seats", carT, new Vector3(-0.3f, 0.9f, 0f), new Vector3(1f, 0.4f, 1.4f), "Black Leather", -1).GetComponent<Renderer>());
+		car.leftDoor = Box("LeftDoor", carT, new Vector3(0.2f, 0.6f, -0.92f), new Vector3(1.1f, 0.6f, 0.05f), "Yellow", -1);
+		car.bodyRenderers.Add(car.leftDoor.GetComponent<Renderer>());
+		Clips(car.leftDoor, "Left Door Open", 1.2f, "Left Door Close", 1f);
 		car.dashRenderers.Add(Box("Dash", carT, new Vector3(0.5f, 1f, 0f), new Vector3(0.2f, 0.2f, 1.6f), "Black Plastic", -1).GetComponent<Renderer>());
 		string[] wheelSets = { "Sport", "Classic", "Chrome" };
 		List<GameObject> wheelObjs = new List<GameObject>();
@@ -103,6 +112,24 @@ public static class ShowroomScene
 		probes.AddComponent<ReflectionProbeManager>();
 		probes.AddComponent<ReflectionProbe>();
 
+		// The orbit camera on the car camera (AutoConnectTBDragOrbitTarget hooks it up on Awake), CameraManager's
+		// targets and poses (distance, yaw, pitch), the camera's placeholder clips and the two view buttons.
+		CameraManager cameras = new GameObject("CameraManager").AddComponent<CameraManager>();
+		cameras.exteriorTarget = Target("ExteriorTarget", carT, new Vector3(0f, 0.6f, 0f));
+		cameras.interiorDriverTarget = Target("DriverTarget", carT, new Vector3(0f, 1.1f, -0.4f));
+		cameras.interiorPassengerTarget = Target("PassengerTarget", carT, new Vector3(0f, 1.1f, 0.4f));
+		cameras.driverInteriorDistYawPitch = new Vector3(0.3f, 90f, 5f);
+		cameras.enteringCarDistYawPitch = new Vector3(5f, -30f, 15f);
+		TBDragOrbit orbit = carCam.gameObject.AddComponent<TBDragOrbit>();
+		orbit.distance = orbit.maxDistance = 8f;
+		orbit.pitch = orbit.minPitch = 10f;
+		orbit.minDistance = 3f;
+		carCam.gameObject.AddComponent<AutoConnectTBDragOrbitTarget>();
+		Clips(carCam.gameObject, "Camera Enter Car", 3f, "Camera Exit Car", 2f);
+		GameObject inside = ViewButton("InteriorButton", 0.8f, InteriorExteriorButton.CameraModes.interior);
+		GameObject outside = ViewButton("ExteriorButton", 1.2f, InteriorExteriorButton.CameraModes.exterior);
+		outside.GetComponent<InteriorExteriorButton>().ToggleButton(true);
+
 		// The menu states on the MenuSystem object, each with its panel of swatches; the idle state hides the
 		// backdrop that stands behind any open menu.
 		Empty_MenuState empty = State<Empty_MenuState>(menu, Panel("MenuBackground", 0.6f));
@@ -132,13 +159,66 @@ public static class ShowroomScene
 			interior.dashColorButtons.Add(Swatch("Dash_" + dashes[i], interiorPanel, i, 1, dashes[i] + " Plastic", interior.dashColorMaterials));
 		}
 
+		// The scene swatches, and the overlay that covers the screen while a level loads (it fades in when enabled).
+		GameObject scenesPanel = Panel("ScenesPanel", 0.5f);
+		Scenes_MenuState scenes = State<Scenes_MenuState>(menu, scenesPanel);
+		scenes.interiorBtn = inside;
+		scenes.exteriorBtn = outside;
+		for (int i = 0; i < s_levels.Length; i++)
+			scenes.sceneButtons.Add(Swatch("Scene_" + s_levels[i], scenesPanel, i, 0, s_floors[i], null));
+		scenes.sceneNames.AddRange(s_levels);
+		GameObject overlay = Box("ScreenOverlay", menuCam.transform, new Vector3(0f, 0f, 1f), new Vector3(4f, 2.2f, 0.01f), "Black Overlay", -1);
+		overlay.GetComponent<Renderer>().sharedMaterial.color = new Color(0f, 0f, 0f, 0f);
+		GUI_Object fade = overlay.AddComponent<GUI_Object>();
+		overlay.SendMessage("Reset");
+		fade.transition_in.color.enabled = fade.transition_out.color.enabled = true;
+		fade.transition_in.color.color = Color.black;
+		fade.transition_out.color.color = new Color(0f, 0f, 0f, 0f);
+		fade.AutoDisable = fade.enabled = false;
+		scenes.screenOverlayObjs.Add(overlay);
+
 		// The swatches of the car's starting materials and wheels show as picked.
-		foreach (GameObject picked in new[] { paint.paintButtons[8], paint.stripePaintButtons[1], wheelState.wheelButtons[0], interior.seatColorButtons[0], interior.dashColorButtons[0] })
+		foreach (GameObject picked in new[] { paint.paintButtons[8], paint.stripePaintButtons[1], wheelState.wheelButtons[0], interior.seatColorButtons[0], interior.dashColorButtons[0], scenes.sceneButtons[0] })
 			picked.GetComponent<ButtonScale>().toggledOnStart = true;
 
 		State<Info_MenuState>(menu, Panel("InfoPanel", 0.2f));
 		State<Buy_MenuState>(menu, Panel("BuyPanel", 0.2f));
 		system.start_state = empty;
+
+		// The scene's objects outlive level loads; the first level's environment comes with them.
+		foreach (GameObject root in Object.FindObjectsOfType<GameObject>())
+			if (root.transform.parent == null) root.AddComponent<DontDestroyOnLoad>();
+		Environment(s_levels[0], s_floors[0]);
+	}
+
+	// A level's own objects: its floor and its reflection probe.
+	static void Environment(string level, string floor)
+	{
+		Box(level + "_Floor", null, new Vector3(100f, -0.05f, 0f), new Vector3(20f, 0.1f, 20f), floor, -1);
+		new GameObject(level + "_Probe").AddComponent<ReflectionProbe>();
+	}
+
+	static Transform Target(string name, Transform parent, Vector3 localPosition)
+	{
+		Transform target = new GameObject(name).transform;
+		target.SetParent(parent, false);
+		target.localPosition = localPosition;
+		return target;
+	}
+
+	static GameObject ViewButton(string name, float x, InteriorExteriorButton.CameraModes mode)
+	{
+		GameObject button = Box(name, s_ui, new Vector3(x, -0.85f, 0f), new Vector3(0.35f, 0.15f, 0.1f), "Black", MenuLayer);
+		button.AddComponent<InteriorExteriorButton>().cameraMode = mode;
+		return button;
+	}
+
+	// An Animation holding two blank clips of the given lengths (the scene's door and camera clips).
+	static void Clips(GameObject obj, string first, float first_length, string second, float second_length)
+	{
+		Animation anim = obj.AddComponent<Animation>();
+		anim.AddClip(new AnimationClip { name = first, length = first_length }, first);
+		anim.AddClip(new AnimationClip { name = second, length = second_length }, second);
 	}
 
 	static T State<T>(GameObject menu, GameObject panel) where T : Menu_State
@@ -166,10 +246,11 @@ public static class ShowroomScene
 		return Box(name, bar, new Vector3(-1.2f + 0.4f * index, 0f, 0f), new Vector3(0.35f, 0.15f, 0.1f), "Black", MenuLayer);
 	}
 
-	// A hidden menu panel (GUI_Object) below the top bar; its swatches are its children.
+	// A hidden menu panel (GUI_Object) below the top bar, under the UI root; its swatches are its children.
 	static GameObject Panel(string name, float y)
 	{
 		GameObject panel = new GameObject(name);
+		panel.transform.SetParent(s_ui);
 		panel.layer = MenuLayer;
 		panel.transform.position = new Vector3(0f, y, 0f);
 		Gui(panel);
