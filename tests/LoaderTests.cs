@@ -34,6 +34,13 @@ public class LoaderTests
 		Host.Step();
 	}
 
+	static void Mouse(float x, float y, bool down)
+	{
+		Input.mousePosition = new Vector3(x, y, 0f);
+		Input.SetMouseButton(0, down);
+		Host.Step();
+	}
+
 	static string Shown(BaseLoader l) { return l.lastLoadedObject != null && l.lastLoadedObject.activeSelf ? l.lastLoadedObject.name : null; }
 
 	[Fact]
@@ -85,7 +92,7 @@ public class LoaderTests
 		Assert.Equal(3, content.childCount);
 		Press(KeyCode.LeftArrow);
 		Press(KeyCode.LeftArrow);
-		Assert.Equal("Estate", Shown(ext));
+		Assert.Equal("Estate", Shown(ext)); // wrapped round from the first
 
 		content.GetChild(1).GetComponent<Button>().onClick.Invoke();
 		Assert.Equal("Coupe", Shown(ext));
@@ -147,7 +154,7 @@ public class LoaderTests
 		Host.Step();
 
 		placer.PickupDropTarget();
-		Assert.Equal("Drop Item", label.text);
+		Assert.Equal("Drop Item", label.text); // slip: the text was never shown
 		Assert.Same(placer.drop_image, button.sprite);
 		cam.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 		Host.Step();
@@ -171,11 +178,51 @@ public class LoaderTests
 		Assert.Empty(Host.exceptions);
 	}
 
-	static void Mouse(float x, float y, bool down)
+	[Fact]
+	public void Double_tap_opens_and_closes_an_interactable_and_a_tap_shows_its_tooltip()
 	{
-		Input.mousePosition = new Vector3(x, y, 0f);
-		Input.SetMouseButton(0, down);
+		// the click events are static: drop the handlers of earlier tests' objects
+		InputHandler4.singleClickEvent = null;
+		InputHandler4.doubleClickEvent = null;
+		InputHandler4.singleReleaseEvent = null;
+		InputHandler4.EnableClicks();
+		Camera cam = Make<Camera>("Camera");
+		cam.transform.position = new Vector3(0f, 1f, -5f);
+		Make<InputHandler4>("Input").cameras = new[] { new InputCameraItem(cam, 1 << 8) };
+		InteractableObject chest = Make<InteractableObject>("Chest");
+		GameObject lid = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		lid.layer = 8;
+		lid.transform.SetParent(chest.transform);
+		lid.transform.position = new Vector3(0f, 1f, 0f);
+		chest.openAnim = new AnimationClip { name = "Open", length = 1f };
+		chest.GetComponent<Animation>().AddClip(chest.openAnim, "Open");
+		chest.closeAnimIsOpenReversed = true;
+		chest.m_objectName = "Chest";
+		chest.m_infoMessage = Make<Text>("Tooltip");
+		chest.m_panel = Make<TogglePanel>("Info");
 		Host.Step();
+		Animation anim = chest.GetComponent<Animation>();
+
+		// The double tap cancels the tooltip its first tap started.
+		Mouse(960f, 540f, true); Mouse(960f, 540f, false);
+		Mouse(960f, 540f, true); Mouse(960f, 540f, false);
+		Assert.True(anim.IsPlaying("Open"));
+		Assert.Equal(1f, anim["Open"].speed);
+		Assert.False(InputHandler4.canClick);
+		Host.Run(2.5f);
+		Assert.Equal("", chest.m_infoMessage.text);
+		Assert.True(InputHandler4.canClick);
+
+		Mouse(960f, 540f, true); Mouse(960f, 540f, false);
+		Host.Run(2.1f);
+		Assert.Equal("Double tap to Close the Chest.", chest.m_infoMessage.text);
+		Assert.True(chest.m_panel.m_panelState);
+
+		Mouse(960f, 540f, true); Mouse(960f, 540f, false);
+		Mouse(960f, 540f, true); Mouse(960f, 540f, false);
+		Assert.True(anim.IsPlaying("Open"));
+		Assert.Equal(-1f, anim["Open"].speed);
+		Assert.Empty(Host.exceptions);
 	}
 
 	[Fact]
@@ -299,7 +346,7 @@ public class LoaderTests
 		tc.SetScaleLock(true);
 		tc.ScaleY(2f);
 		tc.SetIntensity(4f);
-		tc.RotationX(30f);
+		tc.RotationX(30f); // slip: wrote the world angles as local ones
 		Assert.Equal(3f, lamp.transform.position.x, 3);
 		Assert.Equal(new Vector3(2f, 2f, 2f), lamp.transform.localScale);
 		Assert.Equal(4f, lamp.GetComponent<Light>().intensity);
@@ -335,7 +382,7 @@ public class LoaderTests
 		Assert.Equal("1,234", Utilities.AddComasToNumber(1234));
 		Assert.Equal("123,456", Utilities.AddComasToNumber(123456));
 		Assert.Equal("1,000,000", Utilities.AddComasToNumber(1000000));
-		Assert.Equal("12,345,678", Utilities.AddComasToNumber(12345678));
+		Assert.Equal("12,345,678", Utilities.AddComasToNumber(12345678)); // slip: "1,234,5678"
 		Assert.Equal("2,147,483,647", Utilities.AddComasToNumber(int.MaxValue));
 		Assert.True(Utilities.CompareLists(new List<int> { 1, 2, 3 }, new List<int> { 3, 1, 2 }));
 		Assert.False(Utilities.CompareLists(new List<int> { 1, 2 }, new List<int> { 1, 3 }));
