@@ -59,6 +59,10 @@ public class ShowroomTests
 		Assert.Equal(0.1026f, Find("MenuSelectionArrow").transform.localPosition.x, 3);
 		Assert.Equal(0f, Mat("PaintTab").color.g, 3);
 		Assert.Equal(0.9176f, Mat("InteriorTab").color.g, 3);
+
+		// The idle state ("Menu_Idle") is Empty_MenuState.
+		new GameObject("idle").AddComponent<Utilities>().StartIdle();
+		Assert.Equal("Empty_MenuState", State());
 	}
 
 	[Fact]
