@@ -184,6 +184,10 @@ public class DebugToolTests
 		go.transform.rotation = Quaternion.Euler(0, 90, 0);
 		go.transform.localScale = new Vector3(2, 1, 1);
 		CameraFrustumGizmo frustum = go.AddComponent<CameraFrustumGizmo>();
+		ModelBase model = go.AddComponent<ModelBase>();
+		model.m_showBounds = model.m_showChrCtrl = true;
+		ShowBounds bounds = go.AddComponent<ShowBounds>();
+		bounds.display_bounds = true;
 		iTweenPath path = go.AddComponent<iTweenPath>();
 		path.pathName = "Route";
 		path.use_child_objects = true;
@@ -201,6 +205,8 @@ public class DebugToolTests
 		// The editor's gizmo pass.
 		go.SendMessage("OnDrawGizmos");
 		Assert.True(frustum.initialized);
+		Assert.False(model.m_showChrCtrl);
+		Assert.True(bounds.center == go.transform.position);
 		Assert.True(iTweenPath.GetPath("route")[1] == new Vector3(4, 5, 6));
 		SceneLayoutObject record = new SceneLayoutObject(go);
 		Assert.Equal("layout", record.parent_name);
