@@ -13,7 +13,7 @@ public class ExteriorLoader : BaseLoader {
 	/// </summary>
 	public override void Load (){
 		if (objectPrefabs.Any()) {
-			lastLoadedObject = transform.GetChild (index).gameObject;
+			lastLoadedObject = pooledObjects[index].objects[0].obj;
 			lastLoadedObject.transform.position = startPosition;
 			lastLoadedObject.SetActive (true);
 			recentlyLoaded = true;

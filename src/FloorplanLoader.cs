@@ -158,7 +158,7 @@ public class FloorplanLoader : BaseLoader {
 
 	public override void Load (){
 		if (objectPrefabs.Any()) {
-			lastLoadedObject = transform.GetChild (index).gameObject;
+			lastLoadedObject = pooledObjects[index].objects[0].obj;
 			lastLoadedObject.transform.position = startPosition;
 			lastLoadedObject.SetActive (true);
 			arrowParent.SetActive(true);

@@ -505,7 +505,7 @@ public class Length
 		/// <summary>
 		/// Lower-cases the text and strips spaces. Spelled-out and plural unit names are shortened
 		/// to mm/cm/dm/m/km, and the text is then split on 'm'. Each piece is read by the letter
-		/// left in it: "c" means centimetres and "k" means kilometres. For example, "5cm" splits
+		/// left in it: "c" means centimetres, "d" decimetres and "k" kilometres. For example, "5cm" splits
 		/// into "5c" and "", giving 0.05. Empty pieces are skipped. A piece that float.Parse cannot
 		/// read throws a FormatException.
 		/// </summary>
@@ -536,6 +536,9 @@ public class Length
 					} else if (mm_cm_or_km.Contains ("k")) {
 						mm_cm_or_km = mm_cm_or_km.Replace ("k", string.Empty);
 						M += Km.ToM (float.Parse (mm_cm_or_km));
+					} else if (mm_cm_or_km.Contains ("d")) {
+						mm_cm_or_km = mm_cm_or_km.Replace ("d", string.Empty);
+						M += float.Parse (mm_cm_or_km) * 0.1f;
 					} else
 						M += float.Parse (distances [d]);
 				}

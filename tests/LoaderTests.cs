@@ -59,7 +59,7 @@ public class LoaderTests
 
 		ExteriorLoader ext = Make<ExteriorLoader>("Exterior");
 		ext.objectPrefabs = new[] { Prefab("Coupe"), Prefab("Cabrio"), Prefab("Estate") };
-		ext.amountToBuffer = new[] { 1, 1, 1 };
+		ext.amountToBuffer = new int[0]; // the default: three pooled copies of each model
 		FloorplanLoader plan = Make<FloorplanLoader>("Floorplan");
 		plan.objectPrefabs = new[] { Prefab("House", "L0 Cellar", "L1 Ground", "L2 Attic") };
 		plan.amountToBuffer = new[] { 1 };
@@ -78,7 +78,7 @@ public class LoaderTests
 		Host.EndScene();
 		Host.Step();
 
-		// Sorted by name in Awake, one pooled child each, the first shown with a button per model.
+		// Sorted by name in Awake, the first shown with a button per model.
 		Assert.Equal("Cabrio", Shown(ext));
 		Assert.Equal("Cabrio", model_text.text);
 		Assert.Equal(new[] { "Cabrio", "Coupe", "Estate" }, Array.ConvertAll(content.GetComponentsInChildren<Text>(), t => t.text));

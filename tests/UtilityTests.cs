@@ -17,6 +17,7 @@ public class UtilityTests
 		Assert.Equal(0.05f, cm.ToM(), 4);
 		Assert.Equal(5f, new Length("5mm").ToMm(), 3);
 		Assert.Equal(5000f, new Length("5 kilometers").ToM(), 1);
+		Assert.Equal(0.2f, new Length("2 decimeters").ToM(), 4);
 		Assert.Equal(1500f, new Length("1.5m").ToMm(), 2);
 
 		Length feet = new Length("6'2\"");
