@@ -1,7 +1,7 @@
 // The showroom scene as the Unity scene holds it, built in code with the project's classes: two cameras,
 // the top bar, the menu states and their panels, the car with its parts and hotspots, the interior/exterior
 // camera. Boxes with materials named after their colour stand in for the art. The levels the scene swatches
-// load hold only their environment; the showroom outlives them (DontDestroyOnLoad).
+// load hold their environment and the car camera; the rest of the showroom outlives them (DontDestroyOnLoad).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,17 +24,15 @@ public static class ShowroomScene
 			Host.RegisterLevel(level, () => Environment(level, floor));
 		}
 
-		// Cameras: the menu is seen by an orthographic camera, the car by the main camera.
+		// Cameras: the menu is seen by an orthographic camera, the car by the main camera (each level brings its own).
 		Camera menuCam = new GameObject("MenuCamera").AddComponent<Camera>();
 		menuCam.orthographic = true;
 		menuCam.orthographicSize = 1f;
 		menuCam.transform.position = new Vector3(0f, 0f, -10f);
 		menuCam.depth = 1f;
-		Camera carCam = new GameObject("CarCamera").AddComponent<Camera>();
-		carCam.tag = "MainCamera";
 		InputHandler4 input = new GameObject("InputHandler").AddComponent<InputHandler4>();
 		input.cameras = new InputCameraItem[] {
-			new InputCameraItem(menuCam, 1 << MenuLayer), new InputCameraItem(carCam, 1 << HotspotLayer) };
+			new InputCameraItem(menuCam, 1 << MenuLayer), new InputCameraItem(null, 1 << HotspotLayer) };
 
 		// Top bar: the tabs (GlobalRef) and the arrow under the open one.
 		Transform bar = new GameObject("TopBar").transform;
@@ -112,20 +110,13 @@ public static class ShowroomScene
 		probes.AddComponent<ReflectionProbeManager>();
 		probes.AddComponent<ReflectionProbe>();
 
-		// The orbit camera on the car camera (AutoConnectTBDragOrbitTarget hooks it up on Awake), CameraManager's
-		// targets and poses (distance, yaw, pitch), the camera's placeholder clips and the two view buttons.
+		// CameraManager's targets and poses (distance, yaw, pitch) and the two view buttons.
 		CameraManager cameras = new GameObject("CameraManager").AddComponent<CameraManager>();
 		cameras.exteriorTarget = Target("ExteriorTarget", carT, new Vector3(0f, 0.6f, 0f));
 		cameras.interiorDriverTarget = Target("DriverTarget", carT, new Vector3(0f, 1.1f, -0.4f));
 		cameras.interiorPassengerTarget = Target("PassengerTarget", carT, new Vector3(0f, 1.1f, 0.4f));
 		cameras.driverInteriorDistYawPitch = new Vector3(0.3f, 90f, 5f);
 		cameras.enteringCarDistYawPitch = new Vector3(5f, -30f, 15f);
-		TBDragOrbit orbit = carCam.gameObject.AddComponent<TBDragOrbit>();
-		orbit.distance = orbit.maxDistance = 8f;
-		orbit.pitch = orbit.minPitch = 10f;
-		orbit.minDistance = 3f;
-		carCam.gameObject.AddComponent<AutoConnectTBDragOrbitTarget>();
-		Clips(carCam.gameObject, "Camera Enter Car", 3f, "Camera Exit Car", 2f);
 		GameObject inside = ViewButton("InteriorButton", 0.8f, InteriorExteriorButton.CameraModes.interior);
 		GameObject outside = ViewButton("ExteriorButton", 1.2f, InteriorExteriorButton.CameraModes.exterior);
 		outside.GetComponent<InteriorExteriorButton>().ToggleButton(true);
@@ -191,11 +182,20 @@ public static class ShowroomScene
 		Environment(s_levels[0], s_floors[0]);
 	}
 
-	// A level's own objects: its floor and its reflection probe.
+	// A level's own objects: its floor, its reflection probe and the car camera, an orbit camera outside the car
+	// (AutoConnectTBDragOrbitTarget hooks it up on Awake) with its placeholder clips.
 	static void Environment(string level, string floor)
 	{
 		Box(level + "_Floor", null, new Vector3(100f, -0.05f, 0f), new Vector3(20f, 0.1f, 20f), floor, -1);
 		new GameObject(level + "_Probe").AddComponent<ReflectionProbe>();
+		Camera carCam = new GameObject("CarCamera").AddComponent<Camera>();
+		carCam.tag = "MainCamera";
+		TBDragOrbit orbit = carCam.gameObject.AddComponent<TBDragOrbit>();
+		orbit.distance = orbit.maxDistance = 8f;
+		orbit.pitch = orbit.minPitch = 10f;
+		orbit.minDistance = 3f;
+		carCam.gameObject.AddComponent<AutoConnectTBDragOrbitTarget>();
+		Clips(carCam.gameObject, "Camera Enter Car", 3f, "Camera Exit Car", 2f);
 	}
 
 	static Transform Target(string name, Transform parent, Vector3 localPosition)

@@ -53,6 +53,7 @@ public class InputHandler4 : UnitySingleton<InputHandler4> {
 		// While clicks are paused, this is where the timer can lift the pause.
 		if( canClick == false ) {
 			if( CheckForAbilityToClick() == false ) {
+				was_clicked = false;
 				return;
 			}
 		}
