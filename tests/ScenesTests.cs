@@ -57,6 +57,8 @@ public class ScenesTests
 		Assert.Equal(0f, Mat("ScreenOverlay").color.a, 2);
 		Assert.Equal(0.14f, Find("Scene_Outdoor").transform.localScale.x, 3);
 		Assert.Equal(0.2f, Find("Scene_Studio").transform.localScale.x, 3);
+		// The level brings its own car camera: the view is outside again, as the buttons say.
+		Assert.Equal(8f, Vector3.Distance(Find("ExteriorTarget").transform.position, InputHandler4.GetCamera(1).transform.position), 2);
 
 		// The kept menu and car go on working in the new level.
 		Click("PaintTab");

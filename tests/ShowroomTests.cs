@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J1-J7, J9, J10: the showroom as example/ builds it, clicked through InputHandler4 and MenuSystem.
+// J1-J6, J9, J10: the showroom as example/ builds it, clicked through InputHandler4 and MenuSystem.
 public class ShowroomTests
 {
 	public ShowroomTests()
@@ -314,17 +314,6 @@ public class ShowroomTests
 		Click("PaintTab", 9f);
 		Click("InfoTab");
 		Assert.Equal(new[] { "InfoTab" }, released);
-	}
-
-	// J7: each level brings its own car camera, so a load from inside the car leaves the view outside.
-	[Fact]
-	public void A_scene_load_from_inside_the_car_leaves_the_camera_outside()
-	{
-		Scene();
-		Click("InteriorButton", 9f);
-		Click("ScenesTab");
-		Click("Scene_Outdoor", 3f);
-		Assert.Equal(8f, Vector3.Distance(Find("ExteriorTarget").transform.position, InputHandler4.GetCamera(1).transform.position), 2);
 	}
 
 	// SLIPS: MenuSystem.Start picked the first state without entering it, so the first click threw.
