@@ -306,6 +306,14 @@ public class ShowroomTests
 		InputHandler4.EnableClicks();
 		Click("PaintTab");
 		Assert.Equal("Empty_MenuState", State());
+
+		// The view button locks clicks as it goes down: its release and a click made during the lock raise nothing later.
+		List<string> released = new List<string>();
+		InputHandler4.singleReleaseEvent += (obj, hit) => released.Add(obj.name);
+		Click("InteriorButton");
+		Click("PaintTab", 9f);
+		Click("InfoTab");
+		Assert.Equal(new[] { "InfoTab" }, released);
 	}
 
 	// SLIPS: MenuSystem.Start picked the first state without entering it, so the first click threw.
