@@ -80,6 +80,8 @@ public class BugReport : MonoBehaviour {
 
         if (m_takeScreenshot) {
             StartCoroutine(CaptureScreen());
+        } else {
+            StartCoroutine(SubmitReport());
         }
     }
 

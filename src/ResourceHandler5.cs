@@ -410,8 +410,8 @@ public class ResourceHandler5 : UnitySingleton<ResourceHandler5>
 	void GetManifestDevice( ResourceItem item )
 	{
 		item.OnLoadingManifestEvent();
-		// File.ReadAllText throws if no manifest has been saved yet, so offline loading requires
-		// an earlier online run.
+		// Without a manifest saved by an earlier online run nothing is cached, so the load fails.
+		if(!File.Exists( item.GetManifestPath() )) { item.DoCallbacksFailure(); return; }
 		item.assetBundleManifest = File.ReadAllText( item.GetManifestPath() );
 		item.OnLoadedManifestEvent( item.assetBundleManifest );
 		GetXmlDevice(item);
@@ -459,6 +459,7 @@ public class ResourceHandler5 : UnitySingleton<ResourceHandler5>
                     // The disk path is passed with isLocal true, so the parser reads the saved
                     // file instead of treating the string as xml text.
                     item.OnLoadedXmlEvent( item.GetXmlPath(), true ); // Pass the Location stored on disk as an argument, and request it parse as a local file.
+                    StartCoroutine( GetAssetBundleDevice(item) );
                 }
             }
             else
@@ -564,6 +565,7 @@ public class ResourceHandler5 : UnitySingleton<ResourceHandler5>
         {
             item.OnLoadingAssetBundleEvent();
             yield return www;
+            if (!string.IsNullOrEmpty(www.error)) { item.OnErrorAssetBundleEvent( www.error ); yield break; }
 
             AssetBundleRequest request = www.assetBundle.LoadAllAssetsAsync();
             yield return request;

@@ -314,6 +314,7 @@ public class ResourceItem {
     }
     public void OnErrorAssetBundleEvent(string error_message) {
         string setLog = string.Format("[ {0} ] {1}( {2} ):\n{3}", this.GetType().Name, MethodInfo.GetCurrentMethod().Name, url, error_message);
+        DoCallbacksFailure();
         if(DEBUG) Debug.LogError(setLog);
     }
 

@@ -65,7 +65,10 @@ public class ResourceViewer : MonoBehaviour
 			form.AddField("recursive", "true");
 		}
 
-		WWW www = new WWW( url, form );
+		Dictionary<string, string> headers = form.headers;
+		if (m_authUser != string.Empty)
+			headers.Add("Authorization", "Basic " + System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(m_authUser + ":" + m_authPassword)));
+		WWW www = new WWW( url, form.data, headers );
 		yield return www;
 		if (!string.IsNullOrEmpty(www.error))
 		{
@@ -283,6 +286,7 @@ public class ResourceViewer : MonoBehaviour
 		{
 			debuginfo += "- Setting AssetHandler properties.\n";	
 			asset_handler.m_assetName = asset_to_load;
+			asset_handler.m_assetPath = ResourceHandler5.GetURL() + m_targetDirectory;
 			asset_handler.m_waitDelay = this.m_assetLoadDelay;
 			asset_handler.m_showLoadingBox = true;
 			asset_handler.m_autoRaise = true;

@@ -184,19 +184,57 @@ public class AssetTests : IDisposable
 		}
 	}
 
+	// Offline before anything was cached, then nothing on the server, no bundle, no xml: each tells its handler once.
+	[Fact]
+	public void Asset_that_cannot_be_had_fails_once_at_each_dead_end()
+	{
+		File.Delete(Path.Combine(Put("assets", "nobundle"), "nobundle.unity3d"));
+		File.Delete(Path.Combine(Put("assets", "noxml"), "noxml.xml"));
+		Server server = Serve();
+		AssetHandler failing(string name)
+		{
+			AssetHandler slot = new GameObject(name).AddComponent<AssetHandler>();
+			slot.m_assetName = name;
+			slot.m_waitDelay = 0;
+			slot.DEBUG = true;
+			return slot;
+		}
+		try {
+			Application.internetReachability = NetworkReachability.NotReachable;
+			Handler("");
+			AssetHandler offline = failing("offline");
+			StepUntil(() => offline.m_isDead);
+			Host.Reset();
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Handler("");
+			AssetHandler[] slots = Array.ConvertAll(new[] { "ghost", "nobundle", "noxml" }, failing);
+			StepUntil(() => Array.TrueForAll(slots, s => s.m_isDead));
+			Host.Run(0.5f);
+			foreach (string name in new[] { "ghost", "nobundle", "noxml", "offline" })
+				Assert.Single(logs, l => l.StartsWith("[ " + name + " ] AssetLoadFailed"));
+			Assert.Empty(Host.exceptions);
+		}
+		finally {
+			server.Stop();
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		}
+	}
+
 	[Fact]
 	public void J21_listing_fills_the_dropdowns_and_a_chosen_file_spawns_its_handler()
 	{
 		Put("assets", "car");
 		Put("assets/sub", "bike");
-		Server server = Serve();
+		Server server = Serve("user");
 		ResourceViewer viewer = null;
 		try {
 			viewer = new GameObject("viewer").AddComponent<ResourceViewer>();
 			viewer.m_URL = "assets";
+			viewer.m_authUser = "user";
+			viewer.m_authPassword = "pw";
 			viewer.m_dropDownDirList = new GameObject("dirs").AddComponent<Dropdown>();
 			viewer.m_dropDownFileList = new GameObject("files").AddComponent<Dropdown>();
-			Handler("");
+			Handler("pw");
 			StepUntil(() => viewer.m_dropDownFileList.options.Count == 2);
 			Assert.Equal(new[] { "", "sub" }, viewer.m_dropDownDirList.options.ConvertAll(o => o.text));
 			Assert.Equal("car", viewer.m_dropDownFileList.options[1].text);
@@ -205,6 +243,9 @@ public class AssetTests : IDisposable
 			StepUntil(() => viewer.m_dropDownFileList.options[1].text == "bike");
 			Assert.Equal("/sub", viewer.m_targetDirectory);
 			Assert.Equal(new[] { "", "<parent>" }, viewer.m_dropDownDirList.options.ConvertAll(o => o.text));
+			viewer.m_dropDownFileList.value = 1;
+			AssetHandler bike = viewer.m_targetObject.GetComponent<AssetHandler>();
+			StepUntil(() => bike.asset_obj != null);
 			viewer.m_dropDownDirList.value = 1;
 			StepUntil(() => viewer.m_dropDownFileList.options[1].text == "car");
 

@@ -88,6 +88,14 @@ public class DebugToolTests
 			for (int i = 0; i < 500 && !logs.Exists(l => l.Contains("[ BUG ]")); i++) { Host.Step(); Thread.Sleep(5); }
 			Assert.Contains(logs, l => l.StartsWith("Error [ BUG ] Error uploading") && l.Contains("401"));
 			Assert.Single(Directory.GetDirectories(reports));
+			// With the screenshot off the fields go alone.
+			bug.m_authPassword = "secret";
+			bug.m_takeScreenshot = false;
+			logs.Clear();
+			bug.TakeReport();
+			for (int i = 0; i < 500 && !logs.Exists(l => l.Contains("[ BUG ]")); i++) { Host.Step(); Thread.Sleep(5); }
+			Assert.Contains(logs, l => l.StartsWith("Log [ BUG ] Submitted report to"));
+			Assert.Equal(2, Directory.GetDirectories(reports).Length);
 			Assert.Empty(Host.exceptions);
 		}
 		finally {
