@@ -90,7 +90,7 @@ public class TouchTests
 		Fingers(TouchPhase.Began, 800, 540, 1100, 540);
 		Fingers(TouchPhase.Moved, 760, 540, 1140, 540);
 		Fingers(TouchPhase.Ended, 760, 540, 1140, 540);
-		Assert.Equal("down tap down swipe up pinch up down down pinch swipe pinch swipe up up", Events());
+		Assert.Equal("down tap down swipe up pinch up down down swipe pinch swipe up up", Events());
 		Assert.Empty(display.m_displayTouchItems);
 		Assert.Empty(Host.exceptions);
 	}
@@ -128,7 +128,7 @@ public class TouchTests
 			Fingers(TouchPhase.Ended, move);
 		}
 		// apart: pinch; the same way: drag; across: neither
-		Assert.Equal("pinch pinch drag drag", Events());
+		Assert.Equal("pinch drag", Events());
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -171,8 +171,12 @@ public class TouchTests
 		for (int x = 500; x <= 600; x += 25) Mouse(x, 500, true);
 		Mouse(600, 500, false);
 		Host.Run(3f);
-		// four moves of 25 px at sensitivity 10
+		// four moves of 25 px at sensitivity 10; the same 100 px in 5 px frames turns as far
 		Assert.Equal(20f, cam.transform.eulerAngles.y, 2);
+		for (int x = 600; x <= 700; x += 5) Mouse(x, 500, true);
+		Mouse(700, 500, false);
+		Host.Run(3f);
+		Assert.Equal(40f, cam.transform.eulerAngles.y, 2);
 		Assert.Equal(10f, cam.transform.position.magnitude, 2);
 		Input.mouseScrollDelta = new Vector2(0, 5); Host.Step(); Host.Run(3f);
 		Assert.Equal(5f, cam.transform.position.magnitude, 2);
@@ -213,13 +217,52 @@ public class TouchTests
 		Assert.Equal(5f, cam.transform.position.magnitude, 2);
 		Assert.Equal(0f, cam.transform.eulerAngles.y, 2);
 		Fingers(TouchPhase.Began, 800, 540, 1100, 540);
-		Fingers(TouchPhase.Moved, 900, 600, 1200, 600);
-		Fingers(TouchPhase.Ended, 900, 600, 1200, 600);
+		// leftward: a new finger's first move is no pinch
+		Fingers(TouchPhase.Moved, 700, 600, 1000, 600);
+		Fingers(TouchPhase.Ended, 700, 600, 1000, 600);
 		Host.Run(3f);
 		Vector3 car = cam.WorldToScreenPoint(Vector3.zero);
-		Assert.Equal(1060f, car.x, 1);
+		Assert.Equal(860f, car.x, 1);
 		Assert.Equal(600f, car.y, 1);
 		Assert.Equal(0f, cam.transform.eulerAngles.y, 2);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void A_walker_started_before_the_rig_finds_its_camera_and_a_negative_yaw_keeps_within_the_clamp()
+	{
+		GameObject player = new GameObject("Player");
+		player.transform.position = new Vector3(0, 0, -3);
+		player.AddComponent<CharacterController>();
+		MoveTarget walk = player.AddComponent<MoveTarget>();
+		Camera cam = new GameObject("Camera").AddComponent<Camera>();
+		cam.tag = "MainCamera";
+		cam.transform.rotation = Quaternion.Euler(0, -20, 0);
+		cam.transform.position = cam.transform.rotation * new Vector3(0, 0, -10);
+		walk.m_inputCamera = new GameObject("Orbit").AddComponent<Input_Camera>();
+		walk.m_inputCamera.m_clampYawAxis = true; walk.m_inputCamera.m_minYaw = -45; walk.m_inputCamera.m_maxYaw = 45;
+		Input.SetKey(KeyCode.W, true); Host.Run(1f);
+		Assert.Equal(340f, cam.transform.eulerAngles.y, 2);
+		// forward at yaw -20 is +z and a little -x
+		Assert.True(player.transform.position.z > -2.7f && player.transform.position.x < -0.1f);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void Display_lines_follow_the_pointer_in_their_colours_and_go_on_release()
+	{
+		Scene();
+		Camera cam = new GameObject("Camera").AddComponent<Camera>();
+		cam.tag = "MainCamera";
+		Mouse(300, 300, true); Mouse(325, 300, true); Mouse(330, 300, true); Mouse(340, 300, true);
+		System.Func<string, Vector2[]> line = type => System.Array.ConvertAll(GameObject.Find("DisplayItem -1 " + type).GetComponent<LineRenderer>().positions, p => (Vector2)cam.WorldToScreenPoint(p));
+		foreach (Vector2 p in line("Touch")) Assert.Equal(32f, Vector2.Distance(p, new Vector2(340, 300)), 2);
+		// stored points 300 and 325; the tail on from the last of them, the delta from the frame before
+		Assert.Equal("(300.0, 300.0) (325.0, 300.0)|(325.0, 300.0) (340.0, 300.0)|(330.0, 300.0) (340.0, 300.0)",
+			string.Join("|", System.Array.ConvertAll(new[] { "Gesture", "Tail", "Delta" }, t => string.Join(" ", line(t)))));
+		Assert.Equal(Color.green, GameObject.Find("DisplayItem -1 Tail").GetComponent<LineRenderer>().startColor);
+		Mouse(340, 300, false);
+		Assert.Empty(GameObject.FindObjectsOfType<LineRenderer>());
 		Assert.Empty(Host.exceptions);
 	}
 

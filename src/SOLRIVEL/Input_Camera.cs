@@ -61,12 +61,16 @@ namespace SOLRIVEL
 		private Vector2 m_dragCenter;
 		private bool m_dragBegun;
 
-		void Start()
+		public override void Awake()
 		{
 			if (m_targetCamera == null)
 			{
 				m_targetCamera = Camera.main;
 			}
+		}
+
+		void Start()
+		{
 			if (m_targetCamera == null)
 			{
 				Debug.LogWarning("[ " + name + " ] Input_Camera: Unable to find a camera.", gameObject);
@@ -155,7 +159,7 @@ namespace SOLRIVEL
 		{
 			Vector3 angles = m_targetCamera.transform.eulerAngles;
 			m_initialDistance = m_targetDistance = m_distance = Vector3.Distance(m_targetCamera.transform.position, m_targetPosition + targetPanOffset);
-			m_initialYaw = targetYaw = m_yaw = angles.y;
+			m_initialYaw = targetYaw = m_yaw = (angles.y > 180.0f) ? angles.y - 360.0f : angles.y;
 			m_initialPitch = targetPitch = m_pitch = (angles.x > 180.0f) ? angles.x - 360.0f : angles.x;
 			m_panOffset = targetPanOffset;
 		}
@@ -190,8 +194,10 @@ namespace SOLRIVEL
 			if (m_allowSwipe == false || touch.over_ui || Input_Touch.isPinching || Input_Touch.isDragging) { return; }
 			if (Input_Touch.Instance.m_touchItems.Count != 1) { return; }
 
-			targetYaw += touch.delta.x * m_yawSensitivity * 0.02f;
-			targetPitch -= touch.delta.y * m_pitchSensitivity * 0.02f;
+			// The move since the last swipe (its last two stored points), so speed does not matter.
+			Vector2 move = touch.points2[touch.points2.Count - 1] - touch.points2[touch.points2.Count - 2];
+			targetYaw += move.x * m_yawSensitivity * 0.02f;
+			targetPitch -= move.y * m_pitchSensitivity * 0.02f;
 		}
 
 		void OnPinch_Handler(TouchItem touch1, TouchItem touch2)

@@ -927,6 +927,8 @@ namespace SOLRIVEL
 			// target_object.
 			ti.over_ui = IsPointerOverUIObject(position);
 			ti.target_object = (ti.over_ui) ? GetUIObject(position) : null;
+			// A new pointer's previous position is where it went down, so its first delta is zero.
+			ti.position = position;
 			ti.AddPoint(position, Vector2.zero);
 			
 			return ti;
