@@ -109,6 +109,7 @@ public class FrameworkTests
 		Assert.True(pong.m_pingPong);
 		Host.Run(1.2f, 0.1f);
 		Assert.False(pong.m_pingPong);
+		Assert.InRange(ponged.transform.localPosition.x, 1f, 99f);
 
 		UIObject once = Tweened(new GameObject("once"), UIObjectState.RepeatType.None, Key(0f, 0f), Key(100f, 0.5f));
 		once.SetState(0);
@@ -217,7 +218,6 @@ public class FrameworkTests
 	{
 		GameObject go = new GameObject("camera", typeof(Camera));
 		Camera camera = go.GetComponent<Camera>();
-		go.AddComponent<Input_Camera>().m_targetCamera = camera;
 		Receiver receiver = go.AddComponent<Receiver>();
 		CameraTransitions cameras = go.AddComponent<CameraTransitions>();
 		cameras.m_camera = camera;
@@ -236,12 +236,15 @@ public class FrameworkTests
 		handler.m_states.Add(new TransitionState { name = "go", delay = 0.5f, duration = 1.5f, uiobject_index = 1, camera_index = 2, comp_index = 1,
 			pre_callback_obj = go, pre_callback_method = "Done", pre_callback_args = "pre", post_callback_obj = go, post_callback_method = "Done", post_callback_args = "post" });
 		Host.Step(0.1f);
+		cameras.OnResolutionChange();
 
 		handler.SetState(0);
 		Host.Run(0.3f, 0.1f);
 		Assert.Empty(receiver.got);
 		Host.Run(0.3f, 0.1f);
 		Assert.Equal(new[] { "pre" }, receiver.got);
+		Assert.Equal(0, handler.m_currentState);
+		Assert.Same(hide, comps.GetCurrentState());
 		Assert.Equal(0, ui.m_targetState);
 		Assert.False(light.enabled);
 		Assert.True(lamp.activeSelf);
@@ -337,6 +340,11 @@ public class FrameworkTests
 		b.SetToggle();
 		Assert.False(a.m_panelState || b.m_panelState);
 		Assert.Null(group.m_currentPanel);
+		a.m_autoClose = true;
+		a.SetToggle();
+		Host.Run(5.1f, 0.1f);
+		a.SetToggle();
+		Assert.True(a.m_panelState);
 		root.SetActive(false);
 		Assert.Empty(Host.exceptions);
 	}

@@ -59,5 +59,19 @@ public class LifecycleTests
 		Host.Step();
 		Assert.True(duplicate == null);
 		Assert.True(first != null);
+		Assert.Same(first.gameObject, Store.Container);
+	}
+
+	[Fact]
+	public void Main_starts_again_in_a_second_level_with_its_own_data()
+	{
+		Data data = null;
+		Host.RegisterLevel("second", () => { data = new GameObject("data").AddComponent<Data>(); new GameObject("main").AddComponent<Main>(); });
+		new GameObject("main").AddComponent<Main>();
+		Host.Step();
+		Application.LoadLevel("second");
+		Host.Step();
+		Assert.Contains(data, ViewerController.Instance.m_data);
+		Assert.Empty(Host.exceptions);
 	}
 }

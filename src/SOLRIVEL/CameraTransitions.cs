@@ -27,8 +27,8 @@ namespace SOLRIVEL
 		// transition state tracking
 		public int m_startState = -1;
 		/// <summary>
-		/// Stays -1 until a play-mode transition finishes. GetCurrentState and OnResolutionChange
-		/// index m_states with it, so they need a finished transition first.
+		/// Stays -1 until a play-mode transition finishes. GetCurrentState indexes m_states with it,
+		/// so it needs a finished transition first; OnResolutionChange does nothing before one.
 		/// </summary>
 		public int m_currentState = -1;
 
@@ -438,8 +438,9 @@ namespace SOLRIVEL
 
 		public void OnResolutionChange()
 		{
-			// Subscribed in Start, so a resolution change before the first completed transition
-			// reaches GetCurrentState with m_currentState at -1.
+			// Subscribed in Start, so a resolution change can come before the first completed
+			// transition, with no current state to apply again.
+			if( m_currentState < 0 ) return;
 			CameraTransitionState current_state = GetCurrentState();
 			string debug_message = string.Format( "[ {0} ] {1}.{2}( {3} ): ", this.gameObject.name, this.GetType().Name, MethodBase.GetCurrentMethod().Name, current_state.name );
 
@@ -606,7 +607,7 @@ namespace SOLRIVEL
 			m_currentState = GetStateIndex( state );
 
 			// if the Camera_Input component is active, sync the internal camera properties
-			if( m_cameraController.enabled )
+			if( m_cameraController != null && m_cameraController.enabled )
 			{
 				// Lets the input controller take the new camera values as its baseline.
 				m_cameraController.SetInitialProperties();

@@ -89,7 +89,7 @@ public class ComponentTransitions : MonoBehaviour {
 	}
 
 	public ComponentTransitionState GetCurrentState() {
-		// Throws while m_currentState is -1 or out of range. Nothing in this class assigns it.
+		// Throws while m_currentState is -1 (before any SetState) or out of range.
 		return m_states[m_currentState];
 	}
 
@@ -175,6 +175,9 @@ public class ComponentTransitions : MonoBehaviour {
 		if(state == null) {
 			return;
 		}
+
+		// Update the currently running state.
+		m_currentState = GetStateIndex(state);
 
 		// Toggle the states before the transition.
 		state.TogglePre();

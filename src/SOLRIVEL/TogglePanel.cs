@@ -208,6 +208,12 @@ namespace SOLRIVEL
 			yield return new WaitForSeconds( wait_delay );
 
 			SetPanelClose();
+
+			// The group then holds no open panel, so the next click opens the group again.
+			if( m_togglePanelGroup != null )
+			{
+				m_togglePanelGroup.m_currentPanel = null;
+			}
 		}
 
 		public void SetTabColorOpen()

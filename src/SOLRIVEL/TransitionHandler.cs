@@ -219,7 +219,7 @@ public class TransitionHandler : MonoBehaviour {
 				gameObject.name, GetType().Name, MethodInfo.GetCurrentMethod().Name, GetStateName(state));
 
 		// Update the currently running state.
-		m_currentState = GetStateIndex(state) - 1;
+		m_currentState = GetStateIndex(state);
 
 		#region PRE_STATE_CALLBACK
 		// Call the object callback before the states are evaluated. 

@@ -614,7 +614,9 @@ namespace SOLRIVEL
                 else if (m_endTime == m_startTime)
                 {
                     // Equal start and end times come from a key whose duration over speed is zero.
-                    // No interpolation runs for such a key, and it is advanced on the next frame.
+                    // No interpolation runs for such a key: on the next frame its pose is set and it
+                    // is advanced. A state with no keys only finishes.
+                    if (uistate.keys.Count > 0) SetKey(uistate.keys[m_keyindex]);
                     Update_FinishedAnimation(uistate);
                 }
             }

@@ -15,8 +15,8 @@ namespace SOLRIVEL.MVC{
 		{
 			get
 			{
-				// Once any instance of T is destroyed this flag stays set, so Instance returns
-				// null from then on instead of creating a new object.
+				// Once the application quits this flag stays set, so Instance returns null from
+				// then on instead of creating a new object.
 				if(_application_is_quitting)
 				{
 					return null;
@@ -84,11 +84,18 @@ namespace SOLRIVEL.MVC{
 		public virtual void Tick( float timeTick) {}
 		
 		public virtual void OnDestroy(){
-			_application_is_quitting = true;
-			_instance = null;
-			_container = null;
+			// A destroyed duplicate leaves the instance alone; a destroyed instance is found or
+			// made again by the next call to Instance.
+			if (_instance == this){
+				_instance = null;
+				_container = null;
+			}
 			
 			StopAllCoroutines();
+		}
+		
+		void OnApplicationQuit(){
+			_application_is_quitting = true;
 		}
 		
 		public virtual void Awake(){
