@@ -3,9 +3,7 @@
 //   wait SECONDS   runs frames for that long
 //   show NAME      active or not, position, scale and materials of NAME
 //   quit
-using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 public static class Program
 {
@@ -45,17 +43,23 @@ public static class Program
 		return true;
 	}
 
+	// The object named so, active or not.
+	public static GameObject Find(string name)
+	{
+		foreach (GameObject obj in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
+			if (obj.name == name) return obj;
+		return null;
+	}
+
 	public static string Show(string name)
 	{
-		foreach (GameObject obj in Resources.FindObjectsOfTypeAll(typeof(GameObject))) {
-			if (obj.name != name) continue;
-			string text = name + ": " + (obj.activeInHierarchy ? "active" : "inactive") + ", position " + obj.transform.position.ToString("F2") + ", scale " + obj.transform.localScale.ToString("F2");
-			Renderer r = obj.GetComponent<Renderer>();
-			if (r != null)
-				foreach (Material m in r.sharedMaterials)
-					text += ", material " + (m == null ? "none" : m.name + " " + m.color.ToString("F2"));
-			return text;
-		}
-		return "nothing named " + name;
+		GameObject obj = Find(name);
+		if (obj == null) return "nothing named " + name;
+		string text = name + ": " + (obj.activeInHierarchy ? "active" : "inactive") + ", position " + obj.transform.position.ToString("F2") + ", scale " + obj.transform.localScale.ToString("F2");
+		Renderer r = obj.GetComponent<Renderer>();
+		if (r != null)
+			foreach (Material m in r.sharedMaterials)
+				text += ", material " + (m == null ? "none" : m.name + " " + m.color.ToString("F2"));
+		return text;
 	}
 }

@@ -1,34 +1,20 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using static ShowroomTests;
 
 // J7, J8, J25: scene swatches, the interior/exterior camera and what outlives a level load, in the example's showroom.
 public class ScenesTests
 {
 	public ScenesTests()
 	{
-		Host.Reset();
-		Debug.quiet = true;
-		InputHandler4.singleClickEvent = null;
-		InputHandler4.singleReleaseEvent = null;
-		InputHandler4.EnableClicks();
-		Host.BeginScene();
-		ShowroomScene.Build();
-		Host.EndScene();
-		Host.Step();
+		Fresh();
+		Scene();
 	}
 
-	static void Click(string name, float wait = 1f)
-	{
-		Assert.True(Program.Click(name), name);
-		Host.Run(wait);
-	}
-
-	static GameObject Find(string name) { return (GameObject)Array.Find(Resources.FindObjectsOfTypeAll(typeof(GameObject)), o => o.name == name); }
-	static Material Mat(string name) { return Find(name).GetComponent<Renderer>().sharedMaterial; }
 	static T Get<T>(string name) where T : Component { return Find(name).GetComponent<T>(); }
-	static string State() { return MenuSystem.GetCurrentState().GetType().Name; }
 
 	static void AssertNear(Vector3 expected, Vector3 actual, float within)
 	{
@@ -92,6 +78,8 @@ public class ScenesTests
 	public void Clicks_are_locked_while_the_door_and_camera_clips_play_and_given_back_after()
 	{
 		TBDragOrbit orbit = Get<TBDragOrbit>("CarCamera");
+		List<string> released = new List<string>();
+		InputHandler4.singleReleaseEvent += (obj, hit) => released.Add(obj.name);
 		Click("InteriorButton", 1.5f);
 		Assert.True(Get<Animation>("LeftDoor").IsPlaying("Left Door Open"));
 		Click("ExteriorButton", 0f);
@@ -108,6 +96,8 @@ public class ScenesTests
 		Assert.Same(Find("DriverTarget").transform, orbit.target);
 		Click("PaintTab");
 		Assert.Equal("Paint_MenuState", State());
+		// The button's release and the clicks made during the lock raise nothing later.
+		Assert.Equal(new[] { "PaintTab" }, released);
 
 		Click("ExteriorButton", 5f);
 		Assert.False(InputHandler4.canClick);

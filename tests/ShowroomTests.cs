@@ -7,7 +7,10 @@ using Object = UnityEngine.Object;
 // J1-J6, J9, J10: the showroom as example/ builds it, clicked through InputHandler4 and MenuSystem.
 public class ShowroomTests
 {
-	public ShowroomTests()
+	public ShowroomTests() { Fresh(); }
+
+	// Shared with ScenesTests, which clicks through the same showroom.
+	internal static void Fresh()
 	{
 		Host.Reset();
 		Debug.quiet = true;
@@ -19,7 +22,7 @@ public class ShowroomTests
 		InputHandler4.EnableClicks();
 	}
 
-	static void Scene(bool with_start_state = true)
+	internal static void Scene(bool with_start_state = true)
 	{
 		Host.BeginScene();
 		ShowroomScene.Build();
@@ -28,15 +31,15 @@ public class ShowroomTests
 		Host.Step();
 	}
 
-	static void Click(string name, float wait = 1f)
+	internal static void Click(string name, float wait = 1f)
 	{
 		Assert.True(Program.Click(name), name);
 		Host.Run(wait);
 	}
 
-	static string State() { return MenuSystem.GetCurrentState().GetType().Name; }
-	static GameObject Find(string name) { return (GameObject)Array.Find(Resources.FindObjectsOfTypeAll(typeof(GameObject)), o => o.name == name); }
-	static Material Mat(string name) { return Find(name).GetComponent<Renderer>().sharedMaterial; }
+	internal static string State() { return MenuSystem.GetCurrentState().GetType().Name; }
+	internal static GameObject Find(string name) { return Program.Find(name); }
+	internal static Material Mat(string name) { return Find(name).GetComponent<Renderer>().sharedMaterial; }
 
 	[Fact]
 	public void Tabs_switch_the_state_show_its_panel_slide_the_arrow_and_tint_the_tab()
@@ -306,14 +309,6 @@ public class ShowroomTests
 		InputHandler4.EnableClicks();
 		Click("PaintTab");
 		Assert.Equal("Empty_MenuState", State());
-
-		// The view button locks clicks as it goes down: its release and a click made during the lock raise nothing later.
-		List<string> released = new List<string>();
-		InputHandler4.singleReleaseEvent += (obj, hit) => released.Add(obj.name);
-		Click("InteriorButton");
-		Click("PaintTab", 9f);
-		Click("InfoTab");
-		Assert.Equal(new[] { "InfoTab" }, released);
 	}
 
 	// SLIPS: MenuSystem.Start picked the first state without entering it, so the first click threw.
