@@ -68,7 +68,8 @@ public class AssetTests : IDisposable
 		Host.Step();
 	}
 
-	static void StepUntil(Func<bool> done)
+	// Frames until done (a server on another thread answers), for ten seconds at most.
+	internal static void StepUntil(Func<bool> done)
 	{
 		Stopwatch watch = Stopwatch.StartNew();
 		while (!done() && watch.Elapsed.TotalSeconds < 10) { Host.Step(0.05f); Thread.Sleep(2); }

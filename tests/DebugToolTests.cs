@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -68,7 +67,7 @@ public class DebugToolTests
 			bug.fields["summary"] = "door sticks";
 			Host.Step();
 			bug.TakeReport();
-			for (int i = 0; i < 500 && !logs.Exists(l => l.Contains("[ BUG ]")); i++) { Host.Step(); Thread.Sleep(5); }
+			AssetTests.StepUntil(() => logs.Exists(l => l.Contains("[ BUG ]")));
 			Assert.Contains(logs, l => l.StartsWith("Log [ BUG ] Uploaded 'Showroom_screenshot_"));
 			string folder = Directory.GetDirectories(reports)[0];
 			string[] fields = File.ReadAllLines(Path.Combine(folder, "fields.txt"));
@@ -85,7 +84,7 @@ public class DebugToolTests
 			bug.m_authPassword = "wrong";
 			logs.Clear();
 			bug.TakeReport();
-			for (int i = 0; i < 500 && !logs.Exists(l => l.Contains("[ BUG ]")); i++) { Host.Step(); Thread.Sleep(5); }
+			AssetTests.StepUntil(() => logs.Exists(l => l.Contains("[ BUG ]")));
 			Assert.Contains(logs, l => l.StartsWith("Error [ BUG ] Error uploading") && l.Contains("401"));
 			Assert.Single(Directory.GetDirectories(reports));
 			// With the screenshot off the fields go alone.
@@ -93,7 +92,7 @@ public class DebugToolTests
 			bug.m_takeScreenshot = false;
 			logs.Clear();
 			bug.TakeReport();
-			for (int i = 0; i < 500 && !logs.Exists(l => l.Contains("[ BUG ]")); i++) { Host.Step(); Thread.Sleep(5); }
+			AssetTests.StepUntil(() => logs.Exists(l => l.Contains("[ BUG ]")));
 			Assert.Contains(logs, l => l.StartsWith("Log [ BUG ] Submitted report to"));
 			Assert.Equal(2, Directory.GetDirectories(reports).Length);
 			Assert.Empty(Host.exceptions);
