@@ -1,19 +1,18 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using AssetServer;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Shared;
 using Debug = UnityEngine.Debug;
 using Events = UnityEngine.Analytics.Analytics;
 
 // J18 analytics and links, J20 asset download, J21 asset browser, J26 procedural meshes.
 public class AssetTests : IDisposable
 {
-	readonly string dir = Path.Combine(Path.GetTempPath(), "showroom-tests", Guid.NewGuid().ToString("N"));
+	readonly string dir = TempDir();
 	readonly List<string> logs = new List<string>();
 
 	public AssetTests()
@@ -68,14 +67,6 @@ public class AssetTests : IDisposable
 		Host.Step();
 	}
 
-	// Frames until done (a server on another thread answers), for ten seconds at most.
-	internal static void StepUntil(Func<bool> done)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!done() && watch.Elapsed.TotalSeconds < 10) { Host.Step(0.05f); Thread.Sleep(2); }
-		Assert.True(done());
-	}
-
 	static ResourceHandler5 Handler(string password, int retries = 0, float check_cache = 300f)
 	{
 		ResourceHandler5 res = new GameObject("Resources").AddComponent<ResourceHandler5>();
@@ -114,10 +105,10 @@ public class AssetTests : IDisposable
 			Resources.Register("timer", timer);
 			Handler("pw", 0, 1f).m_timerObject = timer;
 			AssetHandler slot = Slot();
-			Near(new Vector3(1.02f, 0.52f, 2.02f), slot.m_box.size);
+			AssertNear(new Vector3(1.02f, 0.52f, 2.02f), slot.m_box.size);
 			Bounds box = slot.GetComponent<MeshFilter>().sharedMesh.bounds;
-			Near(new Vector3(0f, 0.25f, 0f), box.center);
-			Near(slot.m_box.size, box.size);
+			AssertNear(new Vector3(0f, 0.25f, 0f), box.center);
+			AssertNear(slot.m_box.size, box.size);
 			Assert.False(slot.m_meshr.enabled);
 			Assert.Equal(slot.transform, slot.asset_obj.transform.parent);
 			Assert.Equal(new Vector3(1f, 0.5f, 2f), slot.asset_obj.transform.localScale);
@@ -270,11 +261,10 @@ public class AssetTests : IDisposable
 		Assert.Equal(vertices, mesh.vertices.Length);
 		Assert.Equal(vertices, mesh.uv.Length);
 		Assert.Equal(triangles * 3, mesh.triangles.Length);
-		Near(center, mesh.bounds.center);
-		Near(size, mesh.bounds.size);
+		AssertNear(center, mesh.bounds.center);
+		AssertNear(size, mesh.bounds.size);
 	}
 
-	static void Near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 1e-4f, expected + " != " + actual); }
 
 	static T Maker<T>(Texture2D texture = null) where T : Component
 	{

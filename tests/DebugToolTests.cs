@@ -4,6 +4,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Shared;
 
 // J30-J33, J35: the console, bug report, readouts, IMGUI dropdown and editor aids, through the project's classes.
 public class DebugToolTests
@@ -51,7 +52,7 @@ public class DebugToolTests
 	[Fact]
 	public void Bug_report_reaches_the_local_server_with_fields_device_and_screenshot()
 	{
-		string root = Path.Combine(Path.GetTempPath(), "bugreports_" + Guid.NewGuid().ToString("N")), reports = Path.Combine(root, "reports");
+		string root = TempDir(), reports = Path.Combine(root, "reports");
 		Directory.CreateDirectory(reports);
 		AssetServer.Server server = new AssetServer.Server { quiet = true };
 		server.Start(root, 0, "tester", "secret", reports);
@@ -67,7 +68,7 @@ public class DebugToolTests
 			bug.fields["summary"] = "door sticks";
 			Host.Step();
 			bug.TakeReport();
-			AssetTests.StepUntil(() => logs.Exists(l => l.Contains("[ BUG ]")));
+			StepUntil(() => logs.Exists(l => l.Contains("[ BUG ]")));
 			Assert.Contains(logs, l => l.StartsWith("Log [ BUG ] Uploaded 'Showroom_screenshot_"));
 			string folder = Directory.GetDirectories(reports)[0];
 			string[] fields = File.ReadAllLines(Path.Combine(folder, "fields.txt"));
@@ -84,7 +85,7 @@ public class DebugToolTests
 			bug.m_authPassword = "wrong";
 			logs.Clear();
 			bug.TakeReport();
-			AssetTests.StepUntil(() => logs.Exists(l => l.Contains("[ BUG ]")));
+			StepUntil(() => logs.Exists(l => l.Contains("[ BUG ]")));
 			Assert.Contains(logs, l => l.StartsWith("Error [ BUG ] Error uploading") && l.Contains("401"));
 			Assert.Single(Directory.GetDirectories(reports));
 			// With the screenshot off the fields go alone.
@@ -92,7 +93,7 @@ public class DebugToolTests
 			bug.m_takeScreenshot = false;
 			logs.Clear();
 			bug.TakeReport();
-			AssetTests.StepUntil(() => logs.Exists(l => l.Contains("[ BUG ]")));
+			StepUntil(() => logs.Exists(l => l.Contains("[ BUG ]")));
 			Assert.Contains(logs, l => l.StartsWith("Log [ BUG ] Submitted report to"));
 			Assert.Equal(2, Directory.GetDirectories(reports).Length);
 			Assert.Empty(Host.exceptions);

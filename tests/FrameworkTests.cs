@@ -8,6 +8,7 @@ using ArchScreen = SOLRIVEL.Architecture.Screen;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Shared;
 
 // J11 UIObject states, J12 transitions, J13 toggle panels, J14 screens, J15 MVC start, J19 settings and start
 // events; then the ease, repeat and index rules.
@@ -32,7 +33,7 @@ public class FrameworkTests
 		return ui;
 	}
 
-	static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "showroom-tests", Guid.NewGuid().ToString("N"), name); }
+	static string TempFile(string name) { return Path.Combine(TempDir(), name); }
 
 	[Fact]
 	public void UIObject_tweens_a_state_over_frames_calls_back_and_saves_its_states()

@@ -5,6 +5,7 @@ using SOLRIVEL;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Shared;
 
 // J22 model loaders, J23 item placement, J24 interactables, J28 Utilities and Camera rects, J34 UI helpers.
 public class LoaderTests
@@ -31,13 +32,6 @@ public class LoaderTests
 		Input.SetKey(key, true);
 		Host.Step();
 		Input.SetKey(key, false);
-		Host.Step();
-	}
-
-	static void Mouse(float x, float y, bool down)
-	{
-		Input.mousePosition = new Vector3(x, y, 0f);
-		Input.SetMouseButton(0, down);
 		Host.Step();
 	}
 
@@ -133,7 +127,7 @@ public class LoaderTests
 	[Fact]
 	public void Item_is_carried_on_the_ground_before_the_camera_dropped_saved_and_loaded()
 	{
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "showroom-tests", Guid.NewGuid().ToString("N"));
+		Application.persistentDataPath = TempDir();
 		GameObject ground = new GameObject("Ground");
 		ground.layer = 8;
 		ground.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);

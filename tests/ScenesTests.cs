@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Shared;
 using Object = UnityEngine.Object;
 using static ShowroomTests;
 
@@ -15,11 +16,6 @@ public class ScenesTests
 	}
 
 	static T Get<T>(string name) where T : Component { return Find(name).GetComponent<T>(); }
-
-	static void AssertNear(Vector3 expected, Vector3 actual, float within)
-	{
-		Assert.True((expected - actual).magnitude < within, expected + " != " + actual);
-	}
 
 	[Fact]
 	public void A_scene_swatch_covers_the_screen_loads_its_level_resets_the_view_buttons_and_renders_the_probes()

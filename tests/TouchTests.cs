@@ -3,6 +3,7 @@ using SOLRIVEL;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Shared;
 
 // J16 gestures and J17 the orbit camera, through Input_Touch as a scene holds it.
 public class TouchTests
@@ -44,13 +45,6 @@ public class TouchTests
 	}
 
 	string Events() { string s = string.Join(" ", events); events.Clear(); return s; }
-
-	static void Mouse(float x, float y, bool down)
-	{
-		Input.mousePosition = new Vector3(x, y, 0);
-		Input.SetMouseButton(0, down);
-		Host.Step();
-	}
 
 	static void Fingers(TouchPhase phase, params float[] xy)
 	{

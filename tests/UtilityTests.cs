@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static Shared;
 
 // J27 Length, J28 extension helpers, J29 XML save/load.
 public class UtilityTests
@@ -67,7 +68,7 @@ public class UtilityTests
 	[Fact]
 	public void Xml_saves_and_loads_objects_and_properties_by_file_and_text()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "showroom-tests", Guid.NewGuid().ToString("N"));
+		string dir = TempDir();
 		Length saved = new Length(new Vector3(1f, 2f, 3f), Length.Unit_Type.Foot);
 		string file = Path.Combine(dir, "length.xml");
 		Assert.True(XML.SaveObject(saved, file));
