@@ -12,21 +12,10 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public WrapMode wrapMode;
 		List<AnimationState> m_states = new List<AnimationState>();
-		int m_owner;
-
-		// Instantiate copies fields, so a copy would share the original's list: the first use by each
-		// Animation gives it its own states.
-		List<AnimationState> States() {
-			if (m_owner != GetInstanceID()) {
-				m_states = m_states.ConvertAll(s => s.Copy());
-				m_owner = GetInstanceID();
-			}
-			return m_states;
-		}
 
 		public AnimationState this[string name] {
 			get {
-				foreach (AnimationState s in States()) {
+				foreach (AnimationState s in m_states) {
 					if (s.name == name) {
 						return s;
 					}
@@ -36,7 +25,7 @@ namespace UnityEngine
 		}
 
 		public bool isPlaying {
-			get { return States().Exists(s => s.enabled); }
+			get { return m_states.Exists(s => s.enabled); }
 		}
 
 		public bool IsPlaying(string name) {
@@ -54,7 +43,7 @@ namespace UnityEngine
 			if (s == null) {
 				s = new AnimationState();
 				s.name = newName;
-				States().Add(s);
+				m_states.Add(s);
 			}
 			s.clip = clip;
 		}
@@ -76,7 +65,7 @@ namespace UnityEngine
 				Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
 				return false;
 			}
-			foreach (AnimationState s in States()) {
+			foreach (AnimationState s in m_states) {
 				if (s != p) {
 					Halt(s);
 				}
@@ -90,7 +79,7 @@ namespace UnityEngine
 		}
 
 		public void Stop() {
-			foreach (AnimationState s in States()) {
+			foreach (AnimationState s in m_states) {
 				Halt(s);
 			}
 		}
@@ -108,11 +97,11 @@ namespace UnityEngine
 		}
 
 		public IEnumerator GetEnumerator() {
-			return States().ToArray().GetEnumerator();
+			return m_states.ToArray().GetEnumerator();
 		}
 
 		internal override void OnEngineUpdate() {
-			foreach (AnimationState s in States()) {
+			foreach (AnimationState s in m_states) {
 				if (!s.enabled) {
 					continue;
 				}

@@ -12,6 +12,7 @@ namespace UnityEngine
 		public bool legacy { get; set; }
 	}
 
+	[Serializable]
 	public class AnimationState
 	{
 		public string name;
@@ -27,10 +28,6 @@ namespace UnityEngine
 		public float normalizedTime {
 			get { return length > 0f ? time / length : 0f; }
 			set { time = value * length; }
-		}
-
-		internal AnimationState Copy() {
-			return (AnimationState)MemberwiseClone();
 		}
 	}
 }

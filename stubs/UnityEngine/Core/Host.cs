@@ -25,7 +25,8 @@ namespace UnityEngine
 
 		class InvokeItem { public MonoBehaviour owner; public string method; public float due, repeat; }
 
-		// Clears the scene, time, input and pending work, as a fresh player start.
+		// Clears the scene, time, input, screen size, reachability and pending work, as a fresh player start
+		// (persistentDataPath stays, as a device's storage does).
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects.ToArray()) {
@@ -107,18 +108,15 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.m_started && b.isActiveAndEnabled && !b.m_destroyed) Call(b, "LateUpdate", null, false);
 
-			if (GUIPass != null) GUIPass(true);
+			GUI.BeginFrame();
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.isActiveAndEnabled && !b.m_destroyed) Call(b, "OnGUI", null, false);
-			if (GUIPass != null) GUIPass(false);
+			GUI.EndFrame();
 
 			RunCoroutines(true);
 			RunDestroys();
 			Input.EndFrame();
 		}
-
-		// Set by the IMGUI part of the stand-in: called before (true) and after (false) the OnGUI pass.
-		internal static Action<bool> GUIPass;
 
 		static List<MonoBehaviour> Behaviours()
 		{
@@ -434,7 +432,6 @@ namespace UnityEngine
 			string name = s_pendingLevel;
 			foreach (GameObject go in s_objects.ToArray())
 				if (!go.m_destroyed && go.m_transform.m_parent == null && !go.m_dontDestroyOnLoad) DestroyGameObject(go);
-			s_coroutines.RemoveAll(co => co.m_owner.m_destroyed);
 			BeginScene();
 			try {
 				s_levels[name]();

@@ -207,6 +207,9 @@ namespace UnityEngine
 		{
 			openedURLs.Clear();
 			loadedLevelName = null;
+			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			Screen.width = 1920;
+			Screen.height = 1080;
 		}
 
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)

@@ -23,15 +23,7 @@ namespace UnityEngine
 
 		internal static Vector2 origin { get { return s_origins.Count == 0 ? Vector2.zero : s_origins[s_origins.Count - 1]; } }
 
-		// The core calls the OnGUI pass between these two.
-#pragma warning disable CA2255
-		[System.Runtime.CompilerServices.ModuleInitializer]
-		internal static void Hook()
-		{
-			Host.GUIPass = begin => { if (begin) BeginFrame(); else EndFrame(); };
-		}
-#pragma warning restore CA2255
-
+		// Host.Step calls the OnGUI pass between these two.
 		internal static void BeginFrame()
 		{
 			GUIUtility.s_lastID = 0;
