@@ -15,7 +15,7 @@ namespace UnityEngine
 		static List<KeyValuePair<Object, float>> s_destroy = new List<KeyValuePair<Object, float>>();
 		static Dictionary<string, Action> s_levels = new Dictionary<string, Action>();
 		static List<string> s_levelOrder = new List<string>();
-		static Dictionary<string, MethodInfo[]> s_methods = new Dictionary<string, MethodInfo[]>();
+		static Dictionary<(Type, string), MethodInfo[]> s_methods = new Dictionary<(Type, string), MethodInfo[]>();
 		static List<GameObject> s_deferred;
 		static string s_pendingLevel;
 
@@ -206,11 +206,11 @@ namespace UnityEngine
 
 		// Messages ------------------------------------------------------------------------------
 
+		// found[n] is the first method of that name taking n parameters (0 or 1), or null.
 		static MethodInfo[] Methods(Type type, string name)
 		{
-			string key = type.FullName + ":" + name;
 			MethodInfo[] found;
-			if (s_methods.TryGetValue(key, out found)) return found;
+			if (s_methods.TryGetValue((type, name), out found)) return found;
 			MethodInfo none = null, one = null;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
@@ -221,23 +221,22 @@ namespace UnityEngine
 				}
 			}
 			found = new MethodInfo[] { none, one };
-			s_methods[key] = found;
+			s_methods[(type, name)] = found;
 			return found;
-		}
-
-		internal static bool HasMethod(Component c, string name)
-		{
-			MethodInfo[] m = Methods(c.GetType(), name);
-			return m[0] != null || m[1] != null;
 		}
 
 		// Calls a message on one component; exceptions are logged as Unity does. Returns the method's result.
 		internal static object Call(Component c, string name, object arg, bool with_arg)
 		{
-			MethodInfo[] m = Methods(c.GetType(), name);
-			MethodInfo method = (with_arg || arg != null) && m[1] != null ? m[1] : (m[0] ?? m[1]);
+			return Call(c, Methods(c.GetType(), name), arg, with_arg);
+		}
+
+		static object Call(Component c, MethodInfo[] m, object arg, bool with_arg)
+		{
+			int n = (with_arg || arg != null) && m[1] != null || m[0] == null ? 1 : 0;
+			MethodInfo method = m[n];
 			if (method == null) return null;
-			object[] args = method.GetParameters().Length == 0 ? null : new object[] { Coerce(arg, method.GetParameters()[0]) };
+			object[] args = n == 0 ? null : new object[] { Coerce(arg, method.GetParameters()[0]) };
 			try {
 				return method.Invoke(c, args);
 			} catch (TargetInvocationException e) {
@@ -264,9 +263,11 @@ namespace UnityEngine
 		{
 			bool received = false;
 			foreach (Component c in go.m_components.ToArray()) {
-				if (c.m_destroyed || !(c is MonoBehaviour) || !HasMethod(c, name)) continue;
+				if (c.m_destroyed || !(c is MonoBehaviour)) continue;
+				MethodInfo[] m = Methods(c.GetType(), name);
+				if (m[0] == null && m[1] == null) continue;
 				received = true;
-				Call(c, name, arg, arg != null);
+				Call(c, m, arg, arg != null);
 			}
 			return received;
 		}

@@ -212,6 +212,8 @@ namespace UnityEngine
 			Screen.height = 1080;
 		}
 
+		internal static bool logHeard { get { return logMessageReceived != null || logMessageReceivedThreaded != null; } }
+
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
 		{
 			if (logMessageReceived != null) logMessageReceived(condition, stackTrace, type);
@@ -253,7 +255,7 @@ namespace UnityEngine
 				string prefix = type == LogType.Log ? "" : type + ": ";
 				Console.WriteLine(prefix + text);
 			}
-			Application.RaiseLog(text, Environment.StackTrace, type);
+			if (Application.logHeard) Application.RaiseLog(text, Environment.StackTrace, type);
 		}
 	}
 }

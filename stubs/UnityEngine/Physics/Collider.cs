@@ -12,10 +12,11 @@ namespace UnityEngine
 			get {
 				Vector3 c, s;
 				LocalBox(out c, out s);
-				Bounds b = new Bounds(transform.TransformPoint(c), Vector3.zero);
+				Matrix4x4 m = transform.localToWorldMatrix;
+				Bounds b = new Bounds(m.MultiplyPoint3x4(c), Vector3.zero);
 				for (int i = 0; i < 8; i++) {
 					Vector3 k = new Vector3((i & 1) - 0.5f, ((i >> 1) & 1) - 0.5f, ((i >> 2) & 1) - 0.5f);
-					b.Encapsulate(transform.TransformPoint(c + Vector3.Scale(s, k)));
+					b.Encapsulate(m.MultiplyPoint3x4(c + Vector3.Scale(s, k)));
 				}
 				return b;
 			}
@@ -32,7 +33,8 @@ namespace UnityEngine
 			hit = new RaycastHit();
 			Vector3 c, s;
 			LocalBox(out c, out s);
-			Vector3 lo = transform.InverseTransformPoint(ray.origin) - c, ld = transform.InverseTransformVector(ray.direction);
+			Matrix4x4 world = transform.localToWorldMatrix, local = world.inverse;
+			Vector3 lo = local.MultiplyPoint3x4(ray.origin) - c, ld = local.MultiplyVector(ray.direction);
 			float[] o = { lo.x, lo.y, lo.z }, d = { ld.x, ld.y, ld.z }, h = { s.x * 0.5f, s.y * 0.5f, s.z * 0.5f };
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
 			int axis = -1;
@@ -55,7 +57,7 @@ namespace UnityEngine
 			}
 			// The face normal is the cross product of the face's two edge directions in the world.
 			Vector3[] e = { Vector3.right, Vector3.up, Vector3.forward };
-			Vector3 n = Vector3.Cross(transform.TransformVector(e[(axis + 1) % 3]), transform.TransformVector(e[(axis + 2) % 3])).normalized;
+			Vector3 n = Vector3.Cross(world.MultiplyVector(e[(axis + 1) % 3]), world.MultiplyVector(e[(axis + 2) % 3])).normalized;
 			hit.normal = Vector3.Dot(n, ray.direction) > 0f ? -n : n;
 			hit.distance = near;
 			hit.point = ray.origin + ray.direction * near;

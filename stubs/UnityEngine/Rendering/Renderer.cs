@@ -77,11 +77,12 @@ namespace UnityEngine
 				MeshFilter f = GetComponent<MeshFilter>();
 				if (f == null || f.sharedMesh == null) return new Bounds(transform.position, Vector3.zero);
 				Bounds b = f.sharedMesh.bounds;
+				Matrix4x4 m = transform.localToWorldMatrix;
 				Vector3 min = Vector3.one * float.MaxValue, max = Vector3.one * float.MinValue;
 				for (int i = 0; i < 8; i++)
 				{
 					Vector3 e = b.extents;
-					Vector3 p = transform.TransformPoint(b.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
+					Vector3 p = m.MultiplyPoint3x4(b.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
 					min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
 					max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
 				}
