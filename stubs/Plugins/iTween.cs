@@ -1,6 +1,7 @@
 // Stand-in for the outside iTween plug-in (stubs/Plugins): a plain tweener written from the project's calls.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 // Each tween is an iTween component on its GameObject. After its delay it takes the current value,
@@ -136,23 +137,18 @@ public class iTween : MonoBehaviour
 		Transform tr = transform;
 		if (type == "color")
 		{
-			Renderer[] rs = GetComponentsInChildren<Renderer>();
-			int n = 0;
-			foreach (Renderer r in rs) n += r.materials.Length;
-			mats = new Material[n];
-			c0 = new Color[n];
-			c1 = new Color[n];
-			n = 0;
-			foreach (Renderer r in rs)
-				foreach (Material m in r.materials)
-				{
-					mats[n] = m;
-					c0[n] = c1[n] = m.color;
-					if (args["color"] is Color) c1[n] = (Color)args["color"];
-					object a = args["alpha"] ?? args["amount"];
-					if (a != null) c1[n].a = Num(a, 1f);
-					n++;
-				}
+			List<Material> all = new List<Material>();
+			foreach (Renderer r in GetComponentsInChildren<Renderer>()) all.AddRange(r.materials);
+			mats = all.ToArray();
+			c0 = new Color[mats.Length];
+			c1 = new Color[mats.Length];
+			for (int n = 0; n < mats.Length; n++)
+			{
+				c0[n] = c1[n] = mats[n].color;
+				if (args["color"] is Color) c1[n] = (Color)args["color"];
+				object a = args["alpha"] ?? args["amount"];
+				if (a != null) c1[n].a = Num(a, 1f);
+			}
 			return;
 		}
 		object v = args[type == "move" ? "position" : type == "scale" ? "scale" : "rotation"];

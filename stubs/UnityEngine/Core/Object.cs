@@ -73,16 +73,19 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
 		// Components of active GameObjects (and active GameObjects themselves), in creation order.
-		public static Object[] FindObjectsOfType(Type type)
+		public static Object[] FindObjectsOfType(Type type) { return Live(type, false).ToArray(); }
+
+		// The live GameObjects and components of the type; those of inactive GameObjects too when 'inactive'.
+		internal static List<Object> Live(Type type, bool inactive)
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in Host.AllGameObjects()) {
-				if (!go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) { found.Add(go); continue; }
+				if (go.m_destroyed || (!inactive && !go.activeInHierarchy)) continue;
+				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.m_components)
-					if (type.IsInstanceOfType(c) && !c.m_destroyed) found.Add(c);
+					if (!c.m_destroyed && type.IsInstanceOfType(c)) found.Add(c);
 			}
-			return found.ToArray();
+			return found;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

@@ -32,7 +32,7 @@ namespace UnityEngine
 			bool found = false;
 			ray = new Ray(ray.origin, ray.direction.normalized);
 			foreach (Collider c in Object.FindObjectsOfType<Collider>()) {
-				if (!c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0 || Under(c.transform, ignore)) {
+				if (!c.enabled || !c.gameObject.activeInHierarchy || (layerMask & (1 << c.gameObject.layer)) == 0 || (ignore != null && c.transform.IsChildOf(ignore))) {
 					continue;
 				}
 				RaycastHit h;
@@ -78,15 +78,6 @@ namespace UnityEngine
 				}
 			}
 			return flags;
-		}
-
-		static bool Under(Transform t, Transform root) {
-			for (; root != null && t != null; t = t.parent) {
-				if (t == root) {
-					return true;
-				}
-			}
-			return false;
 		}
 
 		// Distance along a unit direction to where the ray enters a sphere; false from inside or on a miss.

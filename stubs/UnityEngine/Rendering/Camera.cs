@@ -67,12 +67,8 @@ namespace UnityEngine
 		public Vector3 WorldToViewportPoint(Vector3 position)
 		{
 			Vector3 c = transform.InverseTransformDirection(position - transform.position);
-			Matrix4x4 p = projectionMatrix;
-			float vz = -c.z;
-			float x = p[0, 0] * c.x + p[0, 1] * c.y + p[0, 2] * vz + p[0, 3];
-			float y = p[1, 0] * c.x + p[1, 1] * c.y + p[1, 2] * vz + p[1, 3];
-			float w = p[3, 0] * c.x + p[3, 1] * c.y + p[3, 2] * vz + p[3, 3];
-			return new Vector3((x / w + 1f) * 0.5f, (y / w + 1f) * 0.5f, c.z);
+			Vector3 v = projectionMatrix.MultiplyPoint(new Vector3(c.x, c.y, -c.z));
+			return new Vector3((v.x + 1f) * 0.5f, (v.y + 1f) * 0.5f, c.z);
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position)

@@ -87,8 +87,8 @@ namespace UnityEngine
 			Vector3 min = m_vertices[0], max = m_vertices[0];
 			foreach (Vector3 v in m_vertices)
 			{
-				min = new Vector3(Math.Min(min.x, v.x), Math.Min(min.y, v.y), Math.Min(min.z, v.z));
-				max = new Vector3(Math.Max(max.x, v.x), Math.Max(max.y, v.y), Math.Max(max.z, v.z));
+				min = Vector3.Min(min, v);
+				max = Vector3.Max(max, v);
 			}
 			bounds = new Bounds((min + max) * 0.5f, max - min);
 		}

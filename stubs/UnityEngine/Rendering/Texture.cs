@@ -39,8 +39,9 @@ namespace UnityEngine
 		{
 			if (x < 0 || y < 0 || x >= m_width || y >= m_height) return;
 			int i = Index(x, y);
-			m_pixels[i] = Byte(color.r); m_pixels[i + 1] = Byte(color.g); m_pixels[i + 2] = Byte(color.b);
-			m_pixels[i + 3] = m_format == TextureFormat.RGB24 ? (byte)255 : Byte(color.a);
+			Color32 c = color;
+			m_pixels[i] = c.r; m_pixels[i + 1] = c.g; m_pixels[i + 2] = c.b;
+			m_pixels[i + 3] = m_format == TextureFormat.RGB24 ? (byte)255 : c.a;
 		}
 
 		// Nothing is uploaded anywhere: the pixels are already in place.
@@ -76,7 +77,6 @@ namespace UnityEngine
 		}
 
 		int Index(int x, int y) { return (y * m_width + x) * 4; }
-		static byte Byte(float v) { return (byte)Math.Round(Mathf.Clamp01(v) * 255f); }
 	}
 
 	public class Sprite : Object

@@ -30,13 +30,7 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfTypeAll(Type type)
 		{
-			List<Object> found = new List<Object>();
-			foreach (GameObject go in Host.AllGameObjects()) {
-				if (go.m_destroyed) continue;
-				if (type.IsInstanceOfType(go)) found.Add(go);
-				foreach (Component c in go.m_components)
-					if (!c.m_destroyed && type.IsInstanceOfType(c)) found.Add(c);
-			}
+			List<Object> found = Object.Live(type, true);
 			foreach (Object obj in registered.Values)
 				if (obj != null && type.IsInstanceOfType(obj) && !found.Contains(obj)) found.Add(obj);
 			return found.ToArray();
