@@ -24,10 +24,5 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; internal set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
-
-		public float normalizedTime {
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
 	}
 }

@@ -18,13 +18,12 @@ namespace UnityEngine
 		public bool isStatic;
 
 		public GameObject() : this("New Game Object") {}
-		public GameObject(string name) : this(name, true) {}
-		public GameObject(string name, params Type[] components) : this(name, true)
+		public GameObject(string name, params Type[] components) : this(name)
 		{
 			foreach (Type t in components) AddComponent(t);
 		}
 
-		internal GameObject(string name, bool activate)
+		public GameObject(string name)
 		{
 			this.name = name;
 			m_transform = new Transform();
@@ -81,7 +80,6 @@ namespace UnityEngine
 				foreach (Type needed in new Type[] { r.m_Type0, r.m_Type1, r.m_Type2 })
 					if (needed != null && GetComponent(needed) == null) AddComponent(needed);
 			}
-			c.OnEngineAdded();
 			if (activeInHierarchy) Host.AwakeComponent(c);
 			return c;
 		}
@@ -104,13 +102,6 @@ namespace UnityEngine
 		{
 			foreach (Component c in m_components)
 				if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components)
-				if (!c.m_destroyed && c.GetType().Name == type) return c;
 			return null;
 		}
 
@@ -165,16 +156,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			List<Component> found = new List<Component>();
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-				if (includeInactive || t.m_gameObject.activeInHierarchy) found.AddRange(t.m_gameObject.GetComponents(typeof(T)));
-			return Cast<T>(found.ToArray());
-		}
-
 		static T[] Cast<T>(Component[] found)
 		{
 			T[] result = new T[found.Length];
@@ -189,18 +170,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = Host.SendMessageTo(this, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-				received |= Host.SendMessageTo(t.m_gameObject, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
@@ -242,22 +211,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] found = FindGameObjectsWithTag(tag);
-			return found.Length > 0 ? found[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in Host.AllGameObjects())
-				if (go.activeInHierarchy && go.m_tag == tag) found.Add(go);
-			return found.ToArray();
 		}
 	}
 }

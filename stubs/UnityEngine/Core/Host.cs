@@ -53,7 +53,6 @@ namespace UnityEngine
 		}
 
 		internal static int LevelIndex(string name) { return s_levelOrder.IndexOf(name); }
-		internal static string LevelName(int index) { return index >= 0 && index < s_levelOrder.Count ? s_levelOrder[index] : null; }
 		internal static bool RequestLevel(string name)
 		{
 			if (name == null || !s_levels.ContainsKey(name)) return false;
@@ -362,11 +361,6 @@ namespace UnityEngine
 			s_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeItem item in s_invokes.ToArray()) {
@@ -421,7 +415,6 @@ namespace UnityEngine
 				StopCoroutines((MonoBehaviour)c, co => true);
 				CancelInvoke((MonoBehaviour)c, null);
 			}
-			c.OnEngineDestroy();
 			c.m_destroyed = true;
 			if (alone) c.m_gameObject.m_components.Remove(c);
 		}
@@ -441,7 +434,6 @@ namespace UnityEngine
 			}
 			s_pendingLevel = null;
 			Application.OnLevelLoaded(name);
-			Time.OnLevelLoaded();
 			int index = LevelIndex(name);
 			foreach (MonoBehaviour b in Behaviours())
 				if (!b.m_destroyed) Call(b, "OnLevelWasLoaded", index, true);

@@ -56,7 +56,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Host.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { if (!IsNull(obj)) Host.DestroyNow(obj); }
-		public static void DestroyObject(Object obj) { Destroy(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -96,16 +95,10 @@ namespace UnityEngine
 			return result;
 		}
 
-		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, null, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Instantiate(original, parent, true, position, rotation); }
+		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
 		internal Object ShallowCopy()
 		{
@@ -118,7 +111,7 @@ namespace UnityEngine
 	// Copies objects as Instantiate does: GameObject hierarchies with their components, or plain assets.
 	static class Cloner
 	{
-		public static Object Instantiate(Object original, Transform parent, bool world_space, Vector3? position, Quaternion? rotation)
+		public static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -139,7 +132,6 @@ namespace UnityEngine
 			copy.name = source.name + "(Clone)";
 
 			Transform t = copy.transform;
-			if (parent != null) t.SetParent(parent, world_space && position == null);
 			if (position != null) { t.position = position.Value; t.rotation = rotation.Value; }
 			Host.OnCreated(copy);
 			return original is Component ? (Object)map[original] : copy;
@@ -147,7 +139,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree(GameObject source, Transform parent, Dictionary<object, object> map)
 		{
-			GameObject go = new GameObject(source.name, false);
+			GameObject go = new GameObject(source.name);
 			go.m_activeSelf = source.m_activeSelf;
 			go.layer = source.layer;
 			go.tag = source.tag;

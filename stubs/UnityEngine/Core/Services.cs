@@ -10,30 +10,19 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time - s_levelStart; } }
-		public static float fixedDeltaTime = 0.02f;
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
-		static float s_levelStart;
 
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt;
-			unscaledTime += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			frameCount++;
 		}
 
-		internal static void OnLevelLoaded() { s_levelStart = time; }
-
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = s_levelStart = 0f;
+			time = deltaTime = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 		}
@@ -45,9 +34,7 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -69,10 +56,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; set; }
 		public static Vector2 mouseScrollDelta { get; set; }
-		public static bool mousePresent = true;
-		public static bool multiTouchEnabled = true;
-		public static bool touchSupported;
-		public static bool simulateMouseWithTouches;
 
 		// Host side ----------------------------------------------------------------------------
 		public static void SetMouseButton(int button, bool down) { SetKey(KeyCode.Mouse0 + button, down); }
@@ -108,12 +91,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return s_up.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 		public static bool anyKey { get { return s_held.Count > 0; } }
-		public static bool anyKeyDown { get { return s_down.Count > 0; } }
 		public static int touchCount { get { return s_touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 		public static Touch GetTouch(int index) { return s_touches[index]; }
@@ -125,25 +103,12 @@ namespace UnityEngine
 			if (axisName == "Mouse ScrollWheel") return mouseScrollDelta.y * 0.1f;
 			return 0f;
 		}
-
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-
-		static KeyCode KeyFromName(string name)
-		{
-			string n = name.Replace(" ", "").ToLowerInvariant();
-			if (n == "up" || n == "down" || n == "left" || n == "right") n += "arrow";
-			if (n.Length == 1 && char.IsDigit(n[0])) n = "alpha" + n;
-			foreach (KeyCode k in Enum.GetValues(typeof(KeyCode)))
-				if (k.ToString().ToLowerInvariant() == n) return k;
-			throw new ArgumentException("Input Key named: " + name + " is unknown");
-		}
 	}
 
 	public static class Screen
 	{
 		public static int width = 1920;
 		public static int height = 1080;
-		public static float dpi = 96f;
 	}
 
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
@@ -157,11 +122,8 @@ namespace UnityEngine
 		public static bool isPlaying = true;
 		public static bool isEditor = false;
 		public static string productName = "Showroom";
-		public static string companyName = "SOLRIVEL";
 		public static string version = "1.0";
-		public static string unityVersion = "5.3.0f1";
 		public static string loadedLevelName { get; private set; }
-		public static int loadedLevel { get { return Host.LevelIndex(loadedLevelName); } }
 		public static bool isLoadingLevel { get { return Host.levelPending; } }
 		// The URLs opened by the code, in order (the stand-in records them instead of opening a browser).
 		public static readonly List<string> openedURLs = new List<string>();
@@ -179,7 +141,6 @@ namespace UnityEngine
 			}
 			set { s_persistentDataPath = value; }
 		}
-		public static string temporaryCachePath { get { return Path.Combine(persistentDataPath, "cache"); } }
 
 		public static void OpenURL(string url)
 		{
@@ -198,8 +159,6 @@ namespace UnityEngine
 		{
 			if (!Host.RequestLevel(name)) Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 		}
-
-		public static void LoadLevel(int index) { LoadLevel(Host.LevelName(index)); }
 
 		internal static void OnLevelLoaded(string name) { loadedLevelName = name; }
 
@@ -223,7 +182,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild = true;
 		// Hosts may silence the printing (the log events are still raised).
 		public static bool quiet;
 
@@ -238,15 +196,11 @@ namespace UnityEngine
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogFormat(Object context, string format, params object[] args) { Log(string.Format(format, args), context); }
 		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void Break() { Write(LogType.Log, "Debug.Break()", null); }
 		public static void DrawLine(Vector3 start, Vector3 end) {}
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) {}
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) {}
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) {}
-		public static void DrawRay(Vector3 start, Vector3 dir) {}
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) {}
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) {}
 
 		static void Write(LogType type, object message, Object context)
 		{

@@ -33,32 +33,6 @@ namespace UnityEngine
 			Vector3 a = min, b = max;
 			return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
 		}
-		public bool Intersects(Bounds o)
-		{
-			Vector3 a = min, b = max, c = o.min, d = o.max;
-			return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z;
-		}
-
-		public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
-		// Slab test. distance is where the ray enters the box: negative when the ray starts inside.
-		public bool IntersectRay(Ray ray, out float distance)
-		{
-			double tmin = double.NegativeInfinity, tmax = double.PositiveInfinity;
-			Vector3 o = ray.origin, dir = ray.direction, a = min, b = max;
-			for (int i = 0; i < 3; i++) {
-				if (Math.Abs(dir[i]) < 1e-12f) {
-					if (o[i] < a[i] || o[i] > b[i]) { distance = 0f; return false; }
-					continue;
-				}
-				double t1 = (a[i] - o[i]) / (double)dir[i], t2 = (b[i] - o[i]) / (double)dir[i];
-				tmin = Math.Max(tmin, Math.Min(t1, t2));
-				tmax = Math.Min(tmax, Math.Max(t1, t2));
-			}
-			if (tmax < tmin || tmax < 0) { distance = 0f; return false; }
-			distance = (float)tmin;
-			return true;
-		}
-
 		public static bool operator ==(Bounds a, Bounds b) { return a.center == b.center && a.extents == b.extents; }
 		public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }
 		public bool Equals(Bounds o) { return m_Center.Equals(o.m_Center) && m_Extents.Equals(o.m_Extents); }
@@ -75,7 +49,6 @@ namespace UnityEngine
 
 		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
 
 		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
 	}

@@ -58,16 +58,6 @@ namespace UnityEngine
 
 		public Vector4 GetColumn(int c) { return new Vector4(this[0, c], this[1, c], this[2, c], this[3, c]); }
 
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 t = new Matrix4x4();
-				for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) t[i, j] = this[j, i];
-				return t;
-			}
-		}
-
 		// Gauss-Jordan with partial pivoting; the zero matrix when not invertible, as in Unity.
 		public Matrix4x4 inverse
 		{

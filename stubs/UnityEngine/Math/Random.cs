@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		static System.Random s_rng = new System.Random();
 
-		public static void InitState(int seed) { s_rng = new System.Random(seed); }
-
 		// 0..1 inclusive.
 		public static float value { get { return (float)(s_rng.Next(0x1000001) / (double)0x1000000); } }
 		// Both ends inclusive.

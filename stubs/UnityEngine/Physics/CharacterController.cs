@@ -9,7 +9,6 @@ namespace UnityEngine
 		public Vector3 center;
 		public float height = 2f;
 		public float radius = 0.5f;
-		public bool isGrounded { get; private set; }
 
 		// World centre, radius and half height.
 		Vector3 Shape(out float r, out float half) {
@@ -35,10 +34,8 @@ namespace UnityEngine
 		public CollisionFlags Move(Vector3 motion) {
 			float r, half;
 			Vector3 c = Shape(out r, out half) - transform.position, up = Vector3.up * (half - r), v = Vector3.zero;
-			CollisionFlags flags = Physics.Sweep(transform, motion, new Vector3[] { c - up, c, c + up },
+			return Physics.Sweep(transform, motion, new Vector3[] { c - up, c, c + up },
 				(s, n) => r + (half - r) * Mathf.Abs(n.y) - (s.y - c.y) * n.y, ref v);
-			isGrounded = (flags & CollisionFlags.Below) != 0;
-			return flags;
 		}
 	}
 }

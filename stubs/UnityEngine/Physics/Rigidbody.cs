@@ -3,36 +3,24 @@ using System;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum ForceMode { VelocityChange = 2 }
 
-	// Forces change its velocity and gravity pulls it; each frame it moves as a ball as wide as the
+	// AddForce changes its velocity and gravity pulls it; each frame it moves as a ball as wide as the
 	// smallest side of its collider's bounds, stopping at and sliding along other colliders.
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float mass = 1f;
 		public bool useGravity = true;
-		public bool isKinematic;
-		Vector3 m_accel;
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
-			if (isKinematic) {
-				return;
-			}
-			if (mode == ForceMode.Force) {
-				m_accel += force / mass;
-			} else if (mode == ForceMode.Acceleration) {
-				m_accel += force;
-			} else {
-				velocity += mode == ForceMode.Impulse ? force / mass : force;
-			}
+		// VelocityChange, the only mode: the force is added to the velocity as it is.
+		public void AddForce(Vector3 force, ForceMode mode) {
+			velocity += force;
 		}
 
 		internal override void OnEngineUpdate() {
-			Vector3 a = m_accel;
-			m_accel = Vector3.zero;
+			Vector3 a = Vector3.zero;
 			float dt = Time.deltaTime;
-			if (isKinematic || dt <= 0f) {
+			if (dt <= 0f) {
 				return;
 			}
 			if (useGravity) {

@@ -32,18 +32,15 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		float m_min, m_max = 1f, m_value;
-		public bool wholeNumbers;
+		float m_max = 1f, m_value;
 		public UnityEvent<float> onValueChanged = new UnityEvent<float>();
 
-		public float minValue { get { return m_min; } set { m_min = value; Set(m_value); } }
 		public float maxValue { get { return m_max; } set { m_max = value; Set(m_value); } }
 		public float value { get { return m_value; } set { Set(value); } }
 
 		void Set(float v)
 		{
-			v = Mathf.Clamp(v, m_min, m_max);
-			if (wholeNumbers) v = Mathf.Round(v);
+			v = Mathf.Clamp(v, 0f, m_max);
 			if (v == m_value) return;
 			m_value = v;
 			onValueChanged.Invoke(v);
@@ -55,7 +52,7 @@ namespace UnityEngine.UI
 			Rect r = ((RectTransform)transform).rect;
 			if (r.width <= 0f) return;
 			Vector3 l = transform.InverseTransformPoint(new Vector3(screen.x, screen.y, 0f));
-			value = Mathf.Lerp(m_min, m_max, (l.x - r.x) / r.width);
+			value = Mathf.Lerp(0f, m_max, (l.x - r.x) / r.width);
 		}
 	}
 
