@@ -12,6 +12,7 @@ namespace UnityEngine
 		public bool legacy { get; set; }
 	}
 
+	[Serializable]
 	public class AnimationState
 	{
 		public string name;
@@ -23,14 +24,5 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; internal set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
-
-		public float normalizedTime {
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
-		internal AnimationState Copy() {
-			return (AnimationState)MemberwiseClone();
-		}
 	}
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
 		static List<KeyValuePair<Object, float>> s_destroy = new List<KeyValuePair<Object, float>>();
 		static Dictionary<string, Action> s_levels = new Dictionary<string, Action>();
 		static List<string> s_levelOrder = new List<string>();
-		static Dictionary<string, MethodInfo[]> s_methods = new Dictionary<string, MethodInfo[]>();
+		static Dictionary<(Type, string), MethodInfo[]> s_methods = new Dictionary<(Type, string), MethodInfo[]>();
 		static List<GameObject> s_deferred;
 		static string s_pendingLevel;
 
@@ -25,7 +25,8 @@ namespace UnityEngine
 
 		class InvokeItem { public MonoBehaviour owner; public string method; public float due, repeat; }
 
-		// Clears the scene, time, input and pending work, as a fresh player start.
+		// Clears the scene, time, input, screen size, reachability and pending work, as a fresh player start
+		// (persistentDataPath stays, as a device's storage does).
 		public static void Reset()
 		{
 			foreach (GameObject go in s_objects.ToArray()) {
@@ -52,7 +53,6 @@ namespace UnityEngine
 		}
 
 		internal static int LevelIndex(string name) { return s_levelOrder.IndexOf(name); }
-		internal static string LevelName(int index) { return index >= 0 && index < s_levelOrder.Count ? s_levelOrder[index] : null; }
 		internal static bool RequestLevel(string name)
 		{
 			if (name == null || !s_levels.ContainsKey(name)) return false;
@@ -107,18 +107,15 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.m_started && b.isActiveAndEnabled && !b.m_destroyed) Call(b, "LateUpdate", null, false);
 
-			if (GUIPass != null) GUIPass(true);
+			GUI.BeginFrame();
 			foreach (MonoBehaviour b in Behaviours())
 				if (b.isActiveAndEnabled && !b.m_destroyed) Call(b, "OnGUI", null, false);
-			if (GUIPass != null) GUIPass(false);
+			GUI.EndFrame();
 
 			RunCoroutines(true);
 			RunDestroys();
 			Input.EndFrame();
 		}
-
-		// Set by the IMGUI part of the stand-in: called before (true) and after (false) the OnGUI pass.
-		internal static Action<bool> GUIPass;
 
 		static List<MonoBehaviour> Behaviours()
 		{
@@ -208,11 +205,11 @@ namespace UnityEngine
 
 		// Messages ------------------------------------------------------------------------------
 
+		// found[n] is the first method of that name taking n parameters (0 or 1), or null.
 		static MethodInfo[] Methods(Type type, string name)
 		{
-			string key = type.FullName + ":" + name;
 			MethodInfo[] found;
-			if (s_methods.TryGetValue(key, out found)) return found;
+			if (s_methods.TryGetValue((type, name), out found)) return found;
 			MethodInfo none = null, one = null;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType) {
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
@@ -223,23 +220,22 @@ namespace UnityEngine
 				}
 			}
 			found = new MethodInfo[] { none, one };
-			s_methods[key] = found;
+			s_methods[(type, name)] = found;
 			return found;
-		}
-
-		internal static bool HasMethod(Component c, string name)
-		{
-			MethodInfo[] m = Methods(c.GetType(), name);
-			return m[0] != null || m[1] != null;
 		}
 
 		// Calls a message on one component; exceptions are logged as Unity does. Returns the method's result.
 		internal static object Call(Component c, string name, object arg, bool with_arg)
 		{
-			MethodInfo[] m = Methods(c.GetType(), name);
-			MethodInfo method = (with_arg || arg != null) && m[1] != null ? m[1] : (m[0] ?? m[1]);
+			return Call(c, Methods(c.GetType(), name), arg, with_arg);
+		}
+
+		static object Call(Component c, MethodInfo[] m, object arg, bool with_arg)
+		{
+			int n = (with_arg || arg != null) && m[1] != null || m[0] == null ? 1 : 0;
+			MethodInfo method = m[n];
 			if (method == null) return null;
-			object[] args = method.GetParameters().Length == 0 ? null : new object[] { Coerce(arg, method.GetParameters()[0]) };
+			object[] args = n == 0 ? null : new object[] { Coerce(arg, method.GetParameters()[0]) };
 			try {
 				return method.Invoke(c, args);
 			} catch (TargetInvocationException e) {
@@ -266,9 +262,11 @@ namespace UnityEngine
 		{
 			bool received = false;
 			foreach (Component c in go.m_components.ToArray()) {
-				if (c.m_destroyed || !(c is MonoBehaviour) || !HasMethod(c, name)) continue;
+				if (c.m_destroyed || !(c is MonoBehaviour)) continue;
+				MethodInfo[] m = Methods(c.GetType(), name);
+				if (m[0] == null && m[1] == null) continue;
 				received = true;
-				Call(c, name, arg, arg != null);
+				Call(c, m, arg, arg != null);
 			}
 			return received;
 		}
@@ -363,11 +361,6 @@ namespace UnityEngine
 			s_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_invokes.Exists(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeItem item in s_invokes.ToArray()) {
@@ -422,7 +415,6 @@ namespace UnityEngine
 				StopCoroutines((MonoBehaviour)c, co => true);
 				CancelInvoke((MonoBehaviour)c, null);
 			}
-			c.OnEngineDestroy();
 			c.m_destroyed = true;
 			if (alone) c.m_gameObject.m_components.Remove(c);
 		}
@@ -434,7 +426,6 @@ namespace UnityEngine
 			string name = s_pendingLevel;
 			foreach (GameObject go in s_objects.ToArray())
 				if (!go.m_destroyed && go.m_transform.m_parent == null && !go.m_dontDestroyOnLoad) DestroyGameObject(go);
-			s_coroutines.RemoveAll(co => co.m_owner.m_destroyed);
 			BeginScene();
 			try {
 				s_levels[name]();
@@ -443,7 +434,6 @@ namespace UnityEngine
 			}
 			s_pendingLevel = null;
 			Application.OnLevelLoaded(name);
-			Time.OnLevelLoaded();
 			int index = LevelIndex(name);
 			foreach (MonoBehaviour b in Behaviours())
 				if (!b.m_destroyed) Call(b, "OnLevelWasLoaded", index, true);
