@@ -141,7 +141,6 @@ public class AssetTests : IDisposable
 		}
 		finally {
 			server.Stop();
-			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 	}
 
@@ -197,7 +196,6 @@ public class AssetTests : IDisposable
 			AssetHandler offline = failing("offline");
 			StepUntil(() => offline.m_isDead);
 			Host.Reset();
-			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Handler("");
 			AssetHandler[] slots = Array.ConvertAll(new[] { "ghost", "nobundle", "noxml" }, failing);
 			StepUntil(() => Array.TrueForAll(slots, s => s.m_isDead));
@@ -208,7 +206,6 @@ public class AssetTests : IDisposable
 		}
 		finally {
 			server.Stop();
-			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 	}
 

@@ -99,7 +99,6 @@ public class DebugToolTests
 			Assert.Empty(Host.exceptions);
 		}
 		finally {
-			Screen.width = 1920; Screen.height = 1080;
 			Application.logMessageReceived -= log;
 			server.Stop();
 			Directory.Delete(root, true);

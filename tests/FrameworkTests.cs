@@ -207,7 +207,6 @@ public class FrameworkTests
 		finally
 		{
 			Application.dataPath = data_path;
-			UnityEngine.Screen.width = 1920;
 			GameController.onStart -= started;
 			GameController.onLoaded -= loaded;
 			GameController.onResolutionChange -= resized;
