@@ -257,6 +257,11 @@ public class TouchTests
 		Assert.Equal(Color.green, GameObject.Find("DisplayItem -1 Tail").GetComponent<LineRenderer>().startColor);
 		Mouse(340, 300, false);
 		Assert.Empty(GameObject.FindObjectsOfType<LineRenderer>());
+		// a double tap held half the ping's time: the ping halfway to the size set on the display
+		Host.Run(1f);
+		GameObject.FindObjectOfType<DisplayTouches>().m_pingEndSize = 40;
+		Mouse(300, 300, true); Mouse(300, 300, false); Mouse(300, 300, true); Host.Run(0.5f);
+		foreach (Vector2 p in line("Ping")) Assert.Equal(20f, Vector2.Distance(p, new Vector2(300, 300)), 0);
 		Assert.Empty(Host.exceptions);
 	}
 

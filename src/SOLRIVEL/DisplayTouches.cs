@@ -136,6 +136,8 @@ namespace SOLRIVEL
             // delta, timer, ping.
             displayitem = new TouchDisplayItem(this.line_width, this.timer_line_width, this.m_pingLineWidth, new Color[] { touch_color, gesture_color, tail_color, delta_color, timer_color, ping_color });
             displayitem.touch_cursor_radius = touch_cursor_radius;
+            displayitem.ping_start_radius = m_pingStartSize;
+            displayitem.ping_end_radius = m_pingEndSize;
             displayitem.id = touchitem.id;
             displayitem.name = "DisplayItem " + touchitem.id;
             m_displayTouchItems.Add(displayitem);
