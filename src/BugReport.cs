@@ -74,6 +74,7 @@ public class BugReport : MonoBehaviour {
 
     public void TakeReport() {
         // Clears the previous capture so an earlier screenshot is not attached to this report.
+        if (m_image != null) { Destroy(m_image); }
         m_image = null;
 
         GetDeviceInformation();

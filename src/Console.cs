@@ -114,10 +114,15 @@ public class Console : UnitySingleton<Console>
         string message = string.Format("[ {0} ] {1}():", this.GetType().Name, MethodBase.GetCurrentMethod().Name);
 
         // Process Instructions
-        Application.logMessageReceivedThreaded -= OnLogEvent;
+        // The main-thread event: the history and the UI text are only touched from the main thread.
+        Application.logMessageReceived -= OnLogEvent;
         // Removing before adding keeps exactly one subscription, even if a handler was already
         // attached.
-        Application.logMessageReceivedThreaded += OnLogEvent;
+        Application.logMessageReceived += OnLogEvent;
+
+        // A typed command is run when its edit ends (Enter, or the field loses the focus), not at
+        // each character.
+        if ( m_inputField != null ) { m_inputField.onEndEdit.AddListener(OnInputField_OnValueChanged); }
 
         m_isInitialized = true;
 
@@ -136,7 +141,9 @@ public class Console : UnitySingleton<Console>
         Debug.Log(message, this.gameObject);
 
         // Without this, a disabled console would keep receiving logs. OnEnable subscribes again.
-        Application.logMessageReceivedThreaded -= OnLogEvent;
+        Application.logMessageReceived -= OnLogEvent;
+
+        if ( m_inputField != null ) { m_inputField.onEndEdit.RemoveListener(OnInputField_OnValueChanged); }
 
         // Process Instructions
         m_isInitialized = false;
@@ -261,8 +268,9 @@ public class Console : UnitySingleton<Console>
     public void OnInputField_OnValueChanged(string value)
     {
         // Clearing the field at the end of this method raises this callback again with an empty
-        // value. This return ends that second call.
-        if ( value == string.Empty ) { return; }
+        // value. This return ends that second call, and each character typed while the field has
+        // the focus.
+        if ( value == string.Empty || m_inputField.isFocused ) { return; }
 
         // Process Instructions
         Debug.Log(value);

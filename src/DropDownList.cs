@@ -145,7 +145,8 @@ public class DropDownList : MonoBehaviour
 		list_style.hover.background 	= list_style.normal.background;
 		list_style.onNormal.background  = list_style.normal.background;
 		list_style.normal.background 	= null; 
-		list_button = new GUIContent ( list_header, this.name );
+		// A reset keeps the label of the chosen item; the first call shows the header.
+		list_button = new GUIContent ( list_button != null ? list_button.text : list_header, this.name );
 		
 		has_init_guistyle = true;
 	}

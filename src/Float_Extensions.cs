@@ -89,7 +89,7 @@ public static class Float_Extensions
 			result = target;
 		}
 
-		Debug.LogError( debug_string );
+		Debug.Log( debug_string );
 				
 		return result;
 	}

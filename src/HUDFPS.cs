@@ -89,6 +89,8 @@ public class HUDFPS : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
+		// A paused frame (time scale 0) has no rate, and 0/0 would poison the sum.
+		if( Time.deltaTime == 0f ) return;
 		timeleft -= Time.deltaTime;
 		// Adds each frame's own rate scaled by timeScale: at 0.02 s per frame and timeScale 1 this
 		// adds 50, so the interval value is a mean of per-frame rates.

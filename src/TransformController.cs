@@ -43,8 +43,8 @@ public class TransformController : MonoBehaviour
     {
         if (m_targetObject != null)
         {
-            // The light comes from the target itself. SetTargetObject never looks one up, so a
-            // later target keeps whatever light Start or the inspector assigned.
+            // The light comes from the target itself, as SetTargetObject looks it up for each
+            // later target.
             m_light = m_targetObject.GetComponent<Light>();
             SetTargetObject(m_targetObject);
         }
@@ -75,6 +75,7 @@ public class TransformController : MonoBehaviour
 
         m_targetObject = new_target_object;
         m_targetObjectName.text = m_targetObject.name;
+        m_light = m_targetObject.GetComponent<Light>();
 
         // These snapshots are overwritten on every call, so a reset goes back to the state at
         // selection time, not the scene's original state.

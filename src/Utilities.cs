@@ -199,9 +199,8 @@ public class Utilities : MonoBehaviour
   IEnumerator _FadeDeactivate(GameObject obj, float time, float delay)
   {
     iTweenExtensions.FadeTo(obj, 0.0f, time, delay);
-    // Waits only for time, not delay plus time, so with a delay the object is hidden before its
-    // fade finishes.
-    yield return new WaitForSeconds(time);
+    // Waits for the delay plus the fade, so the object is hidden once its fade finishes.
+    yield return new WaitForSeconds(delay + time);
     obj.SetActive(false);
     // Only this Utilities component is removed, and obj stays alive while inactive.
     Destroy(this);

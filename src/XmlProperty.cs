@@ -97,15 +97,15 @@ public class XmlProperty
 		}
 		set
 		{
-			// The presence check ignores case, but only items whose key matches exactly are
-			// updated below.
+			// The presence check ignores case, and so does the update below: the stored item keeps
+			// its own key.
 			if (this.ContainsKey(key, false))
 			{
 				foreach (XmlPropertyItem item in this.items)
 				{
-					if (item.key == key)
+					if (item.key.ToLower() == key.ToLower())
 					{
-						if (value.GetType() == typeof(string))
+						if (value == null || value.GetType() == typeof(string))
 						{
 							item.value = (string)value;
 						}
@@ -369,7 +369,7 @@ public class XmlProperty
 			}
 			else
 			{
-				if(item.value.ToLower() == value.ToLower())
+				if(item.value != null && item.value.ToLower() == value.ToLower())
 				{
 					return true;
 				}

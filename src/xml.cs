@@ -22,17 +22,17 @@ public class XML {
 			return false;
 		}
 		
-		// Create the target directory if it doesn't exist
+		// Create the target directory if it doesn't exist (a plain file name has none)
 		string fileDir = Path.GetDirectoryName(fileName);
 
-		if (!Directory.Exists(fileDir)){
+		if (fileDir != string.Empty && !Directory.Exists(fileDir)){
 			Directory.CreateDirectory(fileDir);
 		}
 		
 		// Serialize the object
 		try		{
 			// false overwrites an existing file instead of appending to it.
-			StreamWriter textWriter = new StreamWriter(fileName, false );
+			using StreamWriter textWriter = new StreamWriter(fileName, false );
 
 			// XmlSerializer needs T to be public with a parameterless constructor; only public
 			// fields and properties are written.
@@ -97,7 +97,7 @@ public class XML {
 		// Deserialize the object
 		try {
 			XmlSerializer serializer = new XmlSerializer(typeof(T));
-			StreamReader textReader = new StreamReader(fileName);
+			using StreamReader textReader = new StreamReader(fileName);
 
 			// obj is replaced only when deserialization succeeds; on error it keeps its earlier
 			// value.

@@ -38,6 +38,17 @@ public class DebugToolTests
 		Assert.Equal("", console.m_inputField.text);
 		Assert.Equal(3, console.m_logHistory.Count);
 		Assert.Equal("hello", console.m_logHistory[2]);
+		// Typed a character at a time, a command is one entry when its edit ends.
+		console.m_inputField.ActivateInputField();
+		foreach (char ch in "help") console.m_inputField.text += ch;
+		console.m_inputField.DeactivateInputField();
+		Assert.Equal(new[] { "hello", "help" }, console.m_logHistory.GetRange(1, 2));
+		Assert.Equal("", console.m_inputField.text);
+		// A log from another thread leaves the history and the text alone.
+		System.Threading.Thread worker = new System.Threading.Thread(() => Debug.Log("from a worker"));
+		worker.Start();
+		worker.Join();
+		Assert.DoesNotContain("from a worker", console.m_logHistory);
 		console.OnToggleFreeze(true);
 		Debug.Log("hidden");
 		Assert.DoesNotContain("hidden", console.m_textOutput.text);
@@ -174,6 +185,8 @@ public class DebugToolTests
 		Assert.Same(list, target.changed);
 		Assert.True(list.ListChanged());
 		Assert.False(list.ListChanged());
+		// A reset, as after a camera move, keeps the chosen label.
+		list.ResetGUI();
 		Host.Step();
 		Assert.Contains("Green", GUI.drawnLabels);
 		Assert.Empty(Host.exceptions);

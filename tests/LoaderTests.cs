@@ -352,6 +352,14 @@ public class LoaderTests
 		Assert.Equal(Vector3.one, lamp.transform.localScale);
 		Assert.Equal(0f, lamp.transform.eulerAngles.x, 3);
 		Assert.Equal(1f, lamp.GetComponent<Light>().intensity);
+		// A new target brings its own light.
+		GameObject spot = new GameObject("Spot");
+		spot.AddComponent<Light>().intensity = 2f;
+		tc.SetTargetObject(spot);
+		Assert.Equal(2f, tc.m_intensity.value);
+		tc.SetIntensity(5f);
+		Assert.Equal(5f, spot.GetComponent<Light>().intensity);
+		Assert.Equal(1f, lamp.GetComponent<Light>().intensity);
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -402,6 +410,13 @@ public class LoaderTests
 		Host.Run(0.3f);
 		Assert.False(panel.activeSelf);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<Utilities>());
+		// With a delay, the object stays until its fade ends.
+		panel.SetActive(true);
+		Make<Utilities>("Utilities").FadeDeactivate(panel, 0.5f, 0.5f);
+		Host.Run(0.7f);
+		Assert.True(panel.activeSelf);
+		Host.Run(0.4f);
+		Assert.False(panel.activeSelf);
 		Assert.Empty(Host.exceptions);
 	}
 

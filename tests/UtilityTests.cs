@@ -38,6 +38,11 @@ public class UtilityTests
 		Assert.Equal(10f, 10.3f.Snap(10f, 0.5f));
 		Assert.Equal(3f, 3f.Snap(10f, 0.5f));
 		Assert.Equal(12f, 12f.Snap(10f, 0.5f));
+		// A snap logs no error.
+		Application.LogCallback log = (c, s, t) => Assert.NotEqual(LogType.Error, t);
+		Application.logMessageReceived += log;
+		try { Assert.Equal(10f, 9.9f.Snap(10f, 0.5f)); }
+		finally { Application.logMessageReceived -= log; }
 		Assert.Equal(1f, 4f.Clamp(0f, 1f));
 		Assert.Equal(0.25f, 3f.GetLerpIndex(2f, 6f));
 	}
@@ -93,6 +98,17 @@ public class UtilityTests
 		Assert.Equal(2, back.Count);
 		Assert.Equal("4", back["count"]);
 		Assert.Null(back["missing"]);
+		// A key in other letters updates the stored item; an item without a value is skipped by the value search.
+		back["Count"] = "5";
+		back.Add("note", null);
+		Assert.Equal("5", back["count"]);
+		Assert.Equal(3, back.Count);
+		Assert.True(back.ContainsValue("5"));
+		Assert.False(back.ContainsValue("x"));
+		// A plain file name goes to the current folder.
+		string plain = Guid.NewGuid().ToString("N") + ".xml";
+		try { Assert.True(XML.SaveObject(saved, plain)); }
+		finally { File.Delete(plain); }
 
 		string xml_text;
 		Assert.True(props.SaveText(out xml_text));

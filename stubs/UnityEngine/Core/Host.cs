@@ -81,6 +81,7 @@ namespace UnityEngine
 		// One frame, in Unity's order.
 		public static void Step(float dt = 1f / 60f)
 		{
+			Application.mainThread = System.Threading.Thread.CurrentThread;
 			Time.Advance(dt);
 			if (s_pendingLevel != null) LoadPendingLevel();
 

@@ -165,6 +165,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			openedURLs.Clear();
+			mainThread = System.Threading.Thread.CurrentThread;
 			loadedLevelName = null;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Screen.width = 1920;
@@ -173,9 +174,12 @@ namespace UnityEngine
 
 		internal static bool logHeard { get { return logMessageReceived != null || logMessageReceivedThreaded != null; } }
 
+		// The player's main thread, the one that resets or steps it: as in Unity, logMessageReceived is raised only there.
+		internal static System.Threading.Thread mainThread;
+
 		internal static void RaiseLog(string condition, string stackTrace, LogType type)
 		{
-			if (logMessageReceived != null) logMessageReceived(condition, stackTrace, type);
+			if (logMessageReceived != null && (mainThread == null || mainThread == System.Threading.Thread.CurrentThread)) logMessageReceived(condition, stackTrace, type);
 			if (logMessageReceivedThreaded != null) logMessageReceivedThreaded(condition, stackTrace, type);
 		}
 	}

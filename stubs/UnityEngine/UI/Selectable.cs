@@ -67,8 +67,13 @@ namespace UnityEngine.UI
 	{
 		string m_text = "";
 		public UnityEvent<string> onValueChanged = new UnityEvent<string>();
+		public UnityEvent<string> onEndEdit = new UnityEvent<string>();
 
 		public string text { get { return m_text; } set { value = value ?? ""; if (m_text == value) return; m_text = value; onValueChanged.Invoke(value); } }
+		// While focused, a host's typing sets text a character at a time; the focus ends with onEndEdit.
+		public bool isFocused { get; private set; }
+		public void ActivateInputField() { isFocused = true; }
+		public void DeactivateInputField() { if (!isFocused) return; isFocused = false; onEndEdit.Invoke(m_text); }
 	}
 
 	public class Dropdown : Selectable
