@@ -162,9 +162,9 @@ public class CreateBox : MonoBehaviour {
 			}
 			Vector3 box_scale = new Vector3( width, height, depth );
 			col.size = box_scale;
-			// Bounds are read before the pose is restored, so they do not include the saved
-			// rotation or scale.
-			col.center = GetComponent<Renderer>().bounds.center;
+			// The mesh's own bounds are local and already hold the offset, so they do not include
+			// the saved rotation or scale.
+			col.center = mf.sharedMesh.bounds.center;
 		}
 
 		this.gameObject.transform.position = pos;
@@ -191,7 +191,7 @@ public class CreateBox : MonoBehaviour {
 		MeshRenderer mr = null;
 
 		// populate mat list, start with the parent
-		mat_list.Add( GetComponent<MeshRenderer>().material );
+		mat_list.Add( GetComponent<MeshRenderer>().sharedMaterial );
 
 		// DEBUG
 		if( DEBUG ) {
@@ -357,6 +357,7 @@ public class CreateBox : MonoBehaviour {
 		// Create Mesh
 		Mesh goMesh = new Mesh();
 		goMesh.name = "BoxMesh";
+		DestroyImmediate( goMesh );
 		
 		// MeshHelper merge
 		goMesh = MeshMerge( child_list.ToArray(), mat_list.ToArray() );
@@ -374,6 +375,7 @@ public class CreateBox : MonoBehaviour {
 			// DestroyImmediate is used so the children are gone in edit mode as well. With
 			// delete_temp_objs off, they stay as children of the box.
 			for( int i=child_list.Count-1; i >= 0; i-- ) {
+				DestroyImmediate( child_list[i].GetComponent<MeshFilter>().sharedMesh );
 				DestroyImmediate( child_list[i].gameObject );
 			}
 		}
@@ -570,9 +572,8 @@ public class CreateBox : MonoBehaviour {
 
 		} else if( GetComponent<Renderer>().sharedMaterial != null ) {
 
-			if( GetComponent<Renderer>().sharedMaterial.mainTexture != null ) {
-				// mainTexture must be a Texture2D, or this cast throws. border_uv must be non-null
-				// in this branch.
+			if( GetComponent<Renderer>().sharedMaterial.mainTexture is Texture2D ) {
+				// Without a Texture2D the thirds stay. border_uv must be non-null in this branch.
 				Texture2D test_uv = ( Texture2D ) GetComponent<Renderer>().sharedMaterial.mainTexture;
 
 				u_left = 0;
@@ -881,6 +882,9 @@ public class CreateBox : MonoBehaviour {
 		
 		// combine submeshes
 		goMesh.CombineMeshes( subCombines.ToArray(), false );
+		foreach( Mesh submesh in submeshes ) {
+			DestroyImmediate( submesh );
+		}
 
 		if( DEBUG ) {
 			Debug.Log( msg );

@@ -273,11 +273,14 @@ public class CreateBox5 : MonoBehaviour {
 			List<Material> sub_mats = new List<Material>();
 			foreach (GameObject mesh_obj in meshes) {
 				MeshRenderer mr = mesh_obj.GetComponent<MeshRenderer>();
-				Material other_mat = Application.isPlaying ? mr.material : mr.sharedMaterial;
+				// The shared material is the one CreateBoxSide set; reading material would copy it
+				// for each side.
+				Material other_mat = mr.sharedMaterial;
 				if (!sub_mats.Contains(other_mat))
 					sub_mats.Add(other_mat);
 			}
 			
+			DestroyImmediate(mesh);
 			mesh = MeshMerge(meshes.ToArray(), sub_mats.ToArray());
 			// The temporary sides are only needed for the merge and are destroyed once it is done.
 			DeleteObjs(meshes);
@@ -352,7 +355,9 @@ public class CreateBox5 : MonoBehaviour {
 			// empty on return.
 			for (int i=0; i<temp_objs.Count; i++) {
 				if (temp_objs[i]==null) continue;
-				GameObject.Destroy(temp_objs[i]);
+				// Destroy is refused outside play mode.
+				if (Application.isPlaying) GameObject.Destroy(temp_objs[i]);
+				else GameObject.DestroyImmediate(temp_objs[i]);
 			}
 			temp_objs.Clear();
 		}
@@ -417,11 +422,7 @@ public class CreateBox5 : MonoBehaviour {
 					// of this submesh.
 					if (mf==null) continue;
 					if (mr==null) continue;
-					if (Application.isPlaying) {
-						if (mr.material != mat) continue;
-					} else {
-						if (mr.sharedMaterial != mat) continue;
-					}
+					if (mr.sharedMaterial != mat) continue;
 					CombineInstance new_ci = new CombineInstance();
 					new_ci.mesh = Application.isPlaying ? mf.mesh : mf.sharedMesh;
 					new_ci.transform = mesh_obj.transform.localToWorldMatrix;
@@ -456,6 +457,7 @@ public class CreateBox5 : MonoBehaviour {
 			// so submesh i lines up with mat_list[i]. The materials assigned below must keep that
 			// order.
 			final_mesh.CombineMeshes( combineMeshes.ToArray(), false );
+			foreach (Mesh submesh in submeshes) DestroyImmediate(submesh);
 			
 			DN += "Updating sub-materials...\n";
 			if (Application.isPlaying) meshr.materials = mat_list;

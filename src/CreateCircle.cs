@@ -29,8 +29,9 @@ public class CreateCircle : MonoBehaviour {
 		if (mf == null) return;
 
 		mf.mesh = CreateCircleMesh(radius, sides);
-		// worlduv replaces the UVs just generated, reading the mesh back from the filter.
-		if (worlduv) ConvertToWorldUV();
+		// worlduv replaces the UVs just generated, reading the mesh back from the filter; the
+		// tangents are then worked out again from the new UVs.
+		if (worlduv) { ConvertToWorldUV(); RecalculateTangents(mf.sharedMesh); }
 	}
 
 	public Mesh CreateCircleMesh(float radius, int sides) {

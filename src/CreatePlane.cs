@@ -88,14 +88,14 @@ public class CreatePlane : MonoBehaviour
       if ( border_top > 0 ) list_height.Add( height - border_top );
       list_height.Add( height );
     }
-    else if ( anchor == TextAnchor.LowerLeft || anchor == TextAnchor.LowerCenter || anchor == TextAnchor.LowerRight )
+    else if ( anchor == TextAnchor.UpperLeft || anchor == TextAnchor.UpperCenter || anchor == TextAnchor.UpperRight )
     {
       list_height.Add( -height );
       if ( border_bottom > 0 ) list_height.Add( -height + border_bottom );
       if ( border_top > 0 ) list_height.Add( -border_top );
       list_height.Add( 0 );
     }
-    else if ( anchor == TextAnchor.UpperLeft || anchor == TextAnchor.UpperCenter || anchor == TextAnchor.UpperRight )
+    else if ( anchor == TextAnchor.LowerLeft || anchor == TextAnchor.LowerCenter || anchor == TextAnchor.LowerRight )
     {
       list_height.Add( 0 );
       if ( border_bottom > 0 ) list_height.Add( border_bottom );

@@ -83,8 +83,8 @@ public class CreatePlane5 : MonoBehaviour
 		   anchor == TextAnchor.MiddleLeft ||
 		   anchor == TextAnchor.UpperLeft){
 			// Anchor overwrites offset.x and offset.y on every call; only offset.z keeps its
-			// inspector value. For size.x 4, a centre anchor gives -2, so x runs -2 to 2. Upper
-			// anchors leave y at 0 to size.y, and lower anchors give -size.y to 0.
+			// inspector value. For size.x 4, a centre anchor gives -2, so x runs -2 to 2. Lower
+			// anchors leave y at 0 to size.y, and upper anchors give -size.y to 0.
 			offset.x = 0;
 		}
 		else if(anchor == TextAnchor.LowerCenter ||
@@ -98,9 +98,9 @@ public class CreatePlane5 : MonoBehaviour
 			offset.x = -size.x;
 		}
 
-		if(anchor == TextAnchor.UpperLeft ||
-		   anchor == TextAnchor.UpperCenter ||
-		   anchor == TextAnchor.UpperRight){
+		if(anchor == TextAnchor.LowerLeft ||
+		   anchor == TextAnchor.LowerCenter ||
+		   anchor == TextAnchor.LowerRight){
 			offset.y = 0;
 		}
 		else if(anchor == TextAnchor.MiddleLeft ||
@@ -108,9 +108,9 @@ public class CreatePlane5 : MonoBehaviour
 		        anchor == TextAnchor.MiddleRight){
 			offset.y = -(size.y / 2);
 		}
-		else if(anchor == TextAnchor.LowerLeft ||
-		        anchor == TextAnchor.LowerCenter ||
-		        anchor == TextAnchor.LowerRight){
+		else if(anchor == TextAnchor.UpperLeft ||
+		        anchor == TextAnchor.UpperCenter ||
+		        anchor == TextAnchor.UpperRight){
 			offset.y = -size.y;
 		}
 
@@ -261,10 +261,10 @@ public class CreatePlane5 : MonoBehaviour
 		uv_y = CreateUVCoords((int) segments.y, texture_scale.y, "V");
 
 		// Get the image size (if possible)
-		Material mat = meshr.material;
-		// Reading material gives this renderer its own material instance.
+		Material mat = meshr.sharedMaterial;
+		// The shared material is read, so this renderer gets no material instance of its own.
 		if (mat != null) {
-			Texture2D image_tex = (Texture2D)mat.mainTexture;
+			Texture2D image_tex = mat.mainTexture as Texture2D;
 			if (image_tex != null) {
 				// Convert to custom uv size
 				if (use_custom_u) {

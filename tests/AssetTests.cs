@@ -286,6 +286,9 @@ public class AssetTests : IDisposable
 		plane.CreateMesh();
 		AssertMesh(Made(plane), 12, 12, Vector3.zero, new Vector3(4, 3, 0));
 		Assert.Equal(new Vector2(0.25f, 0f), Made(plane).uv[1]);
+		plane.anchor = TextAnchor.LowerLeft;
+		plane.CreateMesh();
+		AssertNear(new Vector3(2, 1.5f, 0), Made(plane).bounds.center);
 
 		CreateCircle circle = Maker<CreateCircle>();
 		circle.radius = 2;
@@ -294,6 +297,7 @@ public class AssetTests : IDisposable
 		AssertMesh(Made(circle), 5, 4, Vector3.zero, new Vector3(4, 0, 4));
 
 		CreateBox box = Maker<CreateBox>();
+		Material plain = box.GetComponent<MeshRenderer>().sharedMaterial;
 		box.width = 2;
 		box.height = 1;
 		box.depth = 3;
@@ -302,6 +306,15 @@ public class AssetTests : IDisposable
 		AssertMesh(Made(box), 96, 108, new Vector3(0, 0.5f, 0), new Vector3(2, 1, 3));
 		Assert.Equal(2, Made(box).subMeshCount);
 		Assert.Equal(54, Made(box).GetTriangles(1).Length);
+		// Again with the box's own material on top, a render texture and a collider around an offset box.
+		box.top_material = plain;
+		plain.mainTexture = new Texture();
+		box.offset = new Vector3(0, 0, 1);
+		box.update_collision = true;
+		box.CreateMesh();
+		Assert.Equal(1, Made(box).subMeshCount);
+		Assert.Same(plain, box.GetComponent<MeshRenderer>().sharedMaterial);
+		AssertNear(new Vector3(0, 0.5f, 1), box.GetComponent<BoxCollider>().center);
 
 		CreatePlane5 plane5 = Maker<CreatePlane5>();
 		plane5.size = new Vector2(4, 2);
@@ -310,7 +323,10 @@ public class AssetTests : IDisposable
 		plane5.AddIgnoreFace(1, 1, ref plane5.ignore_face_list);
 		plane5.GetMeshComponents();
 		plane5.Create();
-		AssertMesh(Made(plane5), 15, 14, new Vector3(2, -1, 0), new Vector3(4, 2, 0));
+		AssertMesh(Made(plane5), 15, 14, new Vector3(2, 1, 0), new Vector3(4, 2, 0));
+		plane5.GetComponent<MeshRenderer>().sharedMaterial.mainTexture = new Texture();
+		plane5.Create();
+		Assert.Equal(new Vector2(0.25f, 0.5f), Made(plane5).uv[6]);
 
 		CreateBox5 box5 = Maker<CreateBox5>();
 		box5.size = new Vector3(1, 2, 3);
@@ -318,6 +334,12 @@ public class AssetTests : IDisposable
 		box5.Create();
 		AssertMesh(Made(box5), 96, 108, new Vector3(0, 1, 0), new Vector3(1, 2, 3));
 		Assert.Equal(new Vector3(5, 5, 5), box5.transform.position);
+		Assert.Equal(1, Made(box5).subMeshCount);
+		// In the editor the sides go at once.
+		Host.Step();
+		Application.isPlaying = false;
+		try { box5.Create(); } finally { Application.isPlaying = true; }
+		Assert.Equal(0, box5.transform.childCount);
 		Assert.Empty(Host.exceptions);
 	}
 
