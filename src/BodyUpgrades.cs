@@ -36,6 +36,17 @@ public class BodyUpgrades : MonoBehaviour {
 		CarManager.sunRoofChangeEvent += SunRoofChangeEvent;
 	}
 
+	// The static events outlive this object, so it lets go of its handlers when the object goes.
+	void OnDestroy () {
+		CarManager.frontSplitterChangeEvent -= FrontSplitterChangeEvent;
+		CarManager.hoodChangeEvent -= HoodChangeEvent;
+		CarManager.spoilerChangeEvent -= SpoilerChangeEvent;
+		CarManager.fuelLidChangeEvent -= FuelLidChangeEvent;
+		CarManager.rearBumperChangeEvent -= RearBumperChangeEvent;
+		CarManager.sideSkirtChangeEvent -= SideSkirtChangeEvent;
+		CarManager.sunRoofChangeEvent -= SunRoofChangeEvent;
+	}
+
 	/// <summary>
 	/// When both objects are set, exactly one is active. Either may be unassigned, and the other is
 	/// still toggled.

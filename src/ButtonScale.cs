@@ -24,6 +24,11 @@ public class ButtonScale : MonoBehaviour {
 		}
 	}
 
+	// The static event outlives this object, so it lets go of the handler when the object goes.
+	void OnDestroy () {
+		ButtonManager.toggleButtonEvent -= ToggleEvent;
+	}
+
 	void ToggleEvent(GameObject button, bool toggledOn){
 
 		// Every ButtonScale receives every toggle, so only the named button reacts.

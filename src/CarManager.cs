@@ -41,6 +41,15 @@ public class CarManager : UnitySingleton<CarManager> {
 		dashColorChangeEvent += DashColorChange;
 	}
 
+	// The static events outlive the car, so it lets go of its handlers when it goes.
+	public override void OnDestroy() {
+		base.OnDestroy();
+		colorChangeEvent -= BodyColorChange;
+		hoodColorChangeEvent -= HoodColorChange;
+		seatColorChangeEvent -= SeatColorChange;
+		dashColorChangeEvent -= DashColorChange;
+	}
+
 	void BodyColorChange(Material material) { SetMaterial(bodyRenderers, material); }
 	void HoodColorChange(Material material) { SetMaterial(hoodRenderers, material); }
 	void SeatColorChange(Material material) { SetMaterial(seatRenderers, material); }

@@ -11,6 +11,11 @@ public class HotSpotButton : MonoBehaviour {
 		InputHandler4.singleClickEvent += SingleClickEvent; 
 	}
 
+	// The static event outlives this object, so it lets go of the handler when the object goes.
+	void OnDestroy () {
+		InputHandler4.singleClickEvent -= SingleClickEvent;
+	}
+
 	void SingleClickEvent(GameObject clickedObj, RaycastHit hit)
 	{
 		// Every hotspot hears every click, so only the clicked one reacts.

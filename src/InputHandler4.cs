@@ -66,8 +66,8 @@ public class InputHandler4 : UnitySingleton<InputHandler4> {
 			if( sendRaycast() == true ) {
 				 was_clicked = true;
 			}
-		} else if( enable_drag == true && Input.GetMouseButton(0) ) {
-			if( was_clicked == true ) {
+		} else if( Input.GetMouseButton(0) ) {
+			if( enable_drag == true && was_clicked == true ) {
 				if( sendRaycast( false, true ) == true ) { }
 			}
 			

@@ -17,6 +17,12 @@ public class InteriorExteriorButton : MonoBehaviour
 		InputHandler4.singleClickEvent += SingleClickEvent; 
 	}
 
+	// The static event outlives this object, so it lets go of the handler when the object goes.
+	void OnDestroy ()
+	{
+		InputHandler4.singleClickEvent -= SingleClickEvent;
+	}
+
 	void SingleClickEvent (GameObject clickedObj, RaycastHit hit)
 	{
 

@@ -111,7 +111,7 @@ public class MenuSystem : MonoBehaviour {
 	//	Initialization
 		void Start () {
 
-		InputHandler4.singleClickEvent -= OnButtonPressed;
+		InputHandler4.singleReleaseEvent -= OnButtonPressed;
 		InputHandler4.singleReleaseEvent += OnButtonPressed;
 	
 		string output = string.Format ("{0}.{1}(): ", instance.GetType().Name, MethodBase.GetCurrentMethod().Name);

@@ -153,7 +153,7 @@ public class Menu_Button : MonoBehaviour{
 	}
 
 	/// <summary>
-	/// Only the clip names are lowercased, so clip_to_find matches only when passed in lower case.
+	/// Both names are lowercased, so clip_to_find matches in any case.
 	/// With is_suffix, the first clip ending in it wins. Returns empty when nothing matches or
 	/// there is no Animation component.
 	/// </summary>
@@ -166,10 +166,10 @@ public class Menu_Button : MonoBehaviour{
 		}
 
 		foreach (AnimationState state in GetComponent<Animation>()) {
-			if (is_suffix == true && state.name.ToLower ().EndsWith (clip_to_find)) {
+			if (is_suffix == true && state.name.ToLower ().EndsWith (clip_to_find.ToLower ())) {
 				output = state.name;
 				break; 
-			} else if (state.name.ToLower () == clip_to_find) {
+			} else if (state.name.ToLower () == clip_to_find.ToLower ()) {
 				output = state.name;
 				break;
 			}
@@ -358,9 +358,9 @@ public class Menu_Button : MonoBehaviour{
 	{
 		Color c = gameObject.GetComponent<Renderer>().material.color;
 		c.a = minAlpha;
-		// Starts from the colour captured at first enable, then ping-pongs alpha toward maxAlpha,
+		// Starts from the current colour at minAlpha, then ping-pongs alpha toward maxAlpha,
 		// with time seconds per leg.
-		gameObject.GetComponent<Renderer>().material.color = initial_color;
+		gameObject.GetComponent<Renderer>().material.color = c;
 		iTween.FadeTo(gameObject,iTween.Hash("time",time,"alpha",maxAlpha,"looptype","pingPong"));
 	}
 

@@ -330,12 +330,12 @@ public class Transition_Component
 		foreach(AnimationState state in obj.GetComponent<Animation>())
 		{
 			if(is_suffix == true) {
-				if(state.name.ToLower().EndsWith(clip_to_find) == true ) {
+				if(state.name.ToLower().EndsWith(clip_to_find.ToLower()) == true ) {
 					name = state.name;
 					break;
 				}
 			} else {
-				if(state.name.ToLower() == clip_to_find ) {
+				if(state.name.ToLower() == clip_to_find.ToLower() ) {
 					name = state.name;
 					break;
 				}

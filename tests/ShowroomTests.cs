@@ -78,6 +78,12 @@ public class ShowroomTests
 		InputHandler4.whileMouseDownEvent += (obj, hit) => seen.Add("down " + obj.name);
 		Click("BodyUpgradesTab");
 		Click("Hotspot_Hood");
+		// Without drag, a held button is released only when it comes up.
+		Input.SetMouseButton(0, true);
+		Host.Run(3f / 60f);
+		seen.Add("held");
+		Input.SetMouseButton(0, false);
+		Host.Run(1f);
 		InputHandler4.Instance.enable_drag = true;
 		Input.SetMouseButton(0, true);
 		Host.Run(2f / 60f);
@@ -88,7 +94,7 @@ public class ShowroomTests
 		Input.SetMouseButton(0, true);
 		Host.Step();
 		Assert.Equal(new[] { "click BodyUpgradesTab", "release BodyUpgradesTab", "click Hotspot_Hood", "release Hotspot_Hood",
-			"click Hotspot_Hood", "down Hotspot_Hood", "release Hotspot_Hood", "click Hood_Base", "release Hood_Base" }, seen);
+			"click Hotspot_Hood", "held", "release Hotspot_Hood", "click Hotspot_Hood", "down Hotspot_Hood", "release Hotspot_Hood", "click Hood_Base", "release Hood_Base" }, seen);
 
 		Assert.Equal(1, InputHandler4.FindCameraIndex("carcamera"));
 		Assert.Equal("MenuCamera", InputHandler4.GetCamera(0).name);
@@ -221,6 +227,11 @@ public class ShowroomTests
 		Assert.Equal(0f, button.transform.position.y, 2);
 		Assert.Equal(1f, button.transform.localScale.x, 2);
 		Assert.Equal(1f, button.GetComponent<Renderer>().material.color.g, 2);
+		menuButton.iTween_PulseOpacity();
+		Assert.Equal(0f, button.GetComponent<Renderer>().material.color.a, 2);
+		Host.Run(0.9f);
+		Assert.Equal(1f, button.GetComponent<Renderer>().material.color.a, 2);
+		iTween.Stop(button);
 		button.GetComponent<Animation>().Stop();
 		button.GetComponent<Transition_Delayed_Animation>().DelayedInAnimation();
 		Host.Run(0.6f);
@@ -320,5 +331,32 @@ public class ShowroomTests
 		Assert.True(MenuSystem.GetCurrentState().enabled);
 		Click("PaintTab");
 		Assert.Equal("Paint_MenuState", State());
+	}
+
+	// A reload destroys the showroom and builds it anew; the static events outlive both.
+	[Fact]
+	public void A_showroom_built_again_hears_each_click_once_and_the_old_one_lets_go_of_the_events()
+	{
+		Scene();
+		// The swatches and hotspots have started (and listen), and the menu is closed again.
+		Click("PaintTab");
+		Click("BodyUpgradesTab");
+		Click("BodyUpgradesTab");
+		List<Object> old = new List<Object>(Resources.FindObjectsOfTypeAll(typeof(MonoBehaviour)));
+		foreach (GameObject root in Object.FindObjectsOfType<GameObject>())
+			if (root.transform.parent == null) Object.Destroy(root);
+		Host.Step();
+		Scene();
+		Click("PaintTab");
+		Click("Paint_Red", 0.5f);
+		Click("BodyUpgradesTab");
+		Click("Hotspot_Hood");
+		Assert.Equal("BodyUpgrades_Hood_MenuState", State());
+		Assert.Equal("Red", Mat("Body").name);
+		Assert.Single(InputHandler4.singleReleaseEvent.GetInvocationList());
+		foreach (Delegate e in new Delegate[] { InputHandler4.singleClickEvent, ButtonManager.toggleButtonEvent, CarManager.colorChangeEvent })
+			foreach (Delegate d in e.GetInvocationList())
+				Assert.DoesNotContain(old, o => ReferenceEquals(o, d.Target));
+		Assert.Empty(Host.exceptions);
 	}
 }
