@@ -34,6 +34,12 @@ public class BuildVersion : UnitySingleton<BuildVersion>
         base.Awake();
     }
 
+    public override void OnDestroy()
+    {
+        GameController.onLoaded -= this.OnLoaded;
+        base.OnDestroy();
+    }
+
     // Use this for initialization
     void Start()
     {
@@ -95,12 +101,12 @@ public class BuildVersion : UnitySingleton<BuildVersion>
     /// </summary>
     public static void UpdateBuildInfo(string extra_info = "")
     {
+        if(Instance == null) { return; }
+
         if(DEBUG == true)
         {
             Debug.Log("UpdateBuildInfo( " + Instance.enable_build_info + " )", Instance.gameObject);
         }
-
-        if(Instance == null) { return; }
         if(Instance.enable_build_info == false) { return; }
 
         string build_info = Instance.version_prefix + GameController.properties["_version"] + Instance.version_suffix;

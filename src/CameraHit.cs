@@ -29,8 +29,14 @@ public class CameraHit : MonoBehaviour
 	void Start()
 	{
 		Initialize();
-		// Taps reach OnTap only through this subscription, made once here.
-		SOLRIVEL.Input_Touch.OnTap += OnTap;
+		// Taps reach OnTap only through this subscription, made once here while a camera was found
+		// and released when this component goes.
+		if(this.enabled) SOLRIVEL.Input_Touch.OnTap += OnTap;
+	}
+
+	void OnDestroy()
+	{
+		SOLRIVEL.Input_Touch.OnTap -= OnTap;
 	}
 
 	void Initialize()

@@ -34,6 +34,12 @@ public class InteractableObject : MonoBehaviour {
 		InputHandler4.singleClickEvent -= SingleClickEvent; 
 		InputHandler4.singleClickEvent += SingleClickEvent; 
 	}
+
+	void OnDestroy()
+	{
+		InputHandler4.doubleClickEvent -= DoubleClickEvent;
+		InputHandler4.singleClickEvent -= SingleClickEvent;
+	}
 	
 	void DoubleClickEvent(GameObject clickedObj, RaycastHit hit)
 	{
@@ -55,9 +61,8 @@ public class InteractableObject : MonoBehaviour {
 				}else{
 					PlayForwards(closeAnim);
 				}
-				// Clicks are blocked for the open clip's length even when a separate close clip
-				// plays.
-				InputHandler4.TimedDisableClicks(openAnim.length);
+				// Clicks are blocked for the length of the clip that plays.
+				InputHandler4.TimedDisableClicks(closeAnimIsOpenReversed ? openAnim.length : closeAnim.length);
 			}
 		}
 	}

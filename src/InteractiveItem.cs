@@ -67,6 +67,8 @@ public class InteractiveItem : MonoBehaviour
     public void ToggleState()
     {
         m_targetState = !m_targetState;
+        // The item now heads away from the other state, also when a toggle is still running.
+        m_currentState = !m_targetState;
 
         if(m_targetState == true)
         {

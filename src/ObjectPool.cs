@@ -83,8 +83,11 @@ public class ObjectPool : MonoBehaviour {
 					return pooledObject.obj;
 				}
 				else {
-					if(!onlyPooled)
-						return GameObject.Instantiate(objectPrefabs[i]) as GameObject;
+					if(!onlyPooled) {
+						GameObject newObj = GameObject.Instantiate(objectPrefabs[i]) as GameObject;
+						newObj.name = prefab.name;
+						return newObj;
+					}
 					else {
 						CopyPrefab(objectPrefabs[i]);
 						// CopyPrefab has just added an entry, so this call takes the pooled
@@ -126,8 +129,8 @@ public class ObjectPool : MonoBehaviour {
 	}
 	public bool GetAliveStatus(string _name){
 		for(int i=0; i<pooledObjects.Count; i++) {
-			// Looks only at the first entry of each list. An empty list makes objects[0] throw.
-			if(pooledObjects[i].objects[0].obj.name == _name){
+			// Looks only at the first entry of each list. An empty list is skipped.
+			if(pooledObjects[i].objects.Count > 0 && pooledObjects[i].objects[0].obj.name == _name){
 				return true;
 			}
 		}

@@ -24,6 +24,12 @@ public class OnLoaded : MonoBehaviour {
 		GameController.onLoaded 	+= OnLoadedEvent;
 	}
 
+	void OnDestroy()
+	{
+		GameController.onStart -= OnStartEvent;
+		GameController.onLoaded 	-= OnLoadedEvent;
+	}
+
 	public void OnStartEvent()
 	{
 		if( DEBUG )

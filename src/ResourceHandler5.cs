@@ -612,9 +612,9 @@ public class ResourceHandler5 : UnitySingleton<ResourceHandler5>
 			}
 			else
 			{
-				// The texture is created at the downloaded size, and LoadImageIntoTexture then
-				// fills it with the image data.
-				item.image = new Texture2D(www.texture.width, www.texture.height);
+				// LoadImageIntoTexture resizes the texture to the downloaded image and fills it
+				// (each read of www.texture would make another texture).
+				item.image = new Texture2D(2, 2);
 				www.LoadImageIntoTexture( item.image );
 			}
 		}

@@ -206,7 +206,7 @@ public class ResourceItem {
             Directory.CreateDirectory(folder_path);
         }
         // Save file
-        FileStream fs = File.Open(GetAssetBundlePath(), FileMode.Create);
+        FileStream fs = File.Open(target_path, FileMode.Create);
         fs.Write(data.bytes, 0, data.bytes.Length);
         fs.Close();
     }

@@ -33,6 +33,11 @@ public class ResourceViewer : MonoBehaviour
 		GameController.onLoaded += OnInitialize;
 	}
 
+	void OnDestroy()
+	{
+		GameController.onLoaded -= OnInitialize;
+	}
+
 	void Start()
 	{
 	}
@@ -103,7 +108,7 @@ public class ResourceViewer : MonoBehaviour
 					// Recursive results all go to the file list with no directory entries. Folder
 					// part and extension are both stripped, e.g. "models/car.bundle" becomes
 					// "car".
-					string filepath_final = filepath.Substring(0, filepath.LastIndexOf("."));
+					string filepath_final = filepath.Contains(".") ? filepath.Substring(0, filepath.LastIndexOf(".")) : filepath;
                           filepath_final = filepath_final.Substring(filepath_final.LastIndexOf("/") + 1);
                     debuginfo += filepath_final;
 					this.m_fileList.Add(filepath_final);
@@ -121,7 +126,7 @@ public class ResourceViewer : MonoBehaviour
 				else
 				{
 					//remove extension
-					string filepath_final = filepath.Substring(0, filepath.LastIndexOf("."));
+					string filepath_final = filepath.Contains(".") ? filepath.Substring(0, filepath.LastIndexOf(".")) : filepath;
 					this.m_fileList.Add(filepath_final);
 				}
 			}
@@ -202,9 +207,9 @@ public class ResourceViewer : MonoBehaviour
 	    else if (this.m_dropDownDirList.options[index].text == "<parent>")
 	    {
 			debuginfo += "<parent>";
-			// Drops the last "/" segment, e.g. "a/b" becomes "a". The "<parent>" entry is only
-			// offered when m_targetDirectory is non-empty.
-			m_targetDirectory = m_targetDirectory.Substring(0, m_targetDirectory.LastIndexOf("/"));
+			// Drops the last "/" segment, e.g. "a/b" becomes "a" and "a" the root. The "<parent>"
+			// entry is only offered when m_targetDirectory is non-empty.
+			m_targetDirectory = m_targetDirectory.Substring(0, Mathf.Max(0, m_targetDirectory.LastIndexOf("/")));
 			StartCoroutine (LoadFromWWW (m_URL, m_targetDirectory));
 	    }
 		else

@@ -137,6 +137,12 @@ public class AssetTests : IDisposable
 			Application.internetReachability = NetworkReachability.NotReachable;
 			Handler("pw");
 			Assert.Equal(Vector3.one * 2, Slot().asset_obj.transform.localScale);
+
+			// A bundle saved to another path is written there.
+			string bundle = Path.Combine(on_server, "car.unity3d"), copy = Path.Combine(dir, "copy", "car.unity3d");
+			using (WWW www = new WWW("file://" + bundle))
+				new ResourceItem("car", server.Url).SaveAssetBundle(copy, www);
+			Assert.Equal(File.ReadAllBytes(bundle), File.ReadAllBytes(copy));
 			Assert.Empty(Host.exceptions);
 		}
 		finally {
@@ -219,12 +225,17 @@ public class AssetTests : IDisposable
 		try {
 			viewer = new GameObject("viewer").AddComponent<ResourceViewer>();
 			viewer.m_URL = "assets";
+			viewer.m_targetDirectory = "sub";
 			viewer.m_authUser = "user";
 			viewer.m_authPassword = "pw";
 			viewer.m_dropDownDirList = new GameObject("dirs").AddComponent<Dropdown>();
 			viewer.m_dropDownFileList = new GameObject("files").AddComponent<Dropdown>();
 			Handler("pw");
 			StepUntil(() => viewer.m_dropDownFileList.options.Count == 2);
+			Assert.Equal("bike", viewer.m_dropDownFileList.options[1].text);
+			viewer.m_dropDownDirList.value = 1;
+			StepUntil(() => viewer.m_dropDownFileList.options[1].text == "car");
+			Assert.Equal("", viewer.m_targetDirectory);
 			Assert.Equal(new[] { "", "sub" }, viewer.m_dropDownDirList.options.ConvertAll(o => o.text));
 			Assert.Equal("car", viewer.m_dropDownFileList.options[1].text);
 
@@ -243,6 +254,18 @@ public class AssetTests : IDisposable
 			Assert.Equal("car", spawned.m_assetName);
 			StepUntil(() => spawned.asset_obj != null);
 			Assert.Equal(0.25f, spawned.transform.position.y, 4);
+
+			// A name with no extension is listed whole, flat or recursive.
+			string listing = Path.Combine(dir, "listing");
+			File.WriteAllText(listing, "car.unity3d\nREADME\n");
+			viewer.StartCoroutine(viewer.LoadFromWWW("file://" + listing, ""));
+			StepUntil(() => viewer.m_dropDownFileList.options.Count == 3);
+			Assert.Equal("README", viewer.m_dropDownFileList.options[2].text);
+			viewer.m_recursiveSearch = true;
+			File.WriteAllText(listing, "sub/notes\n");
+			viewer.StartCoroutine(viewer.LoadFromWWW("file://" + listing, ""));
+			StepUntil(() => viewer.m_dropDownFileList.options.Count == 2);
+			Assert.Equal("notes", viewer.m_dropDownFileList.options[1].text);
 			Assert.Empty(Host.exceptions);
 		}
 		finally {

@@ -253,6 +253,13 @@ public class LoaderTests
 		Assert.Equal(90f, door.transform.eulerAngles.y, 3);
 		Assert.True(item.m_currentState);
 
+		// Toggled again halfway back, it turns round from where it is.
+		item.ToggleState();
+		Host.Run(0.5f);
+		item.ToggleState();
+		Host.Run(1.1f);
+		Assert.Equal(new Vector3(2f, 1f, 0f), door.transform.position);
+
 		hitter.TossBall();
 		hitter.TossBall();
 		hitter.TossBall();
@@ -261,6 +268,19 @@ public class LoaderTests
 		Host.Run(0.5f);
 		Assert.Equal(-4.5f, hitter.m_balls[1].transform.position.z, 1);
 		Assert.Equal(-4f, hitter.m_balls[0].transform.position.z, 1);
+
+		// One without a camera and one destroyed leave a tap to the new one alone: the item toggles once.
+		new GameObject("NoCamera").AddComponent<CameraHit>();
+		UnityEngine.Object.Destroy(hitter.gameObject);
+		CameraHit next = Make<Camera>("Camera").gameObject.AddComponent<CameraHit>();
+		next.transform.position = new Vector3(0f, 1f, -5f);
+		next.m_layerMaskView = next.m_layerMaskTap = 1 << 8;
+		Host.Step();
+		Vector3 at = next.GetComponent<Camera>().WorldToScreenPoint(door.transform.position);
+		Mouse(at.x, at.y, true);
+		Mouse(at.x, at.y, false);
+		Host.Run(1.1f);
+		Assert.Equal(new Vector3(0f, 1f, 0f), door.transform.position);
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -422,6 +442,7 @@ public class LoaderTests
 		Assert.Single(pool.pooledObjects[0].objects);
 
 		Assert.Null(pool.GetObjectForType(1));
+		Assert.False(pool.GetAliveStatus("Cone"));
 		Assert.Null(pool.GetObjectForType("Cube", true));
 		GameObject loose = pool.GetObjectForType("Cone", false);
 		Assert.Null(loose.transform.parent);
