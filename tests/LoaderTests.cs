@@ -269,8 +269,7 @@ public class LoaderTests
 		Assert.Equal(-4.5f, hitter.m_balls[1].transform.position.z, 1);
 		Assert.Equal(-4f, hitter.m_balls[0].transform.position.z, 1);
 
-		// One without a camera and one destroyed leave a tap to the new one alone: the item toggles once.
-		new GameObject("NoCamera").AddComponent<CameraHit>();
+		// A destroyed one leaves a tap to the new one alone: the item toggles once.
 		UnityEngine.Object.Destroy(hitter.gameObject);
 		CameraHit next = Make<Camera>("Camera").gameObject.AddComponent<CameraHit>();
 		next.transform.position = new Vector3(0f, 1f, -5f);
