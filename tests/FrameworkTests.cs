@@ -67,6 +67,12 @@ public class FrameworkTests
 		Assert.Equal(100f, ui.GetState("open").keys[1].position.x);
 		Assert.Equal(Color.red, ui.m_states[0].keys[1].color);
 		Assert.Equal("Done", ui.m_states[0].callback_function);
+		// in the editor, not playing, a state goes straight to its last key
+		UIObject edited = Tweened(new GameObject("edited"), UIObjectState.RepeatType.None, Key(0f, 0f), Key(100f, 1f));
+		Application.isEditor = true; Application.isPlaying = false;
+		edited.SetState(0);
+		Application.isEditor = false; Application.isPlaying = true;
+		Assert.Equal(100f, edited.transform.localPosition.x);
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -91,6 +97,11 @@ public class FrameworkTests
 			Assert.Equal(100f, go.transform.localPosition.x, 3);
 			Assert.Equal(10f, go.transform.localEulerAngles.z, 2);
 		}
+		// a UI element's bounce runs the same way
+		GameObject element = new GameObject("element", typeof(RectTransform));
+		Tweened(element, UIObjectState.RepeatType.None, Key(0f, 0f), Key(100f, 1f, UIObjectKeyFrame.EaseType.Bounce)).SetState(0);
+		Host.Run(0.2f, 0.1f);
+		Assert.InRange(((RectTransform)element.transform).anchoredPosition.x, 0.5f, 50f);
 		Assert.Empty(Host.exceptions);
 	}
 

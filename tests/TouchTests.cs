@@ -86,6 +86,20 @@ public class TouchTests
 		Fingers(TouchPhase.Ended, 760, 540, 1140, 540);
 		Assert.Equal("down tap down swipe up pinch up down down swipe pinch swipe up up", Events());
 		Assert.Empty(display.m_displayTouchItems);
+		// the left button let go as the right goes down: the right is pressed too; a finger the system cancels ends
+		Host.Run(1f);
+		Mouse(300, 300, true);
+		Input.SetMouseButton(0, false); Input.SetMouseButton(1, true); Host.Step();
+		Input.SetMouseButton(1, false); Host.Step();
+		Fingers(TouchPhase.Began, 800, 540);
+		Fingers(TouchPhase.Canceled, 800, 540); Input.SetTouches();
+		Assert.Equal("down tap down tap down tap", Events());
+		Assert.Empty(display.GetComponent<Input_Touch>().m_touchItems);
+		// a destroyed display hears no more presses
+		Object.Destroy(display); Host.Run(1f);
+		Mouse(300, 300, true);
+		Assert.Empty(display.m_displayTouchItems);
+		Mouse(300, 300, false);
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -286,6 +300,11 @@ public class TouchTests
 		Input.SetKey(KeyCode.R, true); Host.Step();
 		Assert.Equal(0f, orbit.targetYaw);
 		Assert.Equal(Vector3.zero, orbit.targetPanOffset);
+		// once destroyed, the selector no longer retargets on a double tap
+		Object.Destroy(testing); Host.Run(3f);
+		p = cam.WorldToScreenPoint(Vector3.zero);
+		Mouse(p.x, p.y, true); Mouse(p.x, p.y, false); Mouse(p.x, p.y, true); Mouse(p.x, p.y, false);
+		Assert.Equal(box.transform.position, orbit.m_targetPosition);
 		Assert.Empty(Host.exceptions);
 	}
 

@@ -45,8 +45,9 @@ namespace SOLRIVEL {
         /// Pause and quit both report a session. A pause followed by quit sends two shutdown
         /// events.
         /// </summary>
-        void OnApplicationPause() {
-            SendAnalyticsQuit();
+        void OnApplicationPause(bool pauseStatus) {
+            // Unity sends this with false on resume, which ends no session.
+            if (pauseStatus) { SendAnalyticsQuit(); }
         }
 
         void OnApplicationQuit() {

@@ -68,6 +68,12 @@ namespace SOLRIVEL
 			GameController.onResolutionChange += OnResolutionChange;
 		}
 
+		void OnDestroy()
+		{
+			// the event is static: stop listening once this object is gone
+			GameController.onResolutionChange -= OnResolutionChange;
+		}
+
 
 		/// <summary>
 		/// Unity calls this when the component is added or reset from the inspector. It replaces

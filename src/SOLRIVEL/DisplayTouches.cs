@@ -63,8 +63,7 @@ namespace SOLRIVEL
                 m_pingEndSize = 32;
             }
 
-            // These are static events; nothing shown unsubscribes, so the handlers stay registered
-            // after this object is destroyed.
+            // These are static events; OnDestroy unsubscribes, so no handler outlives this object.
             Input_Touch.OnDown += OnDown_Handler;
             Input_Touch.OnUp += OnUp_Handler;
             Input_Touch.OnTap += OnTap_Handler;
@@ -75,6 +74,20 @@ namespace SOLRIVEL
 
             Input_Touch.OnDoubleTapDown += OnDoubleTapDown_Handler;
             Input_Touch.OnDoubleTapUp += OnDoubleTapUp_Handler;
+        }
+
+        void OnDestroy()
+        {
+            Input_Touch.OnDown -= OnDown_Handler;
+            Input_Touch.OnUp -= OnUp_Handler;
+            Input_Touch.OnTap -= OnTap_Handler;
+
+            Input_Touch.OnLongTapStart -= OnLongTapStart_Handler;
+            Input_Touch.OnLongTap -= OnLongTap_Handler;
+            Input_Touch.OnLongTapCancel -= OnLongTapCancel_Handler;
+
+            Input_Touch.OnDoubleTapDown -= OnDoubleTapDown_Handler;
+            Input_Touch.OnDoubleTapUp -= OnDoubleTapUp_Handler;
         }
 
         /// <summary>

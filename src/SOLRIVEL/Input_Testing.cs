@@ -28,6 +28,13 @@ namespace SOLRIVEL
 			UpdateCameraTarget();
 		}
 
+		void OnDestroy()
+		{
+			// the events are static: stop listening once this object is gone
+			Input_Touch.OnDoubleTapDown -= SelectTargetObject;
+			Input_Touch.OnTwist -= RotateObject;
+		}
+
 		public void SelectTargetObject(TouchItem touchitem)
 		{
 			// Compares by hierarchy root, so a double tap on any child of a listed object selects

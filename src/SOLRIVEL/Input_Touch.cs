@@ -284,6 +284,8 @@ namespace SOLRIVEL
 						break;
 					}
 					case TouchPhase.Ended:
+					// a touch the system cancels ends as well
+					case TouchPhase.Canceled:
 					{
 						// end touch
 						ProcessTouchEnded(touchitem);
@@ -341,7 +343,7 @@ namespace SOLRIVEL
 					
 					ProcessTouchEnded(mouseitem);
 					RemoveTouchItem(mouseitem);
-					break;
+					continue;
 				}
 				
 				if (Input.GetMouseButton(i))

@@ -9,6 +9,8 @@ namespace SOLRIVEL{
 		/// reset.
 		/// </summary>
 		public void Reset() {
+			// Unity also calls Reset when the component is added, before the camera is assigned.
+			if (inputCamReference == null) { return; }
 			inputCamReference.ResetPanOffset ();
 			inputCamReference.ResetTransforms ();
 		}

@@ -199,6 +199,8 @@ namespace SOLRIVEL
 
 				points2.Add( new_point );
 				prev_delta = Vector2.zero;
+				// A new stroke starts still: no jump from where the last one ended.
+				prev_position = new_point; delta = Vector2.zero;
 
 				added = true;
 			}

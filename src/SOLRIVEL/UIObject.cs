@@ -266,9 +266,8 @@ namespace SOLRIVEL
                     SetKey(uistate.keys[uistate.keys.Count - 1]);
                     m_currentState = GetStateIndex(uistate.name);
                 }
-
-                // If not relative, autocap to first keyframe
-                if (!uistate.relative) SetKey(uistate.keys[m_keyindex]);
+                // If not relative, autocap to first keyframe (in edit mode the last key stays)
+                else if (!uistate.relative) SetKey(uistate.keys[m_keyindex]);
 
                 // Set that keyframe as playing
                 InitializeKey(uistate, m_keyindex);
@@ -390,7 +389,7 @@ namespace SOLRIVEL
             if (m_UIRect != null)
             {
                 if (uikey.enable_position) m_UIRect.anchoredPosition3D = new Vector3(uikey.position.x, uikey.position.y, uikey.position.z);
-                if (uikey.enable_rotation) m_UIRect.rotation = Quaternion.Euler(uikey.eulerrotation);
+                if (uikey.enable_rotation) m_UIRect.localRotation = Quaternion.Euler(uikey.eulerrotation);
                 if (uikey.enable_scale) m_UIRect.localScale = uikey.scale;
                 {
                     m_UIRect.anchorMax = uikey.anchormax;
