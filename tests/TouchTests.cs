@@ -295,6 +295,9 @@ public class TouchTests
 		Mouse(p.x, p.y, true); Mouse(p.x, p.y, false); Mouse(p.x, p.y, true); Mouse(p.x, p.y, false);
 		Assert.Equal(1, testing.m_targetIndex);
 		Assert.Equal(box.transform.position, orbit.m_targetPosition);
+		Host.Run(1f);
+		Mouse(10, 10, true); Mouse(10, 10, false); Mouse(10, 10, true); Mouse(10, 10, false);
+		Assert.Equal(1, testing.m_targetIndex);
 		orbit.targetYaw = 45;
 		orbit.targetPanOffset = Vector3.one;
 		Input.SetKey(KeyCode.R, true); Host.Step();

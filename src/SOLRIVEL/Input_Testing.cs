@@ -38,7 +38,8 @@ namespace SOLRIVEL
 		public void SelectTargetObject(TouchItem touchitem)
 		{
 			// Compares by hierarchy root, so a double tap on any child of a listed object selects
-			// that object.
+			// that object. A double tap on nothing leaves the selection as it is.
+			if (touchitem.target_object == null) { return; }
 			GameObject target_object = touchitem.target_object.transform.root.gameObject;
 			if (target_object == null)
 			{
