@@ -28,10 +28,18 @@ namespace SOLRIVEL
 			UpdateCameraTarget();
 		}
 
+		void OnDestroy()
+		{
+			// the events are static: stop listening once this object is gone
+			Input_Touch.OnDoubleTapDown -= SelectTargetObject;
+			Input_Touch.OnTwist -= RotateObject;
+		}
+
 		public void SelectTargetObject(TouchItem touchitem)
 		{
 			// Compares by hierarchy root, so a double tap on any child of a listed object selects
-			// that object.
+			// that object. A double tap on nothing leaves the selection as it is.
+			if (touchitem.target_object == null) { return; }
 			GameObject target_object = touchitem.target_object.transform.root.gameObject;
 			if (target_object == null)
 			{
