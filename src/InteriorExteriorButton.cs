@@ -28,8 +28,8 @@ public class InteriorExteriorButton : MonoBehaviour
 
 		// Tapping a different toggle button deactivates this one and fades it to black.
 		if (clickedObj != gameObject) {
-			InteriorExteriorButton exThis = clickedObj.GetComponent<InteriorExteriorButton> ();
-			if (exThis) {
+			InteriorExteriorButton otherButton = clickedObj.GetComponent<InteriorExteriorButton> ();
+			if (otherButton) {
 				isActive = false;
 				iTween.ColorTo (gameObject, iTween.Hash ("color", new Color (0, 0, 0), "time", 0.5f));
 			}

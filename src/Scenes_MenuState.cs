@@ -27,8 +27,8 @@ public class Scenes_MenuState : Menu_State
 		
 		for(int i = 0; i < sceneButtons.Count; i ++)
 		{
-			GameObject wheelButton = sceneButtons[i];
-			sceneDictionary.Add(wheelButton, sceneNames[i]);
+			GameObject sceneButton = sceneButtons[i];
+			sceneDictionary.Add(sceneButton, sceneNames[i]);
 		}
 	}
 
