@@ -167,7 +167,7 @@ public class InputCameraItem
 		this.mask = (this.mask | layerBit);
 
 		// Returns the full mask after the change, not the layer index.
-		return (int)this.mask;
+		return this.mask;
 	}//End of AddLayer().
 
 	/// <summary>
@@ -191,7 +191,7 @@ public class InputCameraItem
 		// Clears only this layer's bit, e.g. mask 768 (layers 8 and 9) minus layer 8 leaves 512.
 		this.mask = (this.mask & ~layerBit);
 
-		return (int)this.mask;
+		return this.mask;
 	}//End of RemoveLayer().
 
 	/// <summary>
@@ -201,9 +201,9 @@ public class InputCameraItem
 	public int RemoveAllLayers()
 	{
 		// A zero mask selects no layers.
-		this.mask = (int)0;
+		this.mask = 0;
 
-		return (int)this.mask;
+		return this.mask;
 	}//End of RemoveAllLayers().
 
 	/// <summary>
