@@ -491,12 +491,12 @@ namespace SOLRIVEL
 			// Wall-clock text for display only. The gesture logic never reads it.
 			m_lastProcessTouchMove = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
 			
-			bool canceled = touchitem.AddPoint(new_position, new_position - touchitem.position);
+			bool moved = touchitem.AddPoint(new_position, new_position - touchitem.position);
 			touchitem.over_ui = IsPointerOverUIObject(new_position);
 			touchitem.target_object = (touchitem.over_ui) ? GetUIObject(new_position) : null;
 			
 			// if true, then the touch item has moved outside the sensitivity distance
-			if (canceled == false) { return; }
+			if (moved == false) { return; }
 			
 			// A touch that moves beyond the threshold after a long tap started is cancelled and
 			// marked used, so it cannot become a tap later.
@@ -534,11 +534,11 @@ namespace SOLRIVEL
 				
 				// angle between touches
 				m_angle = 0.0f;
-				Vector2 last = (touch2.position - touch1.position).normalized;
+				Vector2 direction = (touch2.position - touch1.position).normalized;
 				// Signed angle from screen up to the line from touch1 to touch2. With touch2
 				// directly right of touch1 it is 90, with touch2 directly left it is -90.
-				m_angle = Vector2.Angle(Vector2.up, last);
-				if (Vector2.Dot(Vector2.right, last) < 0) 
+				m_angle = Vector2.Angle(Vector2.up, direction);
+				if (Vector2.Dot(Vector2.right, direction) < 0) 
 				{
 					m_angle = -m_angle;
 				}
