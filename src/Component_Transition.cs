@@ -62,33 +62,33 @@ public class ComponentTransitionState
 	{
 		for( int i = 0; i < items.Count; i++ )
 		{
-			ComponentTransitionItem transition_state = items[i];
+			ComponentTransitionItem item = items[i];
 
 			// Without a GameObject, the whole item is skipped.
-			if( transition_state.gameobject == null ) continue;
+			if( item.gameobject == null ) continue;
 
 			// Activation happens first, so a component can be toggled on an object that was just
 			// enabled.
-			transition_state.gameobject.SetActive( transition_state.gameobject_toggle );
+			item.gameobject.SetActive( item.gameobject_toggle );
 
-			if( transition_state.component == null ) continue;
+			if( item.component == null ) continue;
 
 			// Do not toggle transforms
-			if( transition_state.component.GetType() == typeof(Transform) ) continue;
+			if( item.component.GetType() == typeof(Transform) ) continue;
 
 			// The match is on the exact type. Colliders match only through a direct base class.
-			if (transition_state.component.GetType() == typeof(AudioListener)) {
-				((transition_state.component as AudioListener).enabled) = transition_state.toggle;
-			} else if (transition_state.component.GetType() == typeof(GUILayer)) {
-				((transition_state.component as GUILayer).enabled) = transition_state.toggle;
-			} else if (transition_state.component.GetType().BaseType == typeof(Collider)) {
-				(transition_state.component as Collider).enabled = transition_state.toggle;
+			if (item.component.GetType() == typeof(AudioListener)) {
+				((item.component as AudioListener).enabled) = item.toggle;
+			} else if (item.component.GetType() == typeof(GUILayer)) {
+				((item.component as GUILayer).enabled) = item.toggle;
+			} else if (item.component.GetType().BaseType == typeof(Collider)) {
+				(item.component as Collider).enabled = item.toggle;
 			} else {
-				MonoBehaviour component = transition_state.component as MonoBehaviour;
+				MonoBehaviour component = item.component as MonoBehaviour;
 				// Other non-MonoBehaviour components are left unchanged.
 				if( component != null )
 				{
-					component.enabled = transition_state.toggle;
+					component.enabled = item.toggle;
 				}
 			}
 		}

@@ -71,12 +71,12 @@ namespace SOLRIVEL
 		/// </summary>
 		public List<Vector2> InitializeVector2List(int item_count)
 		{
-			List<Vector2> p = new List<Vector2>();
+			List<Vector2> points = new List<Vector2>();
 			for(int i = 0; i < item_count; i++)
 			{
-				p.Add(Vector2.zero);
+				points.Add(Vector2.zero);
 			}
-			return p;
+			return points;
 		}
 
 		public void Clear()
@@ -130,13 +130,13 @@ namespace SOLRIVEL
 		/// </summary>
 		private void DrawCircle(DisplayLineType target_line, float width, Vector2 center, float radius, float fraction)
 		{
-			List<Vector2> p = InitializeVector2List(33);
-			for(int i = 0; i < p.Count; i++)
+			List<Vector2> points = InitializeVector2List(33);
+			for(int i = 0; i < points.Count; i++)
 			{
 				float angle = fraction * i / 32.0f * 2.0f * Mathf.PI;
-				p[i] = center + new Vector2(Mathf.Sin(angle), Mathf.Cos(angle)) * radius;
+				points[i] = center + new Vector2(Mathf.Sin(angle), Mathf.Cos(angle)) * radius;
 			}
-			DrawLine(target_line, width, p);
+			DrawLine(target_line, width, points);
 		}
 
 		public void DrawCursor()

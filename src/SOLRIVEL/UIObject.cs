@@ -516,15 +516,15 @@ namespace SOLRIVEL
             {
                 for (int i = 0; i < m_UIObjects.Length; i++)
                 {
-                    MeshRenderer mat = (MeshRenderer)m_UIObjects[i];
-                    if (mat != null)
+                    MeshRenderer mesh_renderer = (MeshRenderer)m_UIObjects[i];
+                    if (mesh_renderer != null)
                     {
                         // In play mode Renderer.materials hands out per-renderer material copies,
                         // so other objects sharing the material keep their colour. In edit mode
                         // sharedMaterials changes the material asset itself, for every object
                         // using it.
-                        if (Application.isPlaying) for (int j = 0; j < mat.materials.Length; j++) mat.materials[j].color = target_color;
-                        else for (int j = 0; j < mat.sharedMaterials.Length; j++) mat.sharedMaterials[j].color = target_color;
+                        if (Application.isPlaying) for (int j = 0; j < mesh_renderer.materials.Length; j++) mesh_renderer.materials[j].color = target_color;
+                        else for (int j = 0; j < mesh_renderer.sharedMaterials.Length; j++) mesh_renderer.sharedMaterials[j].color = target_color;
                     }
                 }
             }
@@ -564,10 +564,10 @@ namespace SOLRIVEL
             {
                 for (int i = 0; i < m_UIObjects.Length; i++)
                 {
-                    MeshRenderer mat = (MeshRenderer)m_UIObjects[i];
+                    MeshRenderer mesh_renderer = (MeshRenderer)m_UIObjects[i];
 
-                    if (Application.isPlaying && mat.materials.Length > 0) return mat.materials[0].color;
-                    if (mat.sharedMaterials.Length > 0) return mat.sharedMaterials[0].color;
+                    if (Application.isPlaying && mesh_renderer.materials.Length > 0) return mesh_renderer.materials[0].color;
+                    if (mesh_renderer.sharedMaterials.Length > 0) return mesh_renderer.sharedMaterials[0].color;
                 }
             }
 
