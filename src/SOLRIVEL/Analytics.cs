@@ -96,8 +96,7 @@ namespace SOLRIVEL {
 
             var data = new Dictionary<string, object>();
 
-            System.DateTime dt = System.DateTime.Now;
-            long end_time = dt.Ticks;
+            long end_time = System.DateTime.Now.Ticks;
             // Ticks are 100 ns. A 90-second session is 900,000,000 ticks, which gives a duration
             // of 1.5.
             System.TimeSpan diff = new System.TimeSpan(end_time - Instance.start_time);

@@ -32,11 +32,7 @@ public class ComponentTransitions : MonoBehaviour {
 		// Names match without regard to case, and the first match wins when names repeat. A null
 		// state_name throws.
 		for(int i = 0; i < m_states.Count; i++) {
-			string str1, str2;
-			str1 = state_name.ToLower();
-			str2 = m_states[i].name.ToLower();
-
-			if(str1 == str2) {
+			if(state_name.ToLower() == m_states[i].name.ToLower()) {
 				return m_states[i];
 			}
 		}
@@ -60,11 +56,7 @@ public class ComponentTransitions : MonoBehaviour {
 	// - The value (-1) implies that there is no element at that index.
 	public int GetStateIndex(string state_name) {
 		for(int i = 0; i < m_states.Count; i++) {
-			string str1, str2;
-			str1 = state_name.ToLower();
-			str2 = m_states[i].name.ToLower();
-
-			if(str1 == str2) {
+			if(state_name.ToLower() == m_states[i].name.ToLower()) {
 				return i;
 			}
 		}

@@ -63,11 +63,7 @@ public class TransitionHandler : MonoBehaviour {
 	public TransitionState GetState(string state_name) {
 		// Names match without regard to case, and the first match wins. A null state_name throws.
 		for(int i = 0; i < m_states.Count; i++) {
-			string str1, str2;
-			str1 = state_name.ToLower();
-			str2 = m_states[i].name.ToLower();
-
-			if(str1 == str2) {
+			if(state_name.ToLower() == m_states[i].name.ToLower()) {
 				return m_states[i];
 			}
 		}
@@ -92,11 +88,7 @@ public class TransitionHandler : MonoBehaviour {
 	// - The value (-1) implies that there is no element at that index.
 	public int GetStateIndex(string state_name) {
 		for(int i = 0; i < m_states.Count; i++) {
-			string str1, str2;
-			str1 = state_name.ToLower();
-			str2 = m_states[i].name.ToLower();
-
-			if(str1 == str2) {
+			if(state_name.ToLower() == m_states[i].name.ToLower()) {
 				return i;
 			}
 		}

@@ -354,7 +354,7 @@ namespace SOLRIVEL
             {
                 debug_string += "2D\n";
 
-                m_currentKey.position = new Vector3(m_UIRect.anchoredPosition3D.x, m_UIRect.anchoredPosition3D.y, m_UIRect.anchoredPosition3D.z);
+                m_currentKey.position = m_UIRect.anchoredPosition3D;
                 m_currentKey.rotation = m_UIRect.localRotation;
                 // Euler angles are read back from the quaternion, so they come out in Unity's 0 to
                 // 360 range even if the key was authored as, say, -90.
@@ -388,7 +388,7 @@ namespace SOLRIVEL
         {
             if (m_UIRect != null)
             {
-                if (uikey.enable_position) m_UIRect.anchoredPosition3D = new Vector3(uikey.position.x, uikey.position.y, uikey.position.z);
+                if (uikey.enable_position) m_UIRect.anchoredPosition3D = uikey.position;
                 if (uikey.enable_rotation) m_UIRect.localRotation = Quaternion.Euler(uikey.eulerrotation);
                 if (uikey.enable_scale) m_UIRect.localScale = uikey.scale;
                 {
@@ -800,8 +800,7 @@ namespace SOLRIVEL
         {
             if (to.enable_position)
             {
-                Vector3 temp_pos = Vector3.Lerp(from.position, to.position, t);
-                rect.anchoredPosition3D = new Vector3(temp_pos.x, temp_pos.y, temp_pos.z);
+                rect.anchoredPosition3D = Vector3.Lerp(from.position, to.position, t);
 
                 // Anchors and pivot tween only when position is enabled on the target key.
                 rect.anchorMax = Vector2.Lerp(from.anchormax, to.anchormax, t);
@@ -832,8 +831,7 @@ namespace SOLRIVEL
         {
             if (to.enable_position)
             {
-                Vector3 temp_pos = from.position.Hermite(to.position, t);
-                rect.anchoredPosition3D = new Vector3(temp_pos.x, temp_pos.y, temp_pos.z);
+                rect.anchoredPosition3D = from.position.Hermite(to.position, t);
 
                 rect.anchorMax = from.anchormax.Hermite(to.anchormax, t);
                 rect.anchorMin = from.anchormin.Hermite(to.anchormin, t);
@@ -860,8 +858,7 @@ namespace SOLRIVEL
         {
             if (to.enable_position)
             {
-                Vector3 temp_pos = from.position.Sinerp(to.position, t);
-                rect.anchoredPosition3D = new Vector3(temp_pos.x, temp_pos.y, temp_pos.z);
+                rect.anchoredPosition3D = from.position.Sinerp(to.position, t);
 
                 rect.anchorMax = from.anchormax.Sinerp(to.anchormax, t);
                 rect.anchorMin = from.anchormin.Sinerp(to.anchormin, t);
@@ -887,8 +884,7 @@ namespace SOLRIVEL
         {
             if (to.enable_position)
             {
-                Vector3 temp_pos = from.position.Coserp(to.position, t);
-                rect.anchoredPosition3D = new Vector3(temp_pos.x, temp_pos.y, temp_pos.z);
+                rect.anchoredPosition3D = from.position.Coserp(to.position, t);
 
                 rect.anchorMax = from.anchormax.Coserp(to.anchormax, t);
                 rect.anchorMin = from.anchormin.Coserp(to.anchormin, t);
@@ -916,8 +912,7 @@ namespace SOLRIVEL
         {
             if (to.enable_position)
             {
-                Vector3 temp_pos = from.position.Berp(to.position, t);
-                rect.anchoredPosition3D = new Vector3(temp_pos.x, temp_pos.y, temp_pos.z);
+                rect.anchoredPosition3D = from.position.Berp(to.position, t);
 
                 rect.anchorMax = from.anchormax.Berp(to.anchormax, t);
                 rect.anchorMin = from.anchormin.Berp(to.anchormin, t);
@@ -948,8 +943,7 @@ namespace SOLRIVEL
         {
             if (to.enable_position)
             {
-                Vector3 temp_pos = from.position.Bounce(to.position, t);
-                rect.anchoredPosition3D = new Vector3(temp_pos.x, temp_pos.y, temp_pos.z);
+                rect.anchoredPosition3D = from.position.Bounce(to.position, t);
 
                 rect.anchorMax = from.anchormax.Bounce(to.anchormax, t);
                 rect.anchorMin = from.anchormin.Bounce(to.anchormin, t);
