@@ -78,9 +78,9 @@ public class ComponentTransitionState
 
 			// The match is on the exact type. Colliders match only through a direct base class.
 			if (item.component.GetType() == typeof(AudioListener)) {
-				((item.component as AudioListener).enabled) = item.toggle;
+				(item.component as AudioListener).enabled = item.toggle;
 			} else if (item.component.GetType() == typeof(GUILayer)) {
-				((item.component as GUILayer).enabled) = item.toggle;
+				(item.component as GUILayer).enabled = item.toggle;
 			} else if (item.component.GetType().BaseType == typeof(Collider)) {
 				(item.component as Collider).enabled = item.toggle;
 			} else {

@@ -387,7 +387,7 @@ namespace SOLRIVEL
 				new_item2.over_ui = new_item1.over_ui;
 				new_item2.target_object = new_item1.target_object;
 				
-				new_item1.delta = new_item2.delta = ((Vector2)Input.mouseScrollDelta) * m_mWheelScale;	
+				new_item1.delta = new_item2.delta = Input.mouseScrollDelta * m_mWheelScale;	
 				
 				if (OnPinch != null)
 				{

@@ -67,10 +67,10 @@ namespace SOLRIVEL.Architecture {
             if (activating == true) {
                 uiObjects.AddRange(activeUIObjects); uiObjects.Add(uiObject);
                 // This uses the list itself, not a copy.
-                screens = (activeScreens);
+                screens = activeScreens;
             } else {
                 uiObjects.AddRange(allUIObjects); uiObjects.Add(uiObject);
-                screens = (allScreens);
+                screens = allScreens;
             }
 
             // Each element is wrapped in its own try, so one failure does not stop the rest.
