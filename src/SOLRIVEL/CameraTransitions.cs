@@ -612,7 +612,7 @@ namespace SOLRIVEL
 			// StopAllCoroutines never updates it.
 			m_currentState = GetStateIndex( state );
 
-			// if the Camera_Input component is active, sync the internal camera properties
+			// if the Input_Camera component is active, sync the internal camera properties
 			if( m_cameraController != null && m_cameraController.enabled )
 			{
 				// Lets the input controller take the new camera values as its baseline.

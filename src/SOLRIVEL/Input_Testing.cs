@@ -6,9 +6,9 @@ namespace SOLRIVEL
 	/*
 	 * Input_Testing:
 	 * 
-	 * Listens to the Input_Handler DoubleTap event and selects an object for the camera to look at. 
+	 * Listens to the Input_Touch DoubleTap event and selects an object for the camera to look at. 
 	 * 
-	 * This component is a good example of how to use the Input_Handler events to allow players to look at game-objects.
+	 * This component is a good example of how to use the Input_Touch events to allow players to look at game-objects.
 	 * 
 	 */
 	public class Input_Testing : MonoBehaviour 
