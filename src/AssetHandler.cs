@@ -630,11 +630,11 @@ public class AssetHandler : MonoBehaviour
         scale *= m_timerScale;
         m_timer.transform.localScale = new Vector3(scale, scale, scale);
 
-        FaceCamera m_faceCamera = m_timer.GetComponent<FaceCamera>();
-        if(m_faceCamera != null)
+        FaceCamera face_camera = m_timer.GetComponent<FaceCamera>();
+        if(face_camera != null)
         {
             // The FaceCamera target is set to this object.
-            m_faceCamera.m_targetObject = gameObject;
+            face_camera.m_targetObject = gameObject;
         }
     }
 

@@ -43,7 +43,7 @@ public class CameraHit : MonoBehaviour
 	{
 		if(m_camera == null)
 		{
-			m_camera = this.GetComponent<Camera>();;
+			m_camera = this.GetComponent<Camera>();
 			if(m_camera == null)
 			{
 				Debug.LogError("Unable to find camera!", gameObject);
@@ -88,13 +88,13 @@ public class CameraHit : MonoBehaviour
 	{
 		// Aims through the screen centre each frame; on a miss the indicator stays where it last
 		// was.
-		Ray m_ray = m_camera.ScreenPointToRay(new Vector3(Screen.width/2, Screen.height/2, 0));
-		RaycastHit m_hit = new RaycastHit();
+		Ray ray = m_camera.ScreenPointToRay(new Vector3(Screen.width/2, Screen.height/2, 0));
+		RaycastHit hit = new RaycastHit();
 		
-		if(Physics.Raycast(m_ray, out m_hit, m_distance, m_layerMaskView.value))
+		if(Physics.Raycast(ray, out hit, m_distance, m_layerMaskView.value))
 		{
-			UpdateNormal(m_hitNormal, m_hit.point, m_hit.normal);
-			UpdateHitInfo(m_hitInfo, m_hit);
+			UpdateNormal(m_hitNormal, hit.point, hit.normal);
+			UpdateHitInfo(m_hitInfo, hit);
 		}
 		else
 		{
@@ -169,16 +169,16 @@ public class CameraHit : MonoBehaviour
 			}
 		}
 
-		Ray m_ray = m_camera.ScreenPointToRay(new Vector3(touchitem.position.x, touchitem.position.y, 0));
-		RaycastHit m_hit = new RaycastHit();
+		Ray ray = m_camera.ScreenPointToRay(new Vector3(touchitem.position.x, touchitem.position.y, 0));
+		RaycastHit hit = new RaycastHit();
 		
-		if(Physics.Raycast(m_ray, out m_hit, m_distance, m_layerMaskTap.value))
+		if(Physics.Raycast(ray, out hit, m_distance, m_layerMaskTap.value))
 		{
-			UpdateNormal(m_hitNormal2, m_hit.point, m_hit.normal);
-			UpdateHitInfo(m_hitInfo2, m_hit);
+			UpdateNormal(m_hitNormal2, hit.point, hit.normal);
+			UpdateHitInfo(m_hitInfo2, hit);
 
 			// Only the hit collider's own object is checked for InteractiveItem, not its parents.
-			InteractiveItem interactive_item = m_hit.collider.gameObject.GetComponent<InteractiveItem>();
+			InteractiveItem interactive_item = hit.collider.gameObject.GetComponent<InteractiveItem>();
 			if(interactive_item != null)
 			{
 				interactive_item.ToggleState();
