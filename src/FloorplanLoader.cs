@@ -60,7 +60,7 @@ public class FloorplanLoader : BaseLoader {
 			case Level.Basement:
 				if(child.name.Contains("L0") || child.name.Contains("F0") ){
 					child.gameObject.SetActive(true);
-					lastLoadedObject.transform.position = startPosition + new Vector3(0, levelPositions[0], 0);
+					lastLoadedObject.transform.position = startPosition + new Vector3(0, levelPositions[(int)Level.Basement], 0);
 					UpdateMinLevel((int)level);
 					UpdateMaxLevel((int)level);
 				}else{
@@ -70,7 +70,7 @@ public class FloorplanLoader : BaseLoader {
 			case Level.One:
 				if(child.name.Contains("L1") || child.name.Contains("F1") ){
 					child.gameObject.SetActive(true);
-					lastLoadedObject.transform.position = startPosition + new Vector3(0, levelPositions[1], 0);
+					lastLoadedObject.transform.position = startPosition + new Vector3(0, levelPositions[(int)Level.One], 0);
 					UpdateMinLevel((int)level);
 					UpdateMaxLevel((int)level);
 				}else if(!child.name.Contains("L0") && !child.name.Contains("F0")){
@@ -88,7 +88,7 @@ public class FloorplanLoader : BaseLoader {
 			case Level.Two:
 				if(child.name.Contains("L2") || child.name.Contains("F2") ){
 					child.gameObject.SetActive(true);
-					lastLoadedObject.transform.position = startPosition + new Vector3(0, levelPositions[2], 0);
+					lastLoadedObject.transform.position = startPosition + new Vector3(0, levelPositions[(int)Level.Two], 0);
 					UpdateMinLevel((int)level);
 					UpdateMaxLevel((int)level);
 				}else{
@@ -110,16 +110,16 @@ public class FloorplanLoader : BaseLoader {
 		level = Level.One;
 		foreach(Transform child in lastLoadedObject.transform){
 			if(child.name.Contains("L0") || child.name.Contains("F0") ){
-				UpdateMinLevel((int)0);
-				UpdateMaxLevel((int)0);
+				UpdateMinLevel((int)Level.Basement);
+				UpdateMaxLevel((int)Level.Basement);
 			}
 			if(child.name.Contains("L1") || child.name.Contains("F1") ){
-				UpdateMinLevel((int)1);
-				UpdateMaxLevel((int)1);
+				UpdateMinLevel((int)Level.One);
+				UpdateMaxLevel((int)Level.One);
 			}
 			if(child.name.Contains("L2") || child.name.Contains("F2") ){
-				UpdateMinLevel((int)2);
-				UpdateMaxLevel((int)2);
+				UpdateMinLevel((int)Level.Two);
+				UpdateMaxLevel((int)Level.Two);
 			}
 		}
 		if((int)level <= minLevel){
