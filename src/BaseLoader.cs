@@ -67,7 +67,7 @@ public class BaseLoader : ObjectPool {
 	/// 0.75, and index 0 gives 1, the top.
 	/// </summary>
 	void UpdateSlider(float _buttonIndex){
-		float _verticalScale = ((float)objectPrefabs.Length - (float)_buttonIndex)/(float)objectPrefabs.Length;
+		float _verticalScale = ((float)objectPrefabs.Length - _buttonIndex)/(float)objectPrefabs.Length;
 		Canvas.ForceUpdateCanvases();
 		// Expects the ScrollRect two levels above buttonParent.
 		buttonParent.parent.parent.GetComponent<ScrollRect>().verticalNormalizedPosition = _verticalScale;
@@ -95,7 +95,7 @@ public class BaseLoader : ObjectPool {
 	}
 
 	public void Load(int buttonIndex){
-		UpdateSlider((float)buttonIndex);
+		UpdateSlider(buttonIndex);
 		// Unload runs before index changes, so the object being hidden is the previous one.
 		Unload();
 		index = buttonIndex;

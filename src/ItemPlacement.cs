@@ -272,7 +272,7 @@ public class ItemPlacement : MonoBehaviour {
 
 	public RaycastHit GetGroundHit(Ray ray, int layermask) {
 		RaycastHit hit = new RaycastHit();
-		bool val = Physics.Raycast(ray, out hit, Mathf.Infinity, layermask);
+		Physics.Raycast(ray, out hit, Mathf.Infinity, layermask);
 
 		// On a miss the returned hit is default, with a null collider; callers should check
 		// hit.collider.

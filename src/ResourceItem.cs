@@ -72,8 +72,6 @@ public class ResourceItem {
     [XmlIgnore]
     public List<GameObject> m_targetObjs = new List<GameObject>();
 
-    private static System.Collections.Generic.Dictionary<string, int> gd;
-
     public ResourceItem() { }
     /// <summary>
     /// The order matters: name must be set before UpdateURL because the path is built from it, and
