@@ -45,7 +45,7 @@ public class ResourceHandler5 : UnitySingleton<ResourceHandler5>
 	public static Material GetLoadingBoxMaterial() 								{ return Instance.m_loadingBoxMaterial; 		}
 	public static float GetRetryDelay() 										{ return Instance.m_retryDelay; 				}
 	public static int GetRetryCount() 											{ return Instance.m_retryCount; 				}
-	public static bool GetRelativePath() 										{ return Instance.m_useRelativePath; 			}
+	public static bool GetUseRelativePath() 									{ return Instance.m_useRelativePath; 			}
 	public static bool GetRetryDownload() 										{ return Instance.m_retryDownload; 				}
 	public static string GetServerHost() 										{ return Instance.m_serverHost; 					}
 	public static string GetUsername() 											{ return Instance.m_authUser; 					}
