@@ -205,8 +205,8 @@ public class CreateBox : MonoBehaviour {
 		// BOTTOM
 
 		// Plane Object
-		GameObject sub_obj = new GameObject( "bottom" , typeof( MeshFilter ) , typeof( MeshRenderer ) );
-		mr = sub_obj.GetComponent<MeshRenderer>();
+		GameObject bottom_obj = new GameObject( "bottom" , typeof( MeshFilter ) , typeof( MeshRenderer ) );
+		mr = bottom_obj.GetComponent<MeshRenderer>();
 		mr.sharedMaterial = mat_list[0];
 		if( bottom_material != null ) {
 
@@ -218,23 +218,23 @@ public class CreateBox : MonoBehaviour {
 
 		}
 
-		sub_obj.GetComponent<MeshFilter>().mesh = CreatePlaneMesh( width , depth , border_left , border_right , border_top , border_bottom, border_uv, mat_list.IndexOf( mr.sharedMaterial ), "Bottom" );
+		bottom_obj.GetComponent<MeshFilter>().mesh = CreatePlaneMesh( width , depth , border_left , border_right , border_top , border_bottom, border_uv, mat_list.IndexOf( mr.sharedMaterial ), "Bottom" );
 		
 		// Without this rotation the bottom faces the same way as the top; flip_bottom leaves it
 		// that way.
 		if( flip_bottom == false ) {
-			sub_obj.transform.rotation = Quaternion.Euler( 180 , 0 , 0 );
+			bottom_obj.transform.rotation = Quaternion.Euler( 180 , 0 , 0 );
 		}
 
-		sub_obj.transform.parent = transform;
+		bottom_obj.transform.parent = transform;
 		
-		child_list.Add( sub_obj );
+		child_list.Add( bottom_obj );
 
 		// TOP
 
 		// Plane Object
-		GameObject sub_obj1 = new GameObject( "top" , typeof( MeshFilter ) , typeof( MeshRenderer ) );
-		mr = sub_obj1.GetComponent<MeshRenderer>();
+		GameObject top_obj = new GameObject( "top" , typeof( MeshFilter ) , typeof( MeshRenderer ) );
+		mr = top_obj.GetComponent<MeshRenderer>();
 		mr.sharedMaterial = mat_list[0];
 		if( top_material != null ) {
 
@@ -246,21 +246,21 @@ public class CreateBox : MonoBehaviour {
 
 		}
 
-		sub_obj1.GetComponent<MeshFilter>().mesh = CreatePlaneMesh( width , depth , border_left , border_right , border_top , border_bottom, border_uv, mat_list.IndexOf( mr.sharedMaterial ), "Top" );
+		top_obj.GetComponent<MeshFilter>().mesh = CreatePlaneMesh( width , depth , border_left , border_right , border_top , border_bottom, border_uv, mat_list.IndexOf( mr.sharedMaterial ), "Top" );
 		
-		sub_obj1.transform.position += new Vector3( 0 , height , 0 );
+		top_obj.transform.position += new Vector3( 0 , height , 0 );
 
-		sub_obj1.transform.parent = transform;
+		top_obj.transform.parent = transform;
 		
-		child_list.Add( sub_obj1 );
+		child_list.Add( top_obj );
 		
 		is_vertical = true;
 		
 		// FRONT
 		
 		// Plane Object
-		GameObject sub_obj2 = new GameObject( "front" , typeof( MeshFilter ) , typeof( MeshRenderer ) );
-		mr = sub_obj2.GetComponent<MeshRenderer>();
+		GameObject front_obj = new GameObject( "front" , typeof( MeshFilter ) , typeof( MeshRenderer ) );
+		mr = front_obj.GetComponent<MeshRenderer>();
 		mr.sharedMaterial = mat_list[0];
 		if( front_material != null ) {
 
@@ -272,21 +272,21 @@ public class CreateBox : MonoBehaviour {
 
 		}
 		
-		sub_obj2.GetComponent<MeshFilter>().mesh = CreatePlaneMesh( width , height , border_left , border_right , border_top , border_bottom, border_uv, mat_list.IndexOf( mr.sharedMaterial ), "Front" );
+		front_obj.GetComponent<MeshFilter>().mesh = CreatePlaneMesh( width , height , border_left , border_right , border_top , border_bottom, border_uv, mat_list.IndexOf( mr.sharedMaterial ), "Front" );
 		
 		// Assigning parent keeps the world pose, so parenting before or after the position change
 		// gives the same result.
-		sub_obj2.transform.parent = transform;
-		sub_obj2.transform.position += new Vector3( 0 , ( height / 2 ) , ( depth / 2 ) );
-		sub_obj2.transform.rotation = Quaternion.Euler( 0 , 180 , 0 );
+		front_obj.transform.parent = transform;
+		front_obj.transform.position += new Vector3( 0 , ( height / 2 ) , ( depth / 2 ) );
+		front_obj.transform.rotation = Quaternion.Euler( 0 , 180 , 0 );
 		
-		child_list.Add( sub_obj2 );
+		child_list.Add( front_obj );
 
 		// BACK
 		
 		// Plane Object
-		GameObject sub_obj3 = new GameObject( "back" , typeof( MeshFilter ) , typeof( MeshRenderer ) );
-		mr = sub_obj3.GetComponent<MeshRenderer>();
+		GameObject back_obj = new GameObject( "back" , typeof( MeshFilter ) , typeof( MeshRenderer ) );
+		mr = back_obj.GetComponent<MeshRenderer>();
 		mr.sharedMaterial = mat_list[0];
 		if( back_material != null ) {
 
@@ -298,19 +298,19 @@ public class CreateBox : MonoBehaviour {
 
 		}
 		
-		sub_obj3.GetComponent<MeshFilter>().mesh = CreatePlaneMesh( width , height , border_left , border_right , border_top , border_bottom, border_uv, mat_list.IndexOf( mr.sharedMaterial ), "Back" );
+		back_obj.GetComponent<MeshFilter>().mesh = CreatePlaneMesh( width , height , border_left , border_right , border_top , border_bottom, border_uv, mat_list.IndexOf( mr.sharedMaterial ), "Back" );
 		
-		sub_obj3.transform.position += new Vector3( 0 , ( height / 2 ) , ( -depth / 2 ) );
-		sub_obj3.transform.rotation = Quaternion.Euler( 0 , 0 , 0 );
-		sub_obj3.transform.parent = transform;
+		back_obj.transform.position += new Vector3( 0 , ( height / 2 ) , ( -depth / 2 ) );
+		back_obj.transform.rotation = Quaternion.Euler( 0 , 0 , 0 );
+		back_obj.transform.parent = transform;
 		
-		child_list.Add( sub_obj3 );
+		child_list.Add( back_obj );
 
 		// LEFT
 		
 		// Plane Object
-		GameObject sub_obj4 = new GameObject( "left" , typeof( MeshFilter ) , typeof( MeshRenderer ) );
-		mr = sub_obj4.GetComponent<MeshRenderer>();
+		GameObject left_obj = new GameObject( "left" , typeof( MeshFilter ) , typeof( MeshRenderer ) );
+		mr = left_obj.GetComponent<MeshRenderer>();
 		mr.sharedMaterial = mat_list[0];
 		if( left_material != null ) {
 
@@ -322,19 +322,19 @@ public class CreateBox : MonoBehaviour {
 
 		}
 		
-		sub_obj4.GetComponent<MeshFilter>().mesh = CreatePlaneMesh( depth , height , border_left , border_right , border_top , border_bottom, border_uv, mat_list.IndexOf( mr.sharedMaterial ), "Left" );
+		left_obj.GetComponent<MeshFilter>().mesh = CreatePlaneMesh( depth , height , border_left , border_right , border_top , border_bottom, border_uv, mat_list.IndexOf( mr.sharedMaterial ), "Left" );
 		
-		sub_obj4.transform.position += new Vector3( ( width / 2 ) , ( height / 2 ) , 0 );
-		sub_obj4.transform.rotation = Quaternion.Euler( 0 , -90 , 0 );
-		sub_obj4.transform.parent = transform;
+		left_obj.transform.position += new Vector3( ( width / 2 ) , ( height / 2 ) , 0 );
+		left_obj.transform.rotation = Quaternion.Euler( 0 , -90 , 0 );
+		left_obj.transform.parent = transform;
 		
-		child_list.Add( sub_obj4 );
+		child_list.Add( left_obj );
 		
 		// RIGHT
 		
 		// Plane Object
-		GameObject sub_obj5 = new GameObject( "right" , typeof( MeshFilter ) , typeof( MeshRenderer ) );
-		mr = sub_obj5.GetComponent<MeshRenderer>();
+		GameObject right_obj = new GameObject( "right" , typeof( MeshFilter ) , typeof( MeshRenderer ) );
+		mr = right_obj.GetComponent<MeshRenderer>();
 		mr.sharedMaterial = mat_list[0];
 		if( right_material != null ) {
 
@@ -346,13 +346,13 @@ public class CreateBox : MonoBehaviour {
 
 		}
 		
-		sub_obj5.GetComponent<MeshFilter>().mesh = CreatePlaneMesh( depth , height , border_left , border_right , border_top , border_bottom, border_uv,  mat_list.IndexOf( mr.sharedMaterial ), "Right" );
+		right_obj.GetComponent<MeshFilter>().mesh = CreatePlaneMesh( depth , height , border_left , border_right , border_top , border_bottom, border_uv,  mat_list.IndexOf( mr.sharedMaterial ), "Right" );
 		
-		sub_obj5.transform.position += new Vector3( -( width / 2 ) , ( height / 2 ) , 0 );
-		sub_obj5.transform.rotation = Quaternion.Euler( 0 , 90 , 0 );
-		sub_obj5.transform.parent = transform;
+		right_obj.transform.position += new Vector3( -( width / 2 ) , ( height / 2 ) , 0 );
+		right_obj.transform.rotation = Quaternion.Euler( 0 , 90 , 0 );
+		right_obj.transform.parent = transform;
 		
-		child_list.Add( sub_obj5 );
+		child_list.Add( right_obj );
 		
 		// Create Mesh
 		Mesh goMesh = new Mesh();
