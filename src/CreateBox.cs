@@ -522,10 +522,10 @@ public class CreateBox : MonoBehaviour {
 		planeMesh.vertices = vertexList.ToArray();
 		
 		// Two triangles per cell. Example: a 4x4 grid has 9 cells, 18 triangles and 54 indices.
-		int triVerticesInXY = ( vertex_height_list.Count - 1 ) * ( vertex_width_list.Count - 1 ) * 2;
+		int triangleCount = ( vertex_height_list.Count - 1 ) * ( vertex_width_list.Count - 1 ) * 2;
 		List<int> triList = new List<int>();
 		
-		msg = msg + "\tCreating " + triVerticesInXY + " triangles from (" + ( vertex_width_list.Count - 1 ) + ", " + ( vertex_height_list.Count - 1 ) + "):\n";
+		msg = msg + "\tCreating " + triangleCount + " triangles from (" + ( vertex_width_list.Count - 1 ) + ", " + ( vertex_height_list.Count - 1 ) + "):\n";
 
 		for( int j=0; j < ( vertex_height_list.Count - 1 ) ; j++ ) {
 			for( int i=0; i < ( vertex_width_list.Count - 1 ) ; i++ ) {
@@ -574,24 +574,24 @@ public class CreateBox : MonoBehaviour {
 
 			if( GetComponent<Renderer>().sharedMaterial.mainTexture is Texture2D ) {
 				// Without a Texture2D the thirds stay. border_uv must be non-null in this branch.
-				Texture2D test_uv = ( Texture2D ) GetComponent<Renderer>().sharedMaterial.mainTexture;
+				Texture2D main_tex = ( Texture2D ) GetComponent<Renderer>().sharedMaterial.mainTexture;
 
 				u_left = 0;
 				u_right = 1f;
 				v_bottom = 0f;
 				v_top = 1.0f;
 				if( border_uv.left > 0 ) {
-					u_left = (float)border_uv.left / test_uv.width;
+					u_left = (float)border_uv.left / main_tex.width;
 				}
 				if( border_uv.right > 0 ) {
-					u_right = 1.0f - ( (float)border_uv.right / test_uv.width );
+					u_right = 1.0f - ( (float)border_uv.right / main_tex.width );
 				}
 
 				if( border_uv.bottom > 0 ) {
-					v_bottom = (float)border_uv.bottom / test_uv.height;
+					v_bottom = (float)border_uv.bottom / main_tex.height;
 				}
 				if( border_uv.top > 0 ) {
-					v_top = 1.0f - ( (float)border_uv.top / test_uv.height );
+					v_top = 1.0f - ( (float)border_uv.top / main_tex.height );
 				}
 			}
 
