@@ -154,10 +154,10 @@ public class CreatePlane : MonoBehaviour
     new_mesh.triangles = list_triangle.ToArray();
 
     // These thirds are used only when mainTexture exists but is not a Texture2D.
-    float u = 1f/3f;
-    float u_2 = 2f/3f;
-    float v = 1f/3f;
-    float v2 = 2f/3f;
+    float u_left = 1f/3f;
+    float u_right = 2f/3f;
+    float v_bottom = 1f/3f;
+    float v_top = 2f/3f;
     // Vertices and triangles are already set, but the method returns null when the renderer,
     // material or texture is absent.
     if ( GetComponent<Renderer>() == null )
@@ -178,12 +178,12 @@ public class CreatePlane : MonoBehaviour
     Texture2D t2d = GetComponent<Renderer>().sharedMaterial.mainTexture as Texture2D;
     if ( t2d != null )
     {
-      // Pixel borders become 0..1 coordinates. A left border of 16 on a 64-pixel texture gives u =
-      // 0.25.
-      u = (float)border_uv.left / t2d.width;
-      u_2 = 1 - (float)border_uv.right / t2d.width;
-      v = (float)border_uv.bottom / t2d.height;
-      v2 = 1 - (float)border_uv.top / t2d.height;
+      // Pixel borders become 0..1 coordinates. A left border of 16 on a 64-pixel texture gives
+      // u_left = 0.25.
+      u_left = (float)border_uv.left / t2d.width;
+      u_right = 1 - (float)border_uv.right / t2d.width;
+      v_bottom = (float)border_uv.bottom / t2d.height;
+      v_top = 1 - (float)border_uv.top / t2d.height;
     }
 
     // First set horizontal UV positions.
@@ -192,14 +192,14 @@ public class CreatePlane : MonoBehaviour
     // Otherwise the UV count differs from the vertex count. The tests use the world borders, not
     // border_uv.
     list_u.Add( 0 );
-    if ( border_left > 0 ) list_u.Add( u );
-    if ( border_right > 0 ) list_u.Add( u_2 );
+    if ( border_left > 0 ) list_u.Add( u_left );
+    if ( border_right > 0 ) list_u.Add( u_right );
     list_u.Add( 1 );
     // Do the same with vertical UV positions.
     List<float> list_v = new List<float>();
     list_v.Add( 0 );
-    if ( border_bottom > 0 ) list_v.Add( v );
-    if ( border_top > 0 ) list_v.Add( v2 );
+    if ( border_bottom > 0 ) list_v.Add( v_bottom );
+    if ( border_top > 0 ) list_v.Add( v_top );
     list_v.Add( 1 );
     List<Vector2> list_uv = new List<Vector2>();
     foreach ( float vc in list_v )
