@@ -130,7 +130,7 @@ public class CreateBox5 : MonoBehaviour {
 		
 		/// <summary>Create the panel at the GameObject's transform (NOTE: delete old mesh first)</summary>
 		public void Create() {
-			string DN = String.Format("CreateBox( {0} ):\n", size);
+			string debug_msg = String.Format("CreateBox( {0} ):\n", size);
 			if ((meshf == null) || (meshr == null)) GetMeshComponents();
 			
 			{ // Early exit checks
@@ -185,12 +185,12 @@ public class CreateBox5 : MonoBehaviour {
 			transform.rotation = prev_rot;
 			transform.localScale = prev_scale;
 			
-			if (DEBUG) Debug.Log(DN, gameObject);
+			if (DEBUG) Debug.Log(debug_msg, gameObject);
 		}
 		
 		/// <summary>Build the box mesh from six panels, one sub-mesh per material</summary>
 		public Mesh CreateMesh() {
-			string DN = String.Format("CreateMesh():\n", size);
+			string debug_msg = String.Format("CreateMesh():\n", size);
 
 			Mesh mesh = new Mesh();
 			mesh.name = "BoxMesh";
@@ -285,7 +285,7 @@ public class CreateBox5 : MonoBehaviour {
 			// The temporary sides are only needed for the merge and are destroyed once it is done.
 			DeleteObjs(meshes);
 			
-			if (DEBUG) Debug.Log(DN, gameObject);
+			if (DEBUG) Debug.Log(debug_msg, gameObject);
 			return mesh;
 		}
 		#endregion
@@ -405,7 +405,7 @@ public class CreateBox5 : MonoBehaviour {
 		}
 		/// <summary>Will combine various meshes, with different materials, into a single mesh with sub-meshes for each material.</summary>
 		public Mesh MeshMerge(GameObject[] mesh_obj_list, Material[] mat_list) {
-			string DN = $"{gameObject.name}.MeshMerge( {mesh_obj_list.Length} meshes, {mat_list.Length} materials ):\n";
+			string debug_msg = $"{gameObject.name}.MeshMerge( {mesh_obj_list.Length} meshes, {mat_list.Length} materials ):\n";
 
 			Mesh final_mesh = new Mesh();
 			final_mesh.name = gameObject.name;
@@ -413,7 +413,7 @@ public class CreateBox5 : MonoBehaviour {
 			// Create merged submeshes, one per material
 			List<Mesh> submeshes = new List<Mesh>();
 			foreach (Material mat in mat_list) {
-				DN += $"Material: '{mat.name}' :\n";
+				debug_msg += $"Material: '{mat.name}' :\n";
 				List<CombineInstance> combine = new List<CombineInstance>();
 				foreach (GameObject mesh_obj in mesh_obj_list) {
 					MeshFilter mf = mesh_obj.GetComponent<MeshFilter>();
@@ -426,7 +426,7 @@ public class CreateBox5 : MonoBehaviour {
 					CombineInstance new_ci = new CombineInstance();
 					new_ci.mesh = Application.isPlaying ? mf.mesh : mf.sharedMesh;
 					new_ci.transform = mesh_obj.transform.localToWorldMatrix;
-					DN += $"  + {mesh_obj.name}, {new_ci.mesh.triangles.Length}\n";
+					debug_msg += $"  + {mesh_obj.name}, {new_ci.mesh.triangles.Length}\n";
 					combine.Add(new_ci);
 				}
 				Mesh submesh = new Mesh();
@@ -434,16 +434,16 @@ public class CreateBox5 : MonoBehaviour {
 				// First stage: every side sharing this material collapses into one mesh. A
 				// material no side matches yields an empty submesh.
 				submesh.CombineMeshes(combine.ToArray(), true);
-				DN += $"    = Found {combine.Count} meshes = {submesh.triangles.Length}\n";
+				debug_msg += $"    = Found {combine.Count} meshes = {submesh.triangles.Length}\n";
 				submeshes.Add(submesh);
 			}
-			DN += "\n";
+			debug_msg += "\n";
 			
-			DN += "Sub-meshes Count: "+submeshes.Count+"\n";
+			debug_msg += "Sub-meshes Count: "+submeshes.Count+"\n";
 			List<CombineInstance> combineMeshes = new List<CombineInstance>();
 			for (int i=0; i<submeshes.Count; i++) {
 				Mesh submesh = submeshes[i];
-				DN += $"    + {submesh.name}\n";
+				debug_msg += $"    + {submesh.name}\n";
 				CombineInstance ci = new CombineInstance();
 				ci.mesh = submesh;
 				// When called from Create this matrix is identity, because the transform was reset
@@ -452,18 +452,18 @@ public class CreateBox5 : MonoBehaviour {
 				combineMeshes.Add(ci);
 			}
 			
-			DN += "Merging sub-meshes...\n";
+			debug_msg += "Merging sub-meshes...\n";
 			// Second stage: mergeSubMeshes false keeps each per-material mesh as its own submesh,
 			// so submesh i lines up with mat_list[i]. The materials assigned below must keep that
 			// order.
 			final_mesh.CombineMeshes( combineMeshes.ToArray(), false );
 			foreach (Mesh submesh in submeshes) DestroyImmediate(submesh);
 			
-			DN += "Updating sub-materials...\n";
+			debug_msg += "Updating sub-materials...\n";
 			if (Application.isPlaying) meshr.materials = mat_list;
 			else meshr.sharedMaterials = mat_list;
 			
-			if(DEBUG) Debug.Log(DN);
+			if(DEBUG) Debug.Log(debug_msg);
 			
 			return final_mesh;
 		}
