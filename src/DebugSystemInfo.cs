@@ -79,7 +79,7 @@ public class DebugSystemInfo : MonoBehaviour
         }
         // Integer division happens before the conversion to double, so the mean is truncated to
         // whole bytes. The count is at least 1 because a sample was just added.
-        double average_memory_mean = average_memory_sum / (long)m_memoryAverage.Count;
+        double average_memory_mean = average_memory_sum / m_memoryAverage.Count;
 
         debug_string += string.Format("Average Memory Usage: {0} kb\n", (average_memory_mean / 1024.0).ToString("#,##0"));
 

@@ -88,7 +88,7 @@ public class XmlProperty
 					}
 					else
 					{
-						return (string)item.value;
+						return item.value;
 					}
 				}
 			}
@@ -107,7 +107,7 @@ public class XmlProperty
 					{
 						if (value == null || value.GetType() == typeof(string))
 						{
-							item.value = (string)value;
+							item.value = value;
 						}
 						else if (value.GetType() == typeof(int) || value.GetType() == typeof(float))
 						{
