@@ -102,13 +102,11 @@ public class DropDownList : MonoBehaviour
 		// An empty list or a negative index returns an empty string instead of indexing.
 		if(item_list.Count == 0) 
 		{
-			string s = "";
-			return s;
+			return "";
 		}
 		else if(list_index < 0) 
 		{
-			string s = "";
-			return s;
+			return "";
 		}
 		return this.item_list[ list_index ];
 	}

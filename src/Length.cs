@@ -497,8 +497,7 @@ public class Length
 		/// </summary>
 		public static string ToString(Length length)
 		{
-			string log = string.Format("{0:0." + String_Extensions.Pad(string.Empty, '0', length.decimal_places, false) + "}m", length.ToM());
-			return log;
+			return string.Format("{0:0." + String_Extensions.Pad(string.Empty, '0', length.decimal_places, false) + "}m", length.ToM());
 		}
 		public static string ToString(float length_in_meters) { return length_in_meters.ToString () + "m"; }
 
@@ -657,13 +656,11 @@ public class Length
 		public static string ToString(string feet_inch)
 		{
 			float total_inches = FromString(feet_inch);
-			string log = total_inches.ToString() + "\"";
-			return log;
+			return total_inches.ToString() + "\"";
 		}
 		public static string ToString(float inches)
 		{
-			string log = inches.ToString() + "\"";
-			return log;
+			return inches.ToString() + "\"";
 		}
 		public static string ToString(Length length)
 		{
@@ -712,8 +709,7 @@ public class Length
 				total_feet += 1;
 				inches = 0;
 			}
-			string log = ((int)total_feet).ToString() + "'" + inches.ToString() + "\"";
-			return log;
+			return ((int)total_feet).ToString() + "'" + inches.ToString() + "\"";
 		}
 		/// <summary>
 		/// Takes inches, not feet. It splits off whole feet by truncation and rounds the remainder
@@ -731,8 +727,7 @@ public class Length
 				feet += 1;
 				inches = 0;
 			}
-			string log = ((int)feet).ToString() + "'" + inches.ToString() + "\"";
-			return log;
+			return ((int)feet).ToString() + "'" + inches.ToString() + "\"";
 		}
 		public static string ToString(Length length)
 		{
@@ -743,8 +738,7 @@ public class Length
 		/// </summary>
 		public static string ToString(Vector3 length)
 		{
-			string log = string.Format("({0}, {1}, {2})", ToString(length.x), ToString(length.y), ToString(length.z));
-			return log;
+			return string.Format("({0}, {1}, {2})", ToString(length.x), ToString(length.y), ToString(length.z));
 		}
 	}
 

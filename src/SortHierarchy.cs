@@ -13,8 +13,7 @@ public class SortHierarchy : MonoBehaviour {
 
 		// Keys are GameObjects, so children with the same name are all kept.
 		Dictionary<GameObject, string> pairs = new Dictionary<GameObject, string>();
-		GameObject[] arr = new GameObject[ transform.childCount ];
-		for ( int i = 0; i < arr.Length; i++ ) {
+		for ( int i = 0; i < transform.childCount; i++ ) {
 			GameObject obj = transform.GetChild(i).gameObject;
 
 			if ( obj == null ) { continue; }

@@ -109,9 +109,7 @@ public class iTweenPath : MonoBehaviour {
 
 	public void SetPosition(Vector3 new_position){
 		for(int i=0;i<nodes.Count;i++){
-			var new_vec = nodes[i];
-			new_vec = new_position;
-			nodes[i] = new_vec;
+			nodes[i] = new_position;
 		}
 	}
 
