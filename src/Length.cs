@@ -520,7 +520,7 @@ public class Length
 			distance = distance.Replace("millimeter","mm").Replace("centimeter","cm").Replace("decimeter","dm").Replace("kilometer","km").Replace("meter","m");
 			// "mm" becomes "#m" so that the split on 'm' leaves "5#" for millimetres.
 			string[] distances = distance.Replace("mm","#m").Split('m');
-			float M = 0;
+			float metres = 0;
 			if (distances.Length > 0) {
 				for (int d = 0; d < distances.Length; d++) {
 					if (distances [d] == null || distances [d] == string.Empty)
@@ -528,21 +528,21 @@ public class Length
 					string mm_cm_or_km = distances [d];
 					if (mm_cm_or_km.Contains ("#")) {
 						mm_cm_or_km = mm_cm_or_km.Replace ("#", string.Empty);
-						M += Mm.ToM (float.Parse (mm_cm_or_km));
+						metres += Mm.ToM (float.Parse (mm_cm_or_km));
 					} else if (mm_cm_or_km.Contains ("c")) {
 						mm_cm_or_km = mm_cm_or_km.Replace ("c", string.Empty);
-						M += Cm.ToM (float.Parse (mm_cm_or_km));
+						metres += Cm.ToM (float.Parse (mm_cm_or_km));
 					} else if (mm_cm_or_km.Contains ("k")) {
 						mm_cm_or_km = mm_cm_or_km.Replace ("k", string.Empty);
-						M += Km.ToM (float.Parse (mm_cm_or_km));
+						metres += Km.ToM (float.Parse (mm_cm_or_km));
 					} else if (mm_cm_or_km.Contains ("d")) {
 						mm_cm_or_km = mm_cm_or_km.Replace ("d", string.Empty);
-						M += float.Parse (mm_cm_or_km) * 0.1f;
+						metres += float.Parse (mm_cm_or_km) * 0.1f;
 					} else
-						M += float.Parse (distances [d]);
+						metres += float.Parse (distances [d]);
 				}
 			}
-			return M;
+			return metres;
 		}
 	}
 

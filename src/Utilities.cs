@@ -188,8 +188,8 @@ public class Utilities : MonoBehaviour
   public static bool IsInLayerMask(GameObject obj, LayerMask layerMask)
   {
     // Bit for obj's layer; layer 8 gives 256.
-    int touchedObj = 1 << obj.layer;
-    if ((layerMask.value & touchedObj) > 0) { return true; }
+    int layerBit = 1 << obj.layer;
+    if ((layerMask.value & layerBit) > 0) { return true; }
 
     return false;
   }
