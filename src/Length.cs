@@ -497,8 +497,7 @@ public class Length
 		/// </summary>
 		public static string ToString(Length length)
 		{
-			string log = string.Format("{0:0." + String_Extensions.Pad(string.Empty, '0', length.decimal_places, false) + "}m", length.ToM());
-			return log;
+			return string.Format("{0:0." + String_Extensions.Pad(string.Empty, '0', length.decimal_places, false) + "}m", length.ToM());
 		}
 		public static string ToString(float length_in_meters) { return length_in_meters.ToString () + "m"; }
 
@@ -521,7 +520,7 @@ public class Length
 			distance = distance.Replace("millimeter","mm").Replace("centimeter","cm").Replace("decimeter","dm").Replace("kilometer","km").Replace("meter","m");
 			// "mm" becomes "#m" so that the split on 'm' leaves "5#" for millimetres.
 			string[] distances = distance.Replace("mm","#m").Split('m');
-			float M = 0;
+			float metres = 0;
 			if (distances.Length > 0) {
 				for (int d = 0; d < distances.Length; d++) {
 					if (distances [d] == null || distances [d] == string.Empty)
@@ -529,21 +528,21 @@ public class Length
 					string mm_cm_or_km = distances [d];
 					if (mm_cm_or_km.Contains ("#")) {
 						mm_cm_or_km = mm_cm_or_km.Replace ("#", string.Empty);
-						M += Mm.ToM (float.Parse (mm_cm_or_km));
+						metres += Mm.ToM (float.Parse (mm_cm_or_km));
 					} else if (mm_cm_or_km.Contains ("c")) {
 						mm_cm_or_km = mm_cm_or_km.Replace ("c", string.Empty);
-						M += Cm.ToM (float.Parse (mm_cm_or_km));
+						metres += Cm.ToM (float.Parse (mm_cm_or_km));
 					} else if (mm_cm_or_km.Contains ("k")) {
 						mm_cm_or_km = mm_cm_or_km.Replace ("k", string.Empty);
-						M += Km.ToM (float.Parse (mm_cm_or_km));
+						metres += Km.ToM (float.Parse (mm_cm_or_km));
 					} else if (mm_cm_or_km.Contains ("d")) {
 						mm_cm_or_km = mm_cm_or_km.Replace ("d", string.Empty);
-						M += float.Parse (mm_cm_or_km) * 0.1f;
+						metres += float.Parse (mm_cm_or_km) * 0.1f;
 					} else
-						M += float.Parse (distances [d]);
+						metres += float.Parse (distances [d]);
 				}
 			}
-			return M;
+			return metres;
 		}
 	}
 
@@ -657,13 +656,11 @@ public class Length
 		public static string ToString(string feet_inch)
 		{
 			float total_inches = FromString(feet_inch);
-			string log = total_inches.ToString() + "\"";
-			return log;
+			return total_inches.ToString() + "\"";
 		}
 		public static string ToString(float inches)
 		{
-			string log = inches.ToString() + "\"";
-			return log;
+			return inches.ToString() + "\"";
 		}
 		public static string ToString(Length length)
 		{
@@ -712,8 +709,7 @@ public class Length
 				total_feet += 1;
 				inches = 0;
 			}
-			string log = ((int)total_feet).ToString() + "'" + inches.ToString() + "\"";
-			return log;
+			return ((int)total_feet).ToString() + "'" + inches.ToString() + "\"";
 		}
 		/// <summary>
 		/// Takes inches, not feet. It splits off whole feet by truncation and rounds the remainder
@@ -731,8 +727,7 @@ public class Length
 				feet += 1;
 				inches = 0;
 			}
-			string log = ((int)feet).ToString() + "'" + inches.ToString() + "\"";
-			return log;
+			return ((int)feet).ToString() + "'" + inches.ToString() + "\"";
 		}
 		public static string ToString(Length length)
 		{
@@ -743,8 +738,7 @@ public class Length
 		/// </summary>
 		public static string ToString(Vector3 length)
 		{
-			string log = string.Format("({0}, {1}, {2})", ToString(length.x), ToString(length.y), ToString(length.z));
-			return log;
+			return string.Format("({0}, {1}, {2})", ToString(length.x), ToString(length.y), ToString(length.z));
 		}
 	}
 
