@@ -11,7 +11,6 @@ public class Menu_State : MonoBehaviour
     public float onDisableTimedDisableClicks;
     public GameObject[] populate_active_list;
     public GameObject[] populate_inactive_list;
-    private static Dictionary<string, int> ew;
 
     public float speed = 1;
     public List<GameObject> button_list = new List<GameObject>();
